@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[AddComponentMenu("GridWorld/GridBound")]
+public class GridBound : MonoBehaviour 
+{
+	// Use this for initialization
+	void Start () 
+	{
+	}
+	
+	void OnDrawGizmos()
+	{
+		Gizmos.DrawIcon(this.transform.position,"CBound.tif");
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TD_Spark : MonoBehaviour
+{
+	private void Start()
+	{
+		// Plays only when the sound setting is on at spawn.
+		if (GameData.EnableSound)
+		{
+			base.audio.Play();
+		}
+	}
+
+	private void Update()
+	{
+	}
+}
