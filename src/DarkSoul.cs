@@ -127,7 +127,7 @@ public class DarkSoul : ActionBase
 
             if (m_AttackTarget.m_Life <= 0)
             {
-                if (m_AttackTarget.m_SoldierLevel == ActionBase.SoldierLevelID.Normal)
+                if (m_AttackTarget.m_SoldierLevel == ActionBase.SoldierLevelID.Basic)
                 {
                     countProb *= 2;
                 }

@@ -209,7 +209,7 @@ public class EnemySpawner : MonoBehaviour
     /// <summary>
     /// Every enemy this spawner creates is put in this group.
     /// </summary>
-    public ActionBase.PlayerGroupID m_MyGroupID = ActionBase.PlayerGroupID.Group2;   
+    public ActionBase.PlayerGroupID m_MyGroupID = ActionBase.PlayerGroupID.Red;   
 
     public bool m_Random = false;
     public bool m_HasDargon = false;

@@ -100,6 +100,7 @@ public class GWUtility : MonoBehaviour
 			{	
 				dt.fieldtype = node.m_MapData.fieldtype;
 				dt.m_UpToLand = node.m_MapData.m_UpToLand;
+				dt.m_DownToWater = node.m_MapData.m_DownToWater;
 			}
 		}
 	}
@@ -117,7 +118,7 @@ public class GWUtility : MonoBehaviour
 		return ret;
 	}
 
-	public bool IsBlocked(float x,float z, int size)
+	public bool IsBlocked(float x,float z, int size = 0)
 	{
 		return m_map.IsBlocked(x,z,size);
 	}

@@ -211,7 +211,7 @@ public class GameManager : MonoBehaviour {
 				// locked; otherwise the normal finish window opens.
 				if (GameManager.LevelNum > 42 || (PlayerController.Inst.m_Bonus.Length > 0 &&
 					                                ((GameData.GetUnlockLevel() < GameManager.LevelNum) || !GameData.IsUnlockKey (PlayerController.Inst.m_Bonus [0])))) {
-						GameObject obj = (GameObject)(UnityEngine.Instantiate (t.m_BonusWindow));
+						GameObject obj = (GameObject)(Instantiate (t.m_BonusWindow));
 						BonusWindow win = obj.GetComponent<BonusWindow> ();
 						win.Ini (PlayerController.Inst.m_Bonus);
 						t.m_ShowUI = false;

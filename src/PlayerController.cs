@@ -110,7 +110,7 @@ public class PlayerController : MonoBehaviour
 	public LayerMask m_RayLayer_Enemy;
 	protected LayerMask m_RayLayer;
 
-	public ActionBase.PlayerGroupID m_MyGroupID = ActionBase.PlayerGroupID.Player1;
+	public ActionBase.PlayerGroupID m_MyGroupID = ActionBase.PlayerGroupID.Green;
 	
 	protected PlayerController.CreationTYPEID m_CreationType = CreationTYPEID.NULL;
 	public PlayerController.StateID m_State = StateID.Battle;

@@ -171,7 +171,7 @@ public class Purchase2 : HelpData
 					m_stateID = StateID.Processing;
 					timercount=0.05f;
 #if UNITY_IPHONE
-					UnityIOSKit.InAppPurchase(IdentifierID.Roof,IOSCallback);
+					UnityIOSKit.InAppPurchase(IdentifierID.Pass,IOSCallback);
 #else
 		            if (GameData.DEBUG)
 		            {

@@ -1,0 +1,227 @@
+// Stand-in for the Unity engine (UnityEngine): GameObject and Transform (Unity 3 semantics: `active` is this object only).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal List<Component> m_Components = new List<Component>();
+		internal Transform m_Transform;
+		internal bool m_Active = true, m_Prefab, m_Keep;
+		string m_Name, m_Tag = "Untagged";
+		int m_Layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, true) { }
+		public GameObject(string name, params Type[] components) : this(name, true) { foreach (Type t in components) AddComponent(t); }
+		internal GameObject(string name, bool register)
+		{
+			m_Name = name;
+			m_Transform = new Transform { m_GameObject = this };
+			m_Components.Add(m_Transform);
+			if (register) Engine.Register(this);
+		}
+
+		public override string name { get { return m_Name; } set { m_Name = value; } }
+		public string tag { get { return m_Tag; } set { m_Tag = value; } }
+		public int layer { get { return m_Layer; } set { m_Layer = value; } }
+		public Transform transform { get { return m_Transform; } }
+		public GameObject gameObject { get { return this; } }
+		public bool CompareTag(string t) { return m_Tag == t; }
+
+		/// <summary>Unity 3: switches this object only (not its children); OnDisable / pending Awake as Unity does.</summary>
+		public bool active
+		{
+			get { return m_Active; }
+			set
+			{
+				if (m_Active == value) return;
+				if (!value)
+				{
+					if (InScene) foreach (Component c in m_Components.ToArray())
+						if (c is MonoBehaviour mb && mb.m_Awoken && mb.m_Enabled) Engine.Send(mb, "OnDisable");
+					m_Active = false;
+				}
+				else { m_Active = true; if (InScene && !Engine.s_Building) Engine.AwakeAll(m_Components.ToArray()); }
+			}
+		}
+
+		internal GameObject Root { get { Transform t = m_Transform; while ((object)t.m_Parent != null) t = t.m_Parent; return t.m_GameObject; } }
+		/// <summary>True for a live object of the scene (not destroyed, not part of a prefab).</summary>
+		internal bool InScene { get { return !m_Destroyed && !Root.m_Prefab; } }
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if ((object)r.m_Type0 != null && (object)GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.m_GameObject = this;
+			m_Components.Add(c);
+			Engine.Added(c);
+			return c;
+		}
+
+		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public T[] GetComponents<T>() where T : Component
+		{
+			List<T> r = new List<T>();
+			foreach (Component c in m_Components) if (!c.m_Destroyed && c is T t) r.Add(t);
+			return r.ToArray();
+		}
+		public T GetComponentInChildren<T>() where T : Component
+		{
+			T[] all = GetComponentsInChildren<T>();
+			return all.Length > 0 ? all[0] : null;
+		}
+		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			List<T> r = new List<T>();
+			Collect(this, r, includeInactive);
+			return r.ToArray();
+		}
+		static void Collect<T>(GameObject go, List<T> r, bool inactive) where T : Component
+		{
+			if (go.m_Active || inactive) foreach (Component c in go.m_Components) if (!c.m_Destroyed && c is T t) r.Add(t);
+			foreach (Transform ch in go.m_Transform.m_Children) Collect(ch.m_GameObject, r, inactive);
+		}
+
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in Engine.SceneObjects()) if (go.m_Active && go.m_Name == name) return go;
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (GameObject go in Engine.SceneObjects()) if (go.m_Active && go.m_Tag == tag) return go;
+			return null;
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			List<GameObject> r = new List<GameObject>();
+			foreach (GameObject go in Engine.SceneObjects()) if (go.m_Active && go.m_Tag == tag) r.Add(go);
+			return r.ToArray();
+		}
+	}
+
+	public enum Space { World, Self }
+
+	/// <summary>Local pose + parent; world values are computed through the parent chain.</summary>
+	public class Transform : Component, IEnumerable
+	{
+		internal Vector3 m_LocalPosition, m_LocalScale = Vector3.one;
+		internal Quaternion m_LocalRotation = Quaternion.identity;
+		internal Transform m_Parent;
+		internal List<Transform> m_Children = new List<Transform>();
+
+		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.Normalized(); } }
+		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+
+		public Vector3 position
+		{
+			get { return (object)m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
+			set { m_LocalPosition = (object)m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return (object)m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
+			set { m_LocalRotation = ((object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value).Normalized(); }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale { get { return (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		/// <summary>Setting keeps the world pose, as Unity does.</summary>
+		public Transform parent
+		{
+			get { return m_Parent; }
+			set
+			{
+				if ((object)value == m_Parent) return;
+				Vector3 p = position; Quaternion r = rotation;
+				if ((object)m_Parent != null) m_Parent.m_Children.Remove(this);
+				m_Parent = value;
+				if ((object)value != null) value.m_Children.Add(this);
+				position = p; rotation = r;
+			}
+		}
+		public Transform root { get { Transform t = this; while ((object)t.m_Parent != null) t = t.m_Parent; return t; } }
+		public int childCount { get { return m_Children.Count; } }
+		public Transform GetChild(int index) { return m_Children[index]; }
+		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
+		public bool IsChildOf(Transform p) { for (Transform t = this; (object)t != null; t = t.m_Parent) if (t == p) return true; return false; }
+
+		/// <summary>Path lookup: "a/b/c" through child names.</summary>
+		public Transform Find(string name)
+		{
+			Transform t = this;
+			foreach (string part in name.Split('/'))
+			{
+				Transform next = null;
+				foreach (Transform c in t.m_Children) if (!c.m_Destroyed && c.m_GameObject.name == part) { next = c; break; }
+				if ((object)next == null) return null;
+				t = next;
+			}
+			return t;
+		}
+		public Transform FindChild(string name) { return Find(name); }
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			Vector3 l = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
+			return (object)m_Parent == null ? l : m_Parent.TransformPoint(l);
+		}
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			if ((object)m_Parent != null) p = m_Parent.InverseTransformPoint(p);
+			Vector3 l = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
+			return new Vector3(Div(l.x, m_LocalScale.x), Div(l.y, m_LocalScale.y), Div(l.z, m_LocalScale.z));
+		}
+		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+		public void Translate(Vector3 translation, Space relativeTo)
+		{
+			position += relativeTo == Space.Self ? rotation * translation : translation;
+		}
+		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
+		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
+		public void Rotate(Vector3 eulerAngles, Space relativeTo)
+		{
+			Quaternion q = Quaternion.Euler(eulerAngles);
+			if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
+			else rotation = q * rotation;
+		}
+		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 d = worldPosition - position;
+			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
+		}
+	}
+}
