@@ -89,7 +89,7 @@ static class Make
 			}
 	}
 
-	static bool IsData(Type t) { return t.IsClass && t.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(t) && t.Assembly.GetName().Name == "Game"; }
+	static bool IsData(Type t) { return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(t) && t.Assembly.GetName().Name == "Game"; }
 
 	static object Placeholder(Type t, string name)
 	{

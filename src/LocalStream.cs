@@ -163,7 +163,7 @@ namespace Webman
 		
 		private bool Has(int count)
 		{
-			if(m_Pos + count <= m_Data.Count)
+			if(count <= m_Data.Count - m_Pos)
 				return true;
 			m_Valid = false;
 			return false;

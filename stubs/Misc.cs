@@ -168,7 +168,8 @@ namespace UnityEngine
 			if (index >= 0 && index < s.Length) Engine.s_PendingLevel = s[index];
 			else Debug.LogError("Level index " + index + " not in the scene list");
 		}
-		public static void Quit() { Host.Quitting = true; }
+		/// <summary>As Unity: OnApplicationQuit on every scene behaviour, then the program ends (Host.Quitting).</summary>
+		public static void Quit() { if (!Host.Quitting) Host.Quit(); }
 	}
 
 	public static class SystemInfo
