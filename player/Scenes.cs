@@ -18,12 +18,18 @@ static partial class Scenes
 	{
 		{ "StartLogo", StartLogo },
 		{ "MainMenu", MainMenu },
+		{ "WorldMap", WorldMap },
+		{ "SP_33", SP_33 },
+		{ "SP_42", SP_42 },
+		{ "Shop", Shop },
+		{ "SoldierCamp", SoldierCamp },
+		{ "MonsterCamp", MonsterCamp },
 	};
 
 	public static bool Build(string name)
 	{
 		Action b;
-		if (!s_Builders.TryGetValue(name, out b)) return false;
+		if (!s_Builders.TryGetValue(name, out b) && (b = BattleBuilder(name)) == null) return false;
 		b();
 		Make.FillArt();
 		return true;

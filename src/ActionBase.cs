@@ -1334,6 +1334,9 @@ public class ActionBase : EntityBase {
 			// group.
 			if( t.m_PlayerGroupID != PlayerController.Inst.m_MyGroupID )
 			{
+				// A killed enemy drops its bonus item (the meat pickup) where it fell.
+				if( t.m_BonusItem != null ) Instantiate( t.m_BonusItem, t.m_Transform.position, Quaternion.identity );
+
 				// The kill reward is the unit's cost times the killer's price multiplier,
 				// truncated. In night mode a fraction is then removed. With cost 10, multiplier
 				// 1.5 and a night change of 0.2, the reward is 15 minus 3, giving 12.
@@ -1350,7 +1353,7 @@ public class ActionBase : EntityBase {
 					PlayerController.Inst.UpdateMeat( t, val );
 					PlayerController.Inst.UpdateScore( val );
 
-					if( t.m_DirectEnemy != null && t.m_DirectEnemy.m_SoldierType == GameData.ItemMapID.NULL)
+					if( t.m_DirectEnemy != null && t.m_DirectEnemy.m_SoldierType == GameData.ItemMapID.Melee)
 					{
 						PlayerController.Inst.m_AData.MeleeKill ++;
 					}
@@ -1847,7 +1850,7 @@ public class ActionBase : EntityBase {
 			{
 				if( val < lifepoint || lifepoint < 0 )
 				{
-					lifepoint = target;
+					lifepoint = val;
 					defausltTarget = m_AttackTarget;
 				}
 			}

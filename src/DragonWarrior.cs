@@ -47,11 +47,11 @@ public class DragonWarrior : ActionBase
 	/// <summary>
 	/// The m_ weapon lv2
 	/// </summary>
-	public GameData.ShopItemID m_WeaponLv2 = GameData.ShopItemID.ArrowWeaponV2;
+	public GameData.ShopItemID m_WeaponLv2 = GameData.ShopItemID.DragonWeaponV2;
     /// <summary>
     /// The m_ weapon lv3
     /// </summary>
-    public GameData.ShopItemID m_WeaponLv3 = GameData.ShopItemID.ArrowWeaponV3;
+    public GameData.ShopItemID m_WeaponLv3 = GameData.ShopItemID.DragonWeaponV3;
 
     /// <summary>
     /// The m_ weapon v2 power

@@ -1363,6 +1363,8 @@ public class PlayerController : MonoBehaviour
                                           pos, Quaternion.identity);
 					AttackObject attkobj = obj.GetComponent<AttackObject>();
 					attkobj.Initialize(pos, null, m_MyGroupID);
+					// The freezing ice stops time for as long as it lasts.
+					if(m_ActivButton.m_ItemID == GameData.ItemMapID.TimeStop) SetTimeStop(true, attkobj.m_LifeTime);
 					m_Meat -= m_ActivButton.m_Cost;
 					m_GMeat.SetNumber(m_Meat);
 					if(m_ActivButton.m_CanFreeze == true)
