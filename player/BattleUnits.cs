@@ -1,5 +1,6 @@
 // The battle's units and items: the PlayerController's toolbar buttons with their unit and item
-// prefabs, the flash buttons, the arrows and the meat pickup.
+// prefabs, the loadout when no save was read, the flash buttons, the arrows on free tiles, the
+// "+N" hint, the placing light and range, and the meat pickup.
 using System;
 using UnityEngine;
 using ID = GameData.ItemMapID;
@@ -19,20 +20,17 @@ static partial class Scenes
 		new[] { ID.DragonWarrior, ID.Dark, ID.LongRange, ID.Sparkle, ID.Stone, ID.Bomb, ID.Box, ID.TimeStop },
 	};
 
-	/// <summary>Sets the PlayerController's unit and item prefabs.</summary>
+	/// <summary>Sets the PlayerController's loadout, its unit and item prefabs and the prefabs of placing.</summary>
 	static void Units(PlayerController pc)
 	{
 		pc.m_ActivGuardItem = s_Loadouts[(GameManager.LevelNum + 1) % 3];
-		if (pc.m_FlashButtonObjs.Length == 0) pc.m_FlashButtonObjs = new[] { Button("Button Sale", 0, 4, 64, 64), Button("Button Upgrade", 1, 4, 64, 64) };
-		if (pc.m_PlayerArrowObj == null) pc.m_PlayerArrowObj = Fx("PlayerArrow", typeof(PlayerArrow)).gameObject;
-		if (pc.m_AttackArrowObj == null)
-		{
-			pc.m_AttackArrowObj = Fx("AttackArrow", typeof(PlayerArrow)).gameObject;
-			pc.m_AttackArrowObj.GetComponent<PlayerArrow>().TYPEID = 1;
-		}
-		if (pc.m_AddMeatObj == null) pc.m_AddMeatObj = Make.Prefab("AddMeat", typeof(GHint));
-		if (pc.m_ShowLightPrefab == null) pc.m_ShowLightPrefab = Make.Child(Make.Prefab("ShowLight"), "Light", typeof(Renderer)).transform.parent;
-		if (pc.m_ShowAreaPrefab == null) pc.m_ShowAreaPrefab = Fx("ShowArea");
+		pc.m_FlashButtonObjs = new[] { Button("Button Sale", 0, 4, 64, 64), Button("Button Upgrade", 1, 4, 64, 64) };
+		pc.m_PlayerArrowObj = Fx("PlayerArrow", typeof(PlayerArrow)).gameObject;
+		pc.m_AttackArrowObj = Fx("AttackArrow", typeof(PlayerArrow)).gameObject;
+		pc.m_AttackArrowObj.GetComponent<PlayerArrow>().TYPEID = 1;
+		pc.m_AddMeatObj = Make.Prefab("AddMeat", typeof(GHint));
+		pc.m_ShowLightPrefab = Make.Child(Make.Prefab("ShowLight"), "Light", typeof(Renderer)).transform.parent;
+		pc.m_ShowAreaPrefab = Fx("ShowArea");
 
 		GNumber cost = Make.Prefab("CostNumber", typeof(GNumber)).GetComponent<GNumber>();
 		cost.m_numTexs = Make.Texs("CostNumber.m_numTexs", 12, 12, 16);
@@ -119,7 +117,7 @@ static partial class Scenes
 		cage.m_Power = 100;
 		cage.m_LifeTime = 20;
 		PoisionObject poison = Item<PoisionObject>(pc, ID.Trap_Poision, 40, 1);
-		poison.m_Power = 0.1f;
+		poison.m_Power = 0.25f;	// of the max life, every 1.5 s for 6 s
 		poison.m_LifeTime = 20;
 		AttackObject ice = Item<AttackObject>(pc, ID.TimeStop, 100, 0);
 		ice.m_LifeTime = 8;		// the time stop lasts as long as the ice

@@ -114,6 +114,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour b in s_Behaviours.ToArray())
 					if (b.m_Awoken && !b.m_Started && Live(b)) { b.m_Started = true; again = true; Send(b, "Start"); }
 			}
+			Triggers(); // the physics step: after Start, before Update, as Unity's FixedUpdate
 			foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Started && Live(b)) Send(b, "Update");
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (!b.m_Destroyed && b.m_GameObject.m_Active && b.m_GameObject.InScene)
@@ -123,7 +124,6 @@ namespace UnityEngine
 						if (c.m_Done) b.m_Coroutines.Remove(c);
 					}
 			foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Started && Live(b)) Send(b, "LateUpdate");
-			Triggers();
 			Draw();
 			ProcessDestroy();
 			if (s_PendingLevel != null) LoadNow(s_PendingLevel);
