@@ -1,9 +1,12 @@
 // Builder of the battle scenes SP_n (all but the comics 33 and 42): one small map for every level,
 // its camera, the game and player objects with their HUD and window prefabs, the waves, the enemy
-// prefabs and the home with its towers. Levels differ only by their reward key (s_LevelBonus), the
-// size of their waves (level + 1 enemies) and, from 43 on (the Tower of Devil), random waves.
+// prefabs and the home with its towers. Levels differ by their reward keys (s_LevelBonus), the size
+// of their waves (level + 1 enemies), from 43 on (the Tower of Devil) random waves, and the modes the
+// game's texts name: the tutorial on 1, the roulette on 7, 15 and 23, the night on 17.
 using System;
 using UnityEngine;
+using K = GameData.KeyID;
+using I = GameData.ItemMapID;
 
 static partial class Scenes
 {
@@ -22,17 +25,31 @@ static partial class Scenes
 		"#GG#GG#GG#",
 	};
 
-	/// <summary>The reward of adventure level n at [n-1], as the bonus window's pages name it.</summary>
-	static readonly GameData.KeyID[] s_LevelBonus =
+	/// <summary>
+	/// The reward keys of adventure level n at [n-1]: level n shows the bonus window's page n-1, whose
+	/// first key decides it. Pages 2, 4 and 6 give the store and the two camps while their key is
+	/// locked, and pages 7, 11 and 13 show the Tower pass or 30 shells once it is owned. The
+	/// achievements and the upgrade badges are owned from the start (GameData.IniKeyList); the shell
+	/// pages' keys add their shells (GameData.UnlockNewKey); the "new products" pages open shop items.
+	/// </summary>
+	static readonly GameData.KeyID[][] s_LevelBonus =
 	{
-		GameData.KeyID.BeastMaster, GameData.KeyID.Wolf, GameData.KeyID.BattleLv2, GameData.KeyID.Stone,
-		GameData.KeyID.BattleLv3, GameData.KeyID.Bomb, GameData.KeyID.Achievment, GameData.KeyID.Shop,
-		GameData.KeyID.Spear, GameData.KeyID.Box, GameData.KeyID.Frog, GameData.KeyID.SoldierCamp,
-		GameData.KeyID.ItemBox1, GameData.KeyID.MonsterCamp, GameData.KeyID.WolfSkill, GameData.KeyID.Wizard,
-		GameData.KeyID.Fly, GameData.KeyID.ArcadeMode1, GameData.KeyID.Trap_Land, GameData.KeyID.WizardWeaponV2,
-		GameData.KeyID.Trap_Poision, GameData.KeyID.ArcadeMode2, GameData.KeyID.FlySkill, GameData.KeyID.Giant,
-		GameData.KeyID.TimeStop, GameData.KeyID.ArcadeMode3, GameData.KeyID.ArcadeMode4, GameData.KeyID.ArcadeMode5,
-		GameData.KeyID.ArcadeMode6, GameData.KeyID.ArcadeMode7, GameData.KeyID.ArcadeMode8,
+		new[] { K.BeastMaster }, new[] { K.Wolf }, new[] { K.Shop, K.MeleeWeaponV2, K.ArrowWeaponV2, K.BeastMasterWeaponV2 },
+		new[] { K.Stone }, new[] { K.SoldierCamp }, new[] { K.Bomb }, new[] { K.MonsterCamp }, new[] { K.Shop },
+		new[] { K.Spear }, new[] { K.Box }, new[] { K.Frog }, new[] { K.SoldierCamp }, new[] { K.ItemBox1, K.ItemBox2, K.ItemBox3 },
+		new[] { K.MonsterCamp }, new[] { K.WolfSkill, K.WaterSkill }, new[] { K.Wizard }, new[] { K.Fly }, new[] { K.ArcadeMode1 },
+		new[] { K.Trap_Land }, new[] { K.WizardWeaponV2 }, new[] { K.Trap_Poision }, new[] { K.ArcadeMode2 },
+		new[] { K.MeleeWeaponV3, K.ArrowWeaponV3, K.BeastMasterWeaponV3, K.SpearWeaponV2, K.SpearWeaponV3, K.GaintWeaponV2, K.GaintWeaponV3, K.FlySkill },
+		new[] { K.Giant }, new[] { K.TimeStop }, new[] { K.ArcadeMode3 }, new[] { K.ArcadeMode4 }, new[] { K.ArcadeMode5 },
+		new[] { K.GoldLv1 }, new[] { K.GoldLv2 }, new[] { K.GoldLv3 }, new[] { K.Gallery },
+	};
+
+	/// <summary>The toolbar of the luck levels 7, 15 and 23 (by level / 8): units, the NULL and the MEAT slots.</summary>
+	static readonly GameData.ItemMapID[][] s_LuckLoadouts =
+	{
+		new[] { I.Melee, I.LongRange, I.NULL, I.BeastMaster, I.Stone, I.MEAT, I.Bomb, I.NULL },
+		new[] { I.Melee, I.LongRange, I.NULL, I.BeastMaster, I.Spear, I.MEAT, I.Box, I.Frog },
+		new[] { I.LongRange, I.BeastMaster, I.NULL, I.Spear, I.Wizard, I.MEAT, I.Fly, I.Trap_Poision },
 	};
 
 	/// <summary>
@@ -74,16 +91,23 @@ static partial class Scenes
 		gm.m_GameOverText = ScreenText("GameOverText");
 		gm.m_LevelFinishText = ScreenText("LevelFinishText");
 		gm.m_MainMusic = new AudioClip[1];
-		gm.m_GamePauseWnd = Window<GamePauseWindow>("GamePauseWindow", 400).gameObject;
+		GameObject fade = Fade("FadeIn");
+		GamePauseWindow pause = Window<GamePauseWindow>("GamePauseWindow", 400);
+		pause.m_FadeInObj = fade;
+		gm.m_GamePauseWnd = pause.gameObject;
 		GameOverWindow over = Window<GameOverWindow>("GameOverWindow", 402);
 		over.m_Icons = Make.Texs("GameOverWindow.m_Icons", 2);
+		over.m_FadeInObj = fade;
 		gm.m_GameOverWindow = over.gameObject;
 		LevelFinishWindow fin = Window<LevelFinishWindow>("LevelFinishWindow", 404);
 		fin.m_Icons = Make.Texs("LevelFinishWindow.m_Icons", 3);
+		fin.m_FadeInObj = fade;
 		gm.m_LevelFinishWindow = fin.gameObject;
 		BonusWindow bonus = Make.Prefab("BonusWindow", typeof(BonusWindow)).GetComponent<BonusWindow>();
 		bonus.m_TreasureButton = Button("Button Treasure", 0, 1, 128, 128);
+		bonus.m_TreasureButton.GetComponent<GUIButton>().m_CenterAlign = false;	// placed by its corner
 		bonus.m_LevelFinishWindow = fin.gameObject;
+		bonus.m_WindowImage = Make.Tex("BonusWindow.m_WindowImage", 600, 450);
 		bonus.m_ItemIcons = Make.Texs("BonusWindow.m_ItemIcons", 35, 128, 128);
 		bonus.m_FadeWhite = Fade("FadeWhite");
 		gm.m_BonusWindow = bonus.gameObject;
@@ -111,7 +135,8 @@ static partial class Scenes
 		PlayerController pc = Make.Obj("PlayerController", typeof(PlayerController)).GetComponent<PlayerController>();
 		pc.m_Meat = 200;
 		pc.m_Life = pc.m_LifeMax = 20;
-		pc.m_Bonus = level <= s_LevelBonus.Length ? new[] { s_LevelBonus[level - 1] } : new GameData.KeyID[0];
+		pc.m_Bonus = level <= s_LevelBonus.Length ? s_LevelBonus[level - 1] : new GameData.KeyID[0];
+		pc.m_NightPlayMode = level == 17;
 		pc.m_RayLayer_Ground = 1 << GroundLayer;
 		pc.m_RayLayer_Character = 1 << GuardLayer;
 		pc.m_RayLayer_Enemy = 1 << EnemyLayer;
@@ -123,6 +148,29 @@ static partial class Scenes
 		pc.m_NumberObject = number.gameObject;
 		pc.m_ScreenButtonObjs = new[] { Button("Button Pause", 0, 4, 64, 64), Button("Button x2", 1, 4, 64, 64), Button("Button Camera", 2, 4, 64, 64), Button("Button Freeze", 4, 4, 64, 64) };
 		Units(pc);
+		// The soldiers (not the pets, the dancer or the heroes) fall asleep at night.
+		Transform zzz = Fx("SleepEffect");
+		foreach (I id in new[] { I.Melee, I.LongRange, I.BeastMaster, I.Spear, I.Giant })
+		{
+			ActionBase g = pc.m_ButtonPrefabs[(int)id].GetComponent<GUIButtonItem>().m_GuardPrefab.GetComponent<ActionBase>();
+			g.m_sleepEffects.m_canSleep = true;
+			g.m_SleepEffectPrefab = zzz;
+		}
+		if (level == 7 || level == 15 || level == 23)
+		{
+			pc.m_ForcePlayMode = true;
+			pc.m_ActivGuardItem = s_LuckLoadouts[level / 8];
+			pc.m_SmallGameButtonPrefabs = new[] { Button("Button Roulette", 0, 1, 40, 700) };
+			pc.m_SmallGameButtonPrefabs[0].GetComponent<GUIButton>().m_CenterAlign = false;
+			pc.m_SmallGameTexturePrefab = Make.Tex("Roulette marker", 40, 40);
+		}
+		if (level == 1)
+		{
+			Tutorial t = Make.Obj("Tutorial", typeof(Tutorial)).GetComponent<Tutorial>();
+			t.m_Pages = Make.Texs("Tutorial.m_Pages", 1, 512, 256);
+			t.m_Icons = Make.Texs("Tutorial.m_Icons", 3);
+			t.m_Man = Make.Tex("Tutorial.m_Man", 256, 384);
+		}
 
 		BattleManager bm = Make.Obj("BattleManager", typeof(BattleManager)).GetComponent<BattleManager>();
 		bm.m_WaveTimer = new float[] { 2, 3, 3 };

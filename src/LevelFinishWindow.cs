@@ -189,14 +189,14 @@ public class LevelFinishWindow : SimpleWindow
                 if (m_unitTimer <= 0f)
                 {
                     // Counts score down into shells: below 300, 50 points per shell; otherwise 200
-                    // points per 4 shells, the same 50-point rate. The step that reaches 0 adds
-                    // none, matching the saved score / 50.
+                    // points per 4 shells, the same 50-point rate. A step that lands on 0 still
+                    // adds its shell, so the count ends at the saved score / 50.
                     if (m_UnitPoint > 0)
                     {
                         if (m_UnitPoint < 300)
                         {
                             m_UnitPoint -= 50;
-                            if (m_UnitPoint > 0)
+                            if (m_UnitPoint >= 0)
                                 m_gold++;
                             else
                                 m_UnitPoint = 0;

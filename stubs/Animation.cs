@@ -2,7 +2,6 @@
 // on the model (the player adds them with the stand-in extra AddClip); a playing clip's time runs
 // with Time.deltaTime * speed, advanced lazily from Time.time whenever the animation is asked;
 // a non-looping clip stops (and rewinds) once it has run its length.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,14 +9,13 @@ namespace UnityEngine
 	public sealed class AnimationState
 	{
 		internal Animation m_Owner;
-		internal readonly string m_Name;
 		internal readonly float m_Length;
 		internal readonly bool m_Loop;
 		internal bool m_Playing;
 		internal float m_FadeOut = -1;  // seconds until a cross-faded-out clip stops; -1 = none
 		float m_Time, m_Speed = 1;
 
-		internal AnimationState(string name, float length, bool loop) { m_Name = name; m_Length = length; m_Loop = loop; }
+		internal AnimationState(float length, bool loop) { m_Length = length; m_Loop = loop; }
 
 		public float time
 		{
@@ -57,7 +55,7 @@ namespace UnityEngine
 			int i = m_ClipNames.IndexOf(name);
 			if (i < 0) { m_ClipNames.Add(name); m_ClipLengths.Add(length); m_ClipLoops.Add(loop); }
 			else { m_ClipLengths[i] = length; m_ClipLoops[i] = loop; }
-			m_States[name] = new AnimationState(name, length, loop) { m_Owner = this };
+			m_States[name] = new AnimationState(length, loop) { m_Owner = this };
 		}
 
 		// Null when the model lacks the clip.
@@ -71,7 +69,7 @@ namespace UnityEngine
 			{
 				int i = m_ClipNames.IndexOf(name);
 				if (i < 0) return null;
-				s = m_States[name] = new AnimationState(name, m_ClipLengths[i], m_ClipLoops[i]) { m_Owner = this };
+				s = m_States[name] = new AnimationState(m_ClipLengths[i], m_ClipLoops[i]) { m_Owner = this };
 			}
 			HostAdvance();
 			return s;

@@ -8,8 +8,6 @@ namespace UnityEngine
 		float m_Length = 10f;
 
 		public AudioClip() { }
-		/// <summary>Stand-in extra: a named clip of the given length in seconds (default 10).</summary>
-		public AudioClip(string name, float length) { this.name = name; m_Length = length; }
 
 		public float length { get { return m_Length; } }
 	}
@@ -17,18 +15,16 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		[SerializeField] AudioClip m_Clip;
-		[SerializeField] bool m_Loop;
 		bool m_Playing;
 		float m_Start;
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 
 		public bool isPlaying
 		{
 			get
 			{
-				if (m_Playing && (m_Clip == null || (!m_Loop && Time.realtimeSinceStartup - m_Start >= m_Clip.length))) m_Playing = false;
+				if (m_Playing && (m_Clip == null || (Time.realtimeSinceStartup - m_Start >= m_Clip.length))) m_Playing = false;
 				return m_Playing;
 			}
 		}
@@ -40,7 +36,7 @@ namespace UnityEngine
 			if (m_Clip == null) return;
 			m_Playing = true;
 			m_Start = Time.realtimeSinceStartup;
-			Host.Log(Who + "play " + m_Clip.name + (m_Loop ? " (loop)" : ""));
+			Host.Log(Who + "play " + m_Clip.name);
 		}
 
 		public void PlayOneShot(AudioClip clip)

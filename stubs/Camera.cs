@@ -8,13 +8,10 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		[SerializeField] float m_Fov = 60;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public float depth;
-		public float fieldOfView { get { return m_Fov; } set { m_Fov = value; } }
-		public float fov { get { return m_Fov; } set { m_Fov = value; } }
+		public float nearClipPlane = 0.3f;
+		public float fieldOfView { set { m_Fov = value; } }
+		public float fov { set { m_Fov = value; } }
 		public float aspect { get { return Screen.height == 0 ? 1 : (float)Screen.width / Screen.height; } }
-		public float pixelWidth { get { return Screen.width; } }
-		public float pixelHeight { get { return Screen.height; } }
 
 		/// <summary>The first enabled camera tagged "MainCamera" on an active scene object.</summary>
 		public static Camera main
@@ -37,13 +34,6 @@ namespace UnityEngine
 			return new Vector3(l.x / (z * t * aspect) * 0.5f + 0.5f, l.y / (z * t) * 0.5f + 0.5f, l.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-		public Vector3 ViewportToWorldPoint(Vector3 v)
-		{
-			float t = TanHalf;
-			Vector3 l = new Vector3((v.x * 2 - 1) * t * aspect * v.z, (v.y * 2 - 1) * t * v.z, v.z);
-			return transform.position + transform.rotation * l;
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
 		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
 		public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		public Ray ViewportPointToRay(Vector3 v)
@@ -59,7 +49,6 @@ namespace UnityEngine
 	{
 		[SerializeField] internal bool m_Enabled = true;
 		[SerializeField] bool m_IsTrigger;
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 		internal bool Usable { get { return m_Enabled && !m_Destroyed && m_GameObject.m_Active && m_GameObject.InScene; } }
 	}
@@ -120,9 +109,7 @@ namespace UnityEngine
 	{
 		internal Collider m_Collider;
 		public Vector3 point { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get { return m_Collider; } }
-		public Transform transform { get { return (object)m_Collider == null ? null : m_Collider.transform; } }
 	}
 
 	public static class Physics
@@ -140,12 +127,8 @@ namespace UnityEngine
 				float d;
 				if (b.Raycast(ray, distance, out d) && d < best) { best = d; any = true; hitInfo.m_Collider = b; }
 			}
-			if (any) { hitInfo.distance = best; hitInfo.point = ray.GetPoint(best); }
+			if (any) { hitInfo.point = ray.GetPoint(best); }
 			return any;
-		}
-		public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit h; return Raycast(ray, out h, distance, layerMask);
 		}
 	}
 }

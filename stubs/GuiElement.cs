@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the legacy screen elements GUITexture and GUIText. They are placed
 // by transform.position in viewport units (x,y; z is the draw order) plus pixels; while enabled the
 // frame loop has each draw one screen line named after its GameObject.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -27,11 +26,9 @@ namespace UnityEngine
 	public sealed class GUITexture : GUIElement
 	{
 		[SerializeField] Texture m_Texture;
-		[SerializeField] Color m_Color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		[SerializeField] Rect m_PixelInset;
 
 		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-		public Color color { get { return m_Color; } set { m_Color = value; } }
 		public Rect pixelInset { get { return m_PixelInset; } set { m_PixelInset = value; } }
 
 		// Unity's rule: viewport position times the screen, grown by localScale times the screen
@@ -59,17 +56,9 @@ namespace UnityEngine
 	public sealed class GUIText : GUIElement
 	{
 		[SerializeField] string m_Text = "";
-		[SerializeField] TextAnchor m_Anchor;
-		[SerializeField] TextAlignment m_Alignment;
-		[SerializeField] Vector2 m_PixelOffset;
-		[SerializeField] int m_FontSize;
 		Material m_Material;
 
-		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-		public TextAnchor anchor { get { return m_Anchor; } set { m_Anchor = value; } }
-		public TextAlignment alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-		public Vector2 pixelOffset { get { return m_PixelOffset; } set { m_PixelOffset = value; } }
-		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
+		public string text { set { m_Text = value ?? ""; } }
 
 		// The text's own material: its color is the text colour.
 		public Material material
@@ -79,16 +68,13 @@ namespace UnityEngine
 				if (m_Material == null) { m_Material = new Material(); m_Material.name = gameObject.name + ".material"; }
 				return m_Material;
 			}
-			set { m_Material = value; }
 		}
 
 		internal override void HostDraw()
 		{
 			Vector3 p = transform.position;
-			float x = p.x * Screen.width + m_PixelOffset.x, y = Screen.height - (p.y * Screen.height + m_PixelOffset.y);
+			float x = p.x * Screen.width, y = Screen.height - p.y * Screen.height;
 			Host.Draw("guitext " + gameObject.name + " [" + GUI.I(x) + "," + GUI.I(y) + "] " + GUI.Q(m_Text));
 		}
 	}
-
-	public enum TextAlignment { Left, Center, Right }
 }

@@ -47,11 +47,10 @@ namespace UnityEngine
 			return s;
 		}
 
-		public GUIStyle label { get { return GetStyle("label"); } set { Set("label", value); } }
-		public GUIStyle textField { get { return GetStyle("textfield"); } set { Set("textfield", value); } }
-		public GUIStyle toggle { get { return GetStyle("toggle"); } set { Set("toggle", value); } }
+		public GUIStyle label { get { return GetStyle("label"); } }
+		public GUIStyle textField { get { return GetStyle("textfield"); } }
+		public GUIStyle toggle { get { return GetStyle("toggle"); } }
 
-		void Set(string key, GUIStyle s) { if (s != null) m_Styles[key] = s; else m_Styles.Remove(key); }
 	}
 
 	public class GUIContent

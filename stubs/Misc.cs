@@ -26,26 +26,21 @@ namespace UnityEngine
 			name = source.name; color = source.color;
 			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 		}
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { set { SetTexture("_MainTex", value); } }
 		public void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
-		public Texture GetTexture(string propertyName) { Texture t; return m_Textures.TryGetValue(propertyName, out t) ? t : null; }
 	}
 
 	/// <summary>`material` makes (once) a copy of the shared material for this renderer, as Unity does.</summary>
 	public class Renderer : Component
 	{
-		[SerializeField] internal bool m_Enabled = true;
 		[SerializeField] internal Material[] m_Shared = new Material[1];
 		internal bool m_Instanced;
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public Material sharedMaterial { get { return m_Shared.Length > 0 ? m_Shared[0] : null; } set { if (m_Shared.Length == 0) m_Shared = new Material[1]; m_Shared[0] = value; } }
-		public Material[] sharedMaterials { get { return (Material[])m_Shared.Clone(); } set { m_Shared = (Material[])value.Clone(); } }
+		public bool enabled { set { } }
+		public Material sharedMaterial { get { return m_Shared.Length > 0 ? m_Shared[0] : null; } }
 		public Material material
 		{
 			get { Instance(); return sharedMaterial; }
-			set { sharedMaterial = value; m_Instanced = true; }
 		}
-		public Material[] materials { get { Instance(); return (Material[])m_Shared.Clone(); } set { m_Shared = (Material[])value.Clone(); m_Instanced = true; } }
 		void Instance()
 		{
 			if (m_Instanced) return;
@@ -61,10 +56,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Host.Log("Warning: " + message); }
 		public static void LogError(object message) { Host.Log("Error: " + message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public static class Screen
@@ -91,14 +83,10 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		internal int m_FingerId, m_TapCount;
 		internal Vector2 m_Position, m_Delta;
 		internal TouchPhase m_Phase;
-		public int fingerId { get { return m_FingerId; } }
 		public Vector2 position { get { return m_Position; } }
 		public Vector2 deltaPosition { get { return m_Delta; } }
-		public float deltaTime { get { return Time.Step; } }
-		public int tapCount { get { return m_TapCount; } }
 		public TouchPhase phase { get { return m_Phase; } }
 	}
 
@@ -118,7 +106,6 @@ namespace UnityEngine
 			if (s_Steps.Count == 0) { s_Touching = false; s_Held = false; s_Touch.m_Delta = Vector2.zero; return; }
 			Touch t = s_Steps.Dequeue();
 			t.m_Delta = t.m_Phase == TouchPhase.Began ? Vector2.zero : t.m_Position - s_Touch.m_Position;
-			t.m_TapCount = 1;
 			s_Touch = t; s_Touching = true;
 			s_MousePos = new Vector3(t.m_Position.x, t.m_Position.y, 0);
 			s_Down = t.m_Phase == TouchPhase.Began;
@@ -139,7 +126,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
 		public static bool anyKey { get { return s_Held; } }
-		public static bool anyKeyDown { get { return s_Down; } }
 		/// <summary>"Mouse X"/"Mouse Y": this frame's pointer move in pixels times Unity's default sensitivity 0.1.</summary>
 		public static float GetAxis(string axisName)
 		{
@@ -159,7 +145,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return s_DataPath; } }
 		/// <summary>Not a phone: the headless player reports a desktop platform.</summary>
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; }
 		public static void LoadLevel(string name) { Engine.s_PendingLevel = name ?? ""; }
 		public static void LoadLevel(int index)
@@ -183,9 +168,6 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}

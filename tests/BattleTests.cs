@@ -61,6 +61,7 @@ public class BattleTests : IDisposable
 	public void TheTowersKillAnEnemyAndThePlayerGainsMeatAndScore()
 	{
 		Play.Boot(scene: "SP_1");
+		Object.Destroy(Object.FindObjectOfType(typeof(Tutorial)));	// its hints pause the battle (WindowTests)
 		Assert.True(Until(() => Object.FindObjectOfType(typeof(ThrowObject)) != null, 15));
 		ActionBase hit = null;
 		Assert.True(Until(() => (hit = Enemies().FirstOrDefault(e => e.m_Life < e.m_MaxLife)) != null, 1));
@@ -89,6 +90,7 @@ public class BattleTests : IDisposable
 	public void FinishWhenEveryWaveIsBeaten()
 	{
 		Play.Boot(scene: "SP_1");
+		Object.Destroy(Object.FindObjectOfType(typeof(Tutorial)));	// its hints pause the battle (WindowTests)
 		Assert.True(Until(() => GameManager.IsState(GameManager.FINISH.Instance), 90));
 		Assert.True(Pc.m_Life > 0);
 		int meat = Pc.m_Meat, score = int.Parse(Hud(52));
