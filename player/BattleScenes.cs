@@ -104,8 +104,7 @@ static partial class Scenes
 		fin.m_FadeInObj = fade;
 		gm.m_LevelFinishWindow = fin.gameObject;
 		BonusWindow bonus = Make.Prefab("BonusWindow", typeof(BonusWindow)).GetComponent<BonusWindow>();
-		bonus.m_TreasureButton = Button("Button Treasure", 0, 1, 128, 128);
-		bonus.m_TreasureButton.GetComponent<GUIButton>().m_CenterAlign = false;	// placed by its corner
+		bonus.m_TreasureButton = Button("Button Treasure", 0, 1, 128, 128, false);
 		bonus.m_LevelFinishWindow = fin.gameObject;
 		bonus.m_WindowImage = Make.Tex("BonusWindow.m_WindowImage", 600, 450);
 		bonus.m_ItemIcons = Make.Texs("BonusWindow.m_ItemIcons", 35, 128, 128);
@@ -140,12 +139,8 @@ static partial class Scenes
 		pc.m_RayLayer_Ground = 1 << GroundLayer;
 		pc.m_RayLayer_Character = 1 << GuardLayer;
 		pc.m_RayLayer_Enemy = 1 << EnemyLayer;
-		pc.m_Icons = Make.Texs("PlayerController.m_Icons", 5, 32, 32);
 		pc.m_CharacterInfo = Make.Texs("PlayerController.m_CharacterInfo", 26, 256, 128);
-		pc.m_ToolbarImageObj = Make.Tex("PlayerController.m_ToolbarImageObj", 100, 768);
-		GNumber number = Make.Prefab("Number", typeof(GNumber)).GetComponent<GNumber>();
-		number.m_numTexs = Make.Texs("GNumber.m_numTexs", 12, 20, 28);
-		pc.m_NumberObject = number.gameObject;
+		Toolbar(pc, 20, 28);
 		pc.m_ScreenButtonObjs = new[] { Button("Button Pause", 0, 4, 64, 64), Button("Button x2", 1, 4, 64, 64), Button("Button Camera", 2, 4, 64, 64), Button("Button Freeze", 4, 4, 64, 64) };
 		Units(pc);
 		// The soldiers (not the pets, the dancer or the heroes) fall asleep at night.
@@ -160,8 +155,7 @@ static partial class Scenes
 		{
 			pc.m_ForcePlayMode = true;
 			pc.m_ActivGuardItem = s_LuckLoadouts[level / 8];
-			pc.m_SmallGameButtonPrefabs = new[] { Button("Button Roulette", 0, 1, 40, 700) };
-			pc.m_SmallGameButtonPrefabs[0].GetComponent<GUIButton>().m_CenterAlign = false;
+			pc.m_SmallGameButtonPrefabs = new[] { Button("Button Roulette", 0, 1, 40, 700, false) };
 			pc.m_SmallGameTexturePrefab = Make.Tex("Roulette marker", 40, 40);
 		}
 		if (level == 1)
@@ -232,11 +226,7 @@ static partial class Scenes
 		string name = kind.ToString();
 		bool dragon = name.StartsWith("Dragon"), fly = name.StartsWith("Fly") || kind == EnemySpawner.SPAWN_ENEMY.Boss3;
 		GameObject p = Make.Prefab("Enemy " + name, typeof(AudioSource), dragon ? typeof(Dragon) : fly ? typeof(FlyEnemy) : typeof(BasicEnemy), typeof(BoxCollider));
-		p.tag = "Enemy";
-		p.layer = EnemyLayer;
-		BoxCollider box = p.GetComponent<BoxCollider>();
-		box.size = new Vector3(0.8f, 1.5f, 0.8f);
-		box.center = new Vector3(0, 0.75f, 0);
+		Solid(p, "Enemy", EnemyLayer, 1.5f);
 		ActionBase a = p.GetComponent<ActionBase>();
 		a.m_fly = fly;
 		a.m_enemyID = dragon ? ActionBase.EnemyID.Dragon : (ActionBase.EnemyID)Enum.Parse(typeof(ActionBase.EnemyID), name, true);

@@ -20,7 +20,29 @@ static partial class Scenes
 		new[] { ID.DragonWarrior, ID.Dark, ID.LongRange, ID.Sparkle, ID.Stone, ID.Bomb, ID.Box, ID.TimeStop },
 	};
 
-	/// <summary>Sets the PlayerController's loadout, its unit and item prefabs and the prefabs of placing.</summary>
+	/// <summary>What the battle's toolbar and the map's loadout share: the icons, the bar's picture, the
+	/// number prefab with glyphs of the given size, the placing light and one button per item (ItemMapID order).</summary>
+	static void Toolbar(PlayerController pc, int glyphWidth, int glyphHeight)
+	{
+		pc.m_Icons = Make.Texs("PlayerController.m_Icons", 5, 32, 32);
+		pc.m_ToolbarImageObj = Make.Tex("PlayerController.m_ToolbarImageObj", 100, 768);
+		GNumber number = Make.Prefab("Number", typeof(GNumber)).GetComponent<GNumber>();
+		number.m_numTexs = Make.Texs("GNumber.m_numTexs", 12, glyphWidth, glyphHeight);
+		pc.m_NumberObject = number.gameObject;
+		pc.m_ShowLightPrefab = Make.Child(Make.Prefab("ShowLight"), "Light", typeof(Renderer)).transform.parent;
+		pc.m_ButtonPrefabs = new GameObject[20];
+		for (int i = 0; i < 20; i++)
+		{
+			ID id = (ID)i;
+			GUIButtonItem b = Make.Prefab("Item " + id, typeof(GUITexture), typeof(GUIButtonItem)).GetComponent<GUIButtonItem>();
+			b.m_ItemID = id;
+			b.m_ButtonSkin = Make.Texs("Item " + id + ".m_ButtonSkin", 4, 80, 81);
+			pc.m_ButtonPrefabs[i] = b.gameObject;
+		}
+	}
+
+	/// <summary>Sets the PlayerController's loadout, the item buttons' battle fields, its unit and item prefabs
+	/// and the prefabs of placing.</summary>
 	static void Units(PlayerController pc)
 	{
 		pc.m_ActivGuardItem = s_Loadouts[(GameManager.LevelNum + 1) % 3];
@@ -29,23 +51,17 @@ static partial class Scenes
 		pc.m_AttackArrowObj = Fx("AttackArrow", typeof(PlayerArrow)).gameObject;
 		pc.m_AttackArrowObj.GetComponent<PlayerArrow>().TYPEID = 1;
 		pc.m_AddMeatObj = Make.Prefab("AddMeat", typeof(GHint));
-		pc.m_ShowLightPrefab = Make.Child(Make.Prefab("ShowLight"), "Light", typeof(Renderer)).transform.parent;
 		pc.m_ShowAreaPrefab = Fx("ShowArea");
 
 		GNumber cost = Make.Prefab("CostNumber", typeof(GNumber)).GetComponent<GNumber>();
 		cost.m_numTexs = Make.Texs("CostNumber.m_numTexs", 12, 12, 16);
 		Transform area = Fx("AttackArea");
-		pc.m_ButtonPrefabs = new GameObject[20];
 		for (int i = 0; i < 20; i++)
 		{
-			ID id = (ID)i;
-			GUIButtonItem b = Make.Prefab("Item " + id, typeof(GUITexture), typeof(GUIButtonItem)).GetComponent<GUIButtonItem>();
-			b.m_ItemID = id;
-			b.m_ButtonSkin = Make.Texs("Item " + id + ".m_ButtonSkin", 4, 80, 81);
+			GUIButtonItem b = pc.m_ButtonPrefabs[i].GetComponent<GUIButtonItem>();
 			b.m_NumberObj = cost.gameObject;
 			b.m_CanFreeze = i != 15 && i != 16;
 			b.m_Creationtype = i == 18 ? CT.Attack : i <= 5 || i >= 17 ? CT.Guard : i <= 8 ? CT.Animal : i <= 14 ? CT.Attack : CT.NULL;
-			pc.m_ButtonPrefabs[i] = b.gameObject;
 		}
 
 		// The guards: (button, class, cost, upgrade costs, attack type, range, power, attacks a second).
@@ -93,11 +109,6 @@ static partial class Scenes
 		dark.m_UpgradeCost = new[] { 0 };
 		dark.m_UpgradModelPrefabs = new Transform[0];
 		foreach (ActionBase a in new ActionBase[] { archer, melee, tamer, spear, dancer, giant, dragon, dark }) a.m_AttackAreaPrefab = area;
-		foreach (GameObject b in pc.m_ButtonPrefabs)
-		{
-			GUIButtonItem item = b.GetComponent<GUIButtonItem>();
-			if (item.m_GuardPrefab != null) item.m_Cost = item.m_GuardPrefab.GetComponent<ActionBase>().m_Cost;
-		}
 
 		// The attack items: (button, class, cost, trigger size or 0 for none).
 		FallObject stone = Item<FallObject>(pc, ID.Stone, 20, 0.8f);
@@ -146,11 +157,7 @@ static partial class Scenes
 		bool air, bool water, string bones = null) where T : ActionBase
 	{
 		GameObject g = Make.Prefab(id.ToString(), typeof(T), typeof(BoxCollider));
-		g.tag = "Guards";
-		g.layer = GuardLayer;
-		BoxCollider box = g.GetComponent<BoxCollider>();
-		box.size = new Vector3(0.8f, 2, 0.8f);
-		box.center = new Vector3(0, 1, 0);
+		Solid(g, "Guards", GuardLayer, 2);
 		T a = g.GetComponent<T>();
 		a.m_SoldierType = id;
 		a.m_Cost = cost;
@@ -166,8 +173,20 @@ static partial class Scenes
 		a.m_AttackPossible.Water = water;
 		a.m_MeshPrefab = Body(id + " model", bones);
 		a.m_UpgradModelPrefabs = new[] { a.m_MeshPrefab, Body(id + " model Lv2", bones), Body(id + " model Lv3", bones) };
-		pc.m_ButtonPrefabs[(int)id].GetComponent<GUIButtonItem>().m_GuardPrefab = g;
+		GUIButtonItem b = pc.m_ButtonPrefabs[(int)id].GetComponent<GUIButtonItem>();
+		b.m_GuardPrefab = g;
+		b.m_Cost = cost;
 		return a;
+	}
+
+	/// <summary>A unit's tag and layer, and its collider, 0.8 wide, standing on the ground.</summary>
+	static void Solid(GameObject g, string tag, int layer, float height)
+	{
+		g.tag = tag;
+		g.layer = layer;
+		BoxCollider box = g.GetComponent<BoxCollider>();
+		box.size = new Vector3(0.8f, height, 0.8f);
+		box.center = new Vector3(0, height / 2, 0);
 	}
 
 	/// <summary>An attack item prefab (AudioSource for its sound, a model) with a trigger of the given size.</summary>

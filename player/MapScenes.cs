@@ -47,11 +47,7 @@ static partial class Scenes
 		string[] menu = { "Shop", "Army", "Animals", "Achievements", "Home", "Buy Shells", "Buy Pass" };
 		int[] ids = { 0, 1, 2, 3, 4, 10, 11 };
 		m.m_MenuButtonPrefabs = new GameObject[menu.Length];
-		for (int i = 0; i < menu.Length; i++)
-		{
-			m.m_MenuButtonPrefabs[i] = Button("Button " + menu[i], ids[i], 4, 100, i < 5 ? 100 : 70);
-			m.m_MenuButtonPrefabs[i].GetComponent<GUIButton>().m_CenterAlign = false;
-		}
+		for (int i = 0; i < menu.Length; i++) m.m_MenuButtonPrefabs[i] = Button("Button " + menu[i], ids[i], 4, 100, i < 5 ? 100 : 70, false);
 		m.m_ConfirmButtons = new[] { Button("Button Back", 0, 4, 80, 80), Button("Button Start", 1, 4, 80, 80) };
 		m.m_PlayerController = LoadoutController();
 		SoundPlayer music = Make.Prefab("MapMusic", typeof(AudioSource), typeof(SoundPlayer)).GetComponent<SoundPlayer>();
@@ -85,33 +81,17 @@ static partial class Scenes
 		}
 	}
 
-	/// <summary>The PlayerController prefab the map instantiates for the loadout: the toolbar's
-	/// slots, the item library and one button per item (ItemMapID order).</summary>
+	/// <summary>The PlayerController prefab the map instantiates for the loadout: the toolbar (Toolbar)
+	/// and the item library.</summary>
 	static GameObject LoadoutController()
 	{
 		PlayerController pc = Make.Prefab("PlayerController", typeof(PlayerController)).GetComponent<PlayerController>();
 		pc.m_State = PlayerController.StateID.Edit;
-		pc.m_Icons = Make.Texs("PlayerController.m_Icons", 5, 32, 32);
-		pc.m_ToolbarImageObj = Make.Tex("PlayerController.m_ToolbarImageObj", 100, 768);
+		Toolbar(pc, 16, 24);
 		pc.m_ItemBoxEmptyPrefab = Make.Tex("PlayerController.m_ItemBoxEmptyPrefab", 80, 81);
 		pc.m_ItemLibBackgroundLock = Make.Tex("PlayerController.m_ItemLibBackgroundLock", 80, 81);
 		pc.m_ItemLibImage = Make.Tex("PlayerController.m_ItemLibImage", 700, 400);
-		GNumber n = Make.Prefab("Number", typeof(GNumber)).GetComponent<GNumber>();
-		n.m_numTexs = Make.Texs("GNumber.m_numTexs", 12, 16, 24);
-		pc.m_NumberObject = n.gameObject;
-		GameObject light = Make.Prefab("ShowLight");
-		Make.Child(light, "Light", typeof(Renderer));
-		pc.m_ShowLightPrefab = light.transform;
 		pc.m_ShowAreaPrefab = Make.Prefab("ShowArea", typeof(Renderer)).transform;
-		pc.m_ButtonPrefabs = new GameObject[20];
-		for (int i = 0; i < 20; i++)
-		{
-			string name = "Item " + (GameData.ItemMapID)i;
-			GUIButtonItem b = Make.Prefab(name, typeof(GUITexture), typeof(GUIButtonItem)).GetComponent<GUIButtonItem>();
-			b.m_ItemID = (GameData.ItemMapID)i;
-			b.m_ButtonSkin = Make.Texs(name + ".m_ButtonSkin", 4, 80, 81);
-			pc.m_ButtonPrefabs[i] = b.gameObject;
-		}
 		return pc.gameObject;
 	}
 

@@ -10,13 +10,14 @@ static partial class Scenes
 		return cam;
 	}
 
-	/// <summary>A GUIButton prefab: a GUITexture with the button's skins by StateID.</summary>
-	static GameObject Button(string name, int id, int skins = 4, int width = 200, int height = 60)
+	/// <summary>A GUIButton prefab: a GUITexture with the button's skins by StateID, placed by its centre
+	/// (or, with center false, by its bottom-left corner).</summary>
+	static GameObject Button(string name, int id, int skins = 4, int width = 200, int height = 60, bool center = true)
 	{
 		GameObject p = Make.Prefab(name, typeof(GUITexture), typeof(GUIButton));
 		GUIButton b = p.GetComponent<GUIButton>();
 		b.m_ID = id;
-		b.m_CenterAlign = true;
+		b.m_CenterAlign = center;
 		b.m_ButtonSkin = Make.Texs(name + ".m_ButtonSkin", skins, width, height);
 		return p;
 	}

@@ -1,5 +1,5 @@
 // The start: does the host's part of the engine. It owns the scene list, builds each scene when it
-// is loaded (Scenes.cs), fills missing art with named placeholders (Build.cs), runs frames and reads
+// is loaded (Scenes.cs), fills missing art with named placeholders (Make.cs), runs frames and reads
 // typed commands from standard input, one a line, until `quit` or the end of input.
 using System;
 using System.IO;

@@ -2,6 +2,7 @@
 // and of the two camps, SoldierCamp and MonsterCamp (a stand for each unit, the return button and
 // the info window).
 using UnityEngine;
+using A = ActorInfoWindow.ActorID;
 
 static partial class Scenes
 {
@@ -30,42 +31,33 @@ static partial class Scenes
 			item.m_cost = s_ShopCosts[i];
 			s.m_ItemPrefabs[i] = item.gameObject;
 		}
-		s.m_ShopButtons = new[] { Button("Button Buy", 1, 4, 160, 50), Button("Button Exit", 4, 4, 80, 80) };
-		foreach (GameObject b in s.m_ShopButtons) b.GetComponent<GUIButton>().m_CenterAlign = false;
+		s.m_ShopButtons = new[] { Button("Button Buy", 1, 4, 160, 50, false), Button("Button Exit", 4, 4, 80, 80, false) };
 		s.m_InAppWindowObj = HelpWindow<Purchase>("InAppWindow", 430, false);
 		s.m_InAppWindowObj.GetComponent<HelpWindow>().m_HelpDataPrefab.GetComponent<Purchase>().m_Waitings = new Texture[12];
 		s.m_FadeImage = Fade("FadeImage");
 	}
 
 	// The units of each camp with the unlock level that opens its stand (the level whose reward it is).
-	static readonly object[] s_Soldiers =
+	static readonly (A id, int level)[] s_Soldiers =
 	{
-		ActorInfoWindow.ActorID.Melee, 0, ActorInfoWindow.ActorID.LongRange, 0, ActorInfoWindow.ActorID.BeastMaster, 1,
-		ActorInfoWindow.ActorID.Wolf, 2, ActorInfoWindow.ActorID.Stone, 4, ActorInfoWindow.ActorID.Bomb, 6,
-		ActorInfoWindow.ActorID.Spear, 9, ActorInfoWindow.ActorID.Box, 10, ActorInfoWindow.ActorID.Frog, 11,
-		ActorInfoWindow.ActorID.Wizard, 16, ActorInfoWindow.ActorID.Fly, 17, ActorInfoWindow.ActorID.Trap_Land, 19,
-		ActorInfoWindow.ActorID.Poision, 21, ActorInfoWindow.ActorID.Giant, 24, ActorInfoWindow.ActorID.TimeStop, 25,
-		ActorInfoWindow.ActorID.CUP, 32, ActorInfoWindow.ActorID.DragonWarrior, 33, ActorInfoWindow.ActorID.Spark, 33,
-		ActorInfoWindow.ActorID.Dark, 43,
+		(A.Melee, 0), (A.LongRange, 0), (A.BeastMaster, 1), (A.Wolf, 2), (A.Stone, 4), (A.Bomb, 6), (A.Spear, 9), (A.Box, 10),
+		(A.Frog, 11), (A.Wizard, 16), (A.Fly, 17), (A.Trap_Land, 19), (A.Poision, 21), (A.Giant, 24), (A.TimeStop, 25),
+		(A.CUP, 32), (A.DragonWarrior, 33), (A.Spark, 33), (A.Dark, 43),
 	};
 
-	static readonly object[] s_Monsters =
+	static readonly (A id, int level)[] s_Monsters =
 	{
-		ActorInfoWindow.ActorID.Monster1_1, 0, ActorInfoWindow.ActorID.Monster1_2, 0, ActorInfoWindow.ActorID.Fly1, 1,
-		ActorInfoWindow.ActorID.Monster1_3, 2, ActorInfoWindow.ActorID.Monster1_4, 4, ActorInfoWindow.ActorID.Monster1_5, 5,
-		ActorInfoWindow.ActorID.Monster2_1, 6, ActorInfoWindow.ActorID.Fly2, 7, ActorInfoWindow.ActorID.Monster2_2, 8,
-		ActorInfoWindow.ActorID.Monster2_3, 10, ActorInfoWindow.ActorID.Fly3, 11, ActorInfoWindow.ActorID.Monster2_4, 12,
-		ActorInfoWindow.ActorID.Monster3_1, 14, ActorInfoWindow.ActorID.Monster2_5, 15, ActorInfoWindow.ActorID.Fly4, 17,
-		ActorInfoWindow.ActorID.FrogKing, 18, ActorInfoWindow.ActorID.Monster3_2, 20, ActorInfoWindow.ActorID.Fly5, 22,
-		ActorInfoWindow.ActorID.FlyDrgonKing, 24, ActorInfoWindow.ActorID.Monster3_3, 28, ActorInfoWindow.ActorID.Monster3_4, 33,
-		ActorInfoWindow.ActorID.Monster_SmallDragon, 33, ActorInfoWindow.ActorID.ChineseDragon, 33,
+		(A.Monster1_1, 0), (A.Monster1_2, 0), (A.Fly1, 1), (A.Monster1_3, 2), (A.Monster1_4, 4), (A.Monster1_5, 5),
+		(A.Monster2_1, 6), (A.Fly2, 7), (A.Monster2_2, 8), (A.Monster2_3, 10), (A.Fly3, 11), (A.Monster2_4, 12),
+		(A.Monster3_1, 14), (A.Monster2_5, 15), (A.Fly4, 17), (A.FrogKing, 18), (A.Monster3_2, 20), (A.Fly5, 22),
+		(A.FlyDrgonKing, 24), (A.Monster3_3, 28), (A.Monster3_4, 33), (A.Monster_SmallDragon, 33), (A.ChineseDragon, 33),
 	};
 
 	static void SoldierCamp() { Camp("SoldierCamp", s_Soldiers); }
 	static void MonsterCamp() { Camp("MonsterCamp", s_Monsters); }
 
 	/// <summary>A camp: the camera looking down on rows of 8 stands on the ground (y = 0, z = 0, 2.5, 5).</summary>
-	static void Camp(string scene, object[] units)
+	static void Camp(string scene, (A id, int level)[] units)
 	{
 		GameObject cam = Camera();
 		cam.transform.position = new Vector3(0, 7, -9);
@@ -75,12 +67,11 @@ static partial class Scenes
 		m.m_FadeIn = Fade("FadeIn");
 		m.m_RayLayer = 1 << StandLayer;
 		m.m_InfoWindow = Window<ActorInfoWindow>("ActorInfoWindow", 450).gameObject;
-		m.m_SmallButtons = new[] { Button("Button Return", 0, 4, 80, 80) };
-		m.m_SmallButtons[0].GetComponent<GUIButton>().m_CenterAlign = false;
+		m.m_SmallButtons = new[] { Button("Button Return", 0, 4, 80, 80, false) };
 		GameObject box = Make.Prefab("Locked Box", typeof(Renderer));
-		for (int i = 0; i < units.Length / 2; i++)
+		for (int i = 0; i < units.Length; i++)
 		{
-			ActorInfoWindow.ActorID id = (ActorInfoWindow.ActorID)units[2 * i];
+			A id = units[i].id;
 			GameObject mesh = Make.Prefab(id + " model", typeof(Animation), typeof(Renderer));
 			mesh.GetComponent<Animation>().AddClip("idle1", 1, true);
 			GameObject stand = Make.Obj("Stand " + id, typeof(BoxCollider), typeof(SoliderData));
@@ -92,7 +83,7 @@ static partial class Scenes
 			d.m_mesh = mesh;
 			d.m_Box = box;
 			d.m_actorID = id;
-			d.m_KeyLevel = (int)units[2 * i + 1];
+			d.m_KeyLevel = units[i].level;
 		}
 	}
 }

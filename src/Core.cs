@@ -43,16 +43,11 @@ public static class Core
 		return delta;
 	}
 	
-	public static GameObject CreateGUITexture(Texture tex, float scale)
-	{
-		return CreateGUITexture(tex, scale, false);
-	}
-	
 	/// <summary>
 	/// A new object with a GUITexture of tex at scale, anchored at its bottom-left corner (or its
 	/// centre); the caller sets transform.position in viewport units.
 	/// </summary>
-	public static GameObject CreateGUITexture(Texture tex, float scale, bool center)
+	public static GameObject CreateGUITexture(Texture tex, float scale, bool center = false)
 	{
 		GameObject go = new GameObject(tex != null ? tex.name : "GUITexture");
 		GUITexture gui = go.AddComponent<GUITexture>();

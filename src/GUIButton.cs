@@ -319,10 +319,7 @@ public class GUIButton : MonoBehaviour
 	{
 		if(m_TimerTexture != null)
 			return;
-		Texture tex = m_TimerSkin;
-		if(tex == null && m_ButtonSkin != null && m_ButtonSkin.Length > 0)
-			tex = m_ButtonSkin[m_ButtonSkin.Length > (int)StateID.INACTIV ? (int)StateID.INACTIV : 0];
-		m_TimerTexture = Core.CreateGUITexture(tex, m_Scale).GetComponent<GUITexture>();
+		m_TimerTexture = Core.CreateGUITexture(m_TimerSkin, m_Scale).GetComponent<GUITexture>();
 		m_TimerTexture.gameObject.name = gameObject.name + " timer";
 		m_TimerTexture.enabled = false;
 		UpdateTimerSkin();

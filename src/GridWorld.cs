@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace GridWorld
@@ -18,8 +19,8 @@ namespace GridWorld
 		internal int[]		m_Walk;		// units walking over it: they block placing, not paths
 
 		// Search scratch, shared by the finders of this map (one search runs at a time).
-		float[]				m_G;
-		int[]				m_From;
+		internal float[]	m_G;		// path cost and previous cell of the last search
+		internal int[]		m_From;
 		int[]				m_Seen;
 		int[]				m_Done;
 		int					m_SearchID;
@@ -89,24 +90,26 @@ namespace GridWorld
 				Mark(c, size, null, movespeed > 0 ? m_Walk : m_Stand, 1);
 		}
 
+		// The cells of the footprint of size around cell c (as in SetBlock), -1 for those off the map.
+		IEnumerable<int> Footprint(int c, int size)
+		{
+			int cx = c % m_SizeX, cz = c / m_SizeX, lo = size <= 1 ? 0 : -(size - 1) / 2, hi = size <= 1 ? 0 : size / 2;
+			for (int i = cx + lo; i <= cx + hi; i++)
+				for (int j = cz + lo; j <= cz + hi; j++)
+					yield return Cell(i, j);
+		}
+
 		// Sets flags or adds delta to counts over the footprint of size around cell c.
 		internal void Mark(int c, int size, bool[] flags, int[] counts, int delta)
 		{
-			int cx = c % m_SizeX, cz = c / m_SizeX, lo = -(size - 1) / 2, hi = size / 2;
-			if (size <= 1)
-				lo = hi = 0;
-			for (int i = cx + lo; i <= cx + hi; i++)
+			foreach (int k in Footprint(c, size))
 			{
-				for (int j = cz + lo; j <= cz + hi; j++)
-				{
-					int k = Cell(i, j);
-					if (k < 0)
-						continue;
-					if (flags != null)
-						flags[k] = true;
-					else
-						counts[k] += delta;
-				}
+				if (k < 0)
+					continue;
+				if (flags != null)
+					flags[k] = true;
+				else
+					counts[k] += delta;
 			}
 		}
 
@@ -126,16 +129,9 @@ namespace GridWorld
 			int c = Cell(x, z);
 			if (c < 0)
 				return true;
-			int cx = c % m_SizeX, cz = c / m_SizeX, lo = size <= 1 ? 0 : -(size - 1) / 2, hi = size <= 1 ? 0 : size / 2;
-			for (int i = cx + lo; i <= cx + hi; i++)
-			{
-				for (int j = cz + lo; j <= cz + hi; j++)
-				{
-					int k = Cell(i, j);
-					if (k < 0 || m_Static[k] || m_Stand[k] > 0 || m_Walk[k] > 0)
-						return true;
-				}
-			}
+			foreach (int k in Footprint(c, size))
+				if (k < 0 || m_Static[k] || m_Stand[k] > 0 || m_Walk[k] > 0)
+					return true;
 			return false;
 		}
 
@@ -149,16 +145,6 @@ namespace GridWorld
 			pos[0] = (int)x + 0.5f;
 			pos[1] = 0;
 			pos[2] = (int)z + 0.5f;
-		}
-
-		internal float GetCost(int c)
-		{
-			return m_G[c];
-		}
-
-		internal int GetParent(int c)
-		{
-			return m_From[c];
 		}
 
 		// Octile distance between two cells.
@@ -401,12 +387,12 @@ namespace GridWorld
 			if (r < 0)
 				return false;
 			int n = 1;
-			for (int c = r; m_Map.GetParent(c) != s && c != s; c = m_Map.GetParent(c))
+			for (int c = r; m_Map.m_From[c] != s && c != s; c = m_Map.m_From[c])
 				n++;
 			if (m_Nodes.Length < n * 2)
 				m_Nodes = new float[n * 2];
 			int k = n - 1;
-			for (int c = r; k >= 0; c = m_Map.GetParent(c), k--)
+			for (int c = r; k >= 0; c = m_Map.m_From[c], k--)
 			{
 				m_Nodes[k * 2] = c % m_Map.m_SizeX + 0.5f;
 				m_Nodes[k * 2 + 1] = c / m_Map.m_SizeX + 0.5f;
@@ -433,7 +419,7 @@ namespace GridWorld
 			int r = m_Map.Search(this, s, g, maxNodes, true, true, false);
 			if (r < 0)
 				return -1;
-			return System.Math.Max(m_Map.GetCost(r) + m_Map.Distance(r, g), 0.01f);
+			return System.Math.Max(m_Map.m_G[r] + m_Map.Distance(r, g), 0.01f);
 		}
 
 		/// <summary>

@@ -51,14 +51,14 @@ namespace Webman
 		
 		public void WriteShort(short value)
 		{
-			Put((byte)value);
-			Put((byte)(value >> 8));
+			m_Data.Add((byte)value);
+			m_Data.Add((byte)(value >> 8));
 		}
 		
 		public void WriteInt(int value)
 		{
 			for(int i = 0; i < 4; i++)
-				Put((byte)(value >> (8*i)));
+				m_Data.Add((byte)(value >> (8*i)));
 		}
 		
 		public void WriteFloat(float value)
@@ -68,15 +68,14 @@ namespace Webman
 		
 		public void WriteByte(byte value)
 		{
-			Put(value);
+			m_Data.Add(value);
 		}
 		
 		public void WriteString(string value)
 		{
 			byte[] bytes = Encoding.UTF8.GetBytes(value == null ? string.Empty : value);
 			WriteInt(bytes.Length);
-			for(int i = 0; i < bytes.Length; i++)
-				Put(bytes[i]);
+			m_Data.AddRange(bytes);
 		}
 		
 		public void EndWrite()
@@ -167,11 +166,6 @@ namespace Webman
 				return true;
 			m_Valid = false;
 			return false;
-		}
-		
-		private void Put(byte value)
-		{
-			m_Data.Add(value);
 		}
 		
 		private void SetKey(string key)

@@ -50,13 +50,7 @@ namespace UnityEngine
 		float m_LastTime = -1;
 
 		/// <summary>Stand-in extra (Unity 3 has no AnimationClip here): the model has a clip of this name.</summary>
-		public void AddClip(string name, float length, bool loop)
-		{
-			int i = m_ClipNames.IndexOf(name);
-			if (i < 0) { m_ClipNames.Add(name); m_ClipLengths.Add(length); m_ClipLoops.Add(loop); }
-			else { m_ClipLengths[i] = length; m_ClipLoops[i] = loop; }
-			m_States[name] = new AnimationState(length, loop) { m_Owner = this };
-		}
+		public void AddClip(string name, float length, bool loop) { m_ClipNames.Add(name); m_ClipLengths.Add(length); m_ClipLoops.Add(loop); }
 
 		// Null when the model lacks the clip.
 		public AnimationState this[string name] { get { return State(name); } }

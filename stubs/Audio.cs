@@ -5,11 +5,7 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		float m_Length = 10f;
-
-		public AudioClip() { }
-
-		public float length { get { return m_Length; } }
+		public float length { get { return 10f; } }
 	}
 
 	public sealed class AudioSource : Behaviour

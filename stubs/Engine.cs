@@ -238,11 +238,7 @@ namespace UnityEngine
 			Application.s_Level = Array.IndexOf(Host.Scenes ?? new string[0], name);
 			s_Made.Clear();
 			s_Building = true;
-			try
-			{
-				Host.SceneEmpty = Host.Builder == null || !Host.Builder(name);
-				if (Host.OnSceneBuilt != null) foreach (GameObject go in s_Made.ToArray()) if (!go.m_Destroyed) Host.OnSceneBuilt(go);
-			}
+			try { Host.SceneEmpty = Host.Builder == null || !Host.Builder(name); }
 			finally { s_Building = false; }
 			List<Component> made = new List<Component>();
 			foreach (GameObject go in s_Made) if (!go.m_Destroyed) made.AddRange(go.m_Components);

@@ -13,13 +13,12 @@ namespace UnityEngine
 		int m_Layer;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, true) { }
-		internal GameObject(string name, bool register)
+		public GameObject(string name)
 		{
 			m_Name = name;
 			m_Transform = new Transform { m_GameObject = this };
 			m_Components.Add(m_Transform);
-			if (register) Engine.Register(this);
+			Engine.Register(this);
 		}
 
 		public override string name { get { return m_Name; } set { m_Name = value; } }
@@ -76,17 +75,17 @@ namespace UnityEngine
 			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : null;
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		/// <summary>This object's and its children's, active objects only.</summary>
+		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			List<T> r = new List<T>();
-			Collect(this, r, includeInactive);
+			Collect(this, r);
 			return r.ToArray();
 		}
-		static void Collect<T>(GameObject go, List<T> r, bool inactive) where T : Component
+		static void Collect<T>(GameObject go, List<T> r) where T : Component
 		{
-			if (go.m_Active || inactive) foreach (Component c in go.m_Components) if (!c.m_Destroyed && c is T t) r.Add(t);
-			foreach (Transform ch in go.m_Transform.m_Children) Collect(ch.m_GameObject, r, inactive);
+			if (go.m_Active) foreach (Component c in go.m_Components) if (!c.m_Destroyed && c is T t) r.Add(t);
+			foreach (Transform ch in go.m_Transform.m_Children) Collect(ch.m_GameObject, r);
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }

@@ -14,8 +14,6 @@ namespace UnityEngine
 		public static bool Quitting;
 		public static List<string> LogLines = new List<string>();
 		public static Action<string> LogSink;
-		/// <summary>Called for each GameObject made by a scene build (scene objects and prefabs), after the builder, before Awake.</summary>
-		public static Action<GameObject> OnSceneBuilt;
 
 		internal static List<string> s_Lines = new List<string>();
 		static string s_Typed = "";

@@ -3,33 +3,14 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Play;
 
 /// <summary>Job 9 through the player's battle scene (1024x768): three waves of level+1 enemies walk
 /// from the spawner at cell (0,1) to the home at (9,1); the home's two towers fire back.</summary>
 public class BattleTests : IDisposable
 {
 	// No script of the scene threw on the way.
-	public void Dispose() { Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception in")); }
-
-	static PlayerController Pc { get { return PlayerController.Inst; } }
-
-	// Runs frames until done() or `seconds` of frame time have passed.
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int n = (int)(seconds * 30); n > 0 && !done(); n--) Host.Frame();
-		return done();
-	}
-
-	// The HUD number as its glyphs read, left to right, from screen x0: score 52, wave 303, life 559, meat 754.
-	static string Hud(int x0)
-	{
-		const string glyph = "guitexture Number(Clone)[";
-		return new string(Host.ScreenText().Split('\n').Where(l => l.StartsWith(glyph) && l.Contains(",7,"))
-			.Select(l => (x: int.Parse(l.Substring(glyph.Length + 4).Split(',')[0]), c: l[glyph.Length]))
-			.Where(g => g.x >= x0 && g.x < x0 + 150).OrderBy(g => g.x).Select(g => g.c).ToArray());
-	}
-
-	static ActionBase[] Enemies() { return Object.FindObjectsOfType(typeof(ActionBase)).Cast<ActionBase>().Where(a => a.tag == "Enemy").ToArray(); }
+	public void Dispose() { NoException(); }
 
 	[Fact]
 	public void AWaveWalksToTheHomeAndHurtsIt()

@@ -2,24 +2,19 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>Jobs 5-7, 19-21 and 23 through the WorldMap scene (1024x768; taps in top-left pixels).</summary>
 public class MapTests : IDisposable
 {
 	// No script of the map's scenes threw on the way (a battle started last is another's scene).
 	public void Dispose() { if (!Battle()) NoException(); }
-	static void NoException() { Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception in")); }
 	static bool Battle() { string s = Application.loadedLevelName; return s.StartsWith("SP_") && s != "SP_33" && s != "SP_42"; }
 
-	// A new account ann (the splash reads the empty folder), its progress set by the game's own
-	// calls, saved, then the world map.
+	// A new account ann with this progress, on the world map (Play.User).
 	static string Map(Action progress = null)
 	{
-		string data = Play.Boot();
-		GameData.AddNewUser("ann");
-		progress?.Invoke();
-		GameData.SaveGameData();
-		Player.Boot(1024, 768, data, "WorldMap");
+		string data = User("WorldMap", progress);
 		Host.Wait(1);
 		return data;
 	}
@@ -30,25 +25,12 @@ public class MapTests : IDisposable
 		for (int i = 0; i < levels; i++) GameData.SetStar(i, 3);
 	}
 
-	static bool Shows(string text) { return Host.ScreenText().Contains(text); }
-
-	// Taps the middle of the first screen line that contains text, then waits a second.
-	static void TapOn(string text)
-	{
-		string line = Host.ScreenText().Split('\n').First(l => l.Contains(text));
-		int[] r = line.Substring(line.IndexOf('[') + 1, line.IndexOf(']') - line.IndexOf('[') - 1).Split(',').Select(int.Parse).ToArray();
-		Host.Tap(r[0] + r[2] / 2, r[1] + r[3] / 2);
-		Host.Wait(1);
-	}
+	// Play.TapOn, then a second's wait.
+	static void TapOn(string text) { Play.TapOn(text); Host.Wait(1); }
 
 	static void TapMark(int id)
 	{
-		foreach (GUILevelMark3D m in WorldMap.Inst.m_LevelMarkList)
-			if (m.m_ID == id)
-			{
-				Vector3 p = Camera.main.WorldToScreenPoint(m.transform.position);
-				Host.Tap(p.x, Screen.height - p.y);
-			}
+		foreach (GUILevelMark3D m in WorldMap.Inst.m_LevelMarkList) if (m.m_ID == id) TapAt(m.transform.position);
 		Host.Wait(1);
 	}
 

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>Jobs 1-4 and 24 through the MainMenu scene (1024x768; taps in top-left pixels).</summary>
 public class MenuTests
@@ -27,8 +28,6 @@ public class MenuTests
 		Host.Wait(1);
 		return data;
 	}
-
-	static bool Shows(string text) { return Host.ScreenText().Contains(text); }
 
 	[Fact]
 	public void LoginCreatesSelectsAndDeletesAccounts()

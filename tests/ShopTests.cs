@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Play;
 
 /// <summary>Jobs 17, 18 and 22 through the Shop, SoldierCamp, MonsterCamp and WorldMap scenes
 /// (1024x768; taps in top-left pixels) for a saved user ann with the Shop and camp keys.</summary>
@@ -11,37 +12,20 @@ public class ShopTests : IDisposable
 	public void Dispose()
 	{
 		AndroidJavaObject.TestAnswerPaidOnce = false;
-		Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception in"));
+		NoException();
 	}
 
-	// A new account ann with the keys, shells and cleared levels set by the game's own calls, saved, then the scene.
+	// A new account ann with the keys, shells and cleared levels set by the game's own calls (Play.User).
 	static string Open(string scene, int gold, int levels = 0, params GameData.KeyID[] keys)
 	{
-		string data = Play.Boot();
-		GameData.AddNewUser("ann");
-		foreach (GameData.KeyID k in new[] { GameData.KeyID.Shop, GameData.KeyID.SoldierCamp, GameData.KeyID.MonsterCamp }.Concat(keys)) GameData.UnlockNewKey(k);
-		GameData.SetUnlockLevel(levels);
-		GameData.Gold = gold;
-		GameData.SaveGameData();
-		Player.Boot(1024, 768, data, scene);
+		string data = User(scene, () =>
+		{
+			foreach (GameData.KeyID k in new[] { GameData.KeyID.Shop, GameData.KeyID.SoldierCamp, GameData.KeyID.MonsterCamp }.Concat(keys)) GameData.UnlockNewKey(k);
+			GameData.SetUnlockLevel(levels);
+			GameData.Gold = gold;
+		});
 		Host.Wait(1);
 		return data;
-	}
-
-	static bool Shows(string text) { return Host.ScreenText().Contains(text); }
-
-	// Taps the middle of the first screen line that contains text.
-	static void TapOn(string text)
-	{
-		string line = Host.ScreenText().Split('\n').First(l => l.Contains(text));
-		int[] r = line.Substring(line.IndexOf('[') + 1, line.IndexOf(']') - line.IndexOf('[') - 1).Split(',').Select(int.Parse).ToArray();
-		Host.Tap(r[0] + r[2] / 2, r[1] + r[3] / 2);
-	}
-
-	static void TapAt(Vector3 world)
-	{
-		Vector3 s = Camera.main.WorldToScreenPoint(world);
-		Host.Tap(s.x, Screen.height - s.y);
 	}
 
 	// The saved game as the game reads it back.
@@ -81,17 +65,14 @@ public class ShopTests : IDisposable
 		// to level 2 it takes Bow2 only when the shop's ArrowWeaponV2 is bought (BasicGuard.UpgradLevel).
 		Player.Boot(1024, 768, data, "SP_2");
 		Host.Wait(1.6f);
-		GUIButtonItem archer = Object.FindObjectsOfType(typeof(GUIButtonItem)).Cast<GUIButtonItem>().First(b => b.m_ItemID == GameData.ItemMapID.LongRange);
-		Rect r = archer.guiTexture.pixelInset;
-		Host.Tap(archer.transform.position.x * 1024 + r.x + r.width / 2, 768 - (archer.transform.position.y * 768 + r.y + r.height / 2));
-		TapAt(new Vector3(1.5f, 0, 3.5f));
+		Place(GameData.ItemMapID.LongRange, 1, 3);
 		Host.Wait(0.2f);
-		Assert.Equal(1, Object.FindObjectsOfType(typeof(Transform)).Count(t => t.name == "Bow1(Clone)"));
+		Assert.Equal(1, Count("Bow1(Clone)"));
 		TapAt(new Vector3(1.5f, 0.5f, 3.5f));
 		Host.Wait(0.5f);
 		TapOn("Button Upgrade(Clone)");
 		Host.Wait(0.2f);
-		Assert.Equal(1, Object.FindObjectsOfType(typeof(Transform)).Count(t => t.name == "Bow2(Clone)"));
+		Assert.Equal(1, Count("Bow2(Clone)"));
 	}
 
 	[Fact]
@@ -149,16 +130,22 @@ public class ShopTests : IDisposable
 		Assert.Equal(100, GameData.Gold);
 	}
 
-	[Fact]
-	public void PaidShellsAreAddedAndSaved()
+	// Opens the purchase window by its button; the store answers paid and the game thanks.
+	static void BuyPaid(string button)
 	{
-		Open("Shop", 100);
-		TapOn("style=InAppButton");
+		TapOn(button);
 		Host.Wait(0.5f);
 		AndroidJavaObject.TestAnswerPaidOnce = true;
 		TapOn("style=but_ok");
 		Host.Wait(1.1f);
 		Assert.True(Shows("\"Thank You! You purchase was successful.\""));
+	}
+
+	[Fact]
+	public void PaidShellsAreAddedAndSaved()
+	{
+		Open("Shop", 100);
+		BuyPaid("style=InAppButton");
 		Assert.True(Shows("style=NumberText \"3100\""));
 		Reload();
 		Assert.Equal(3100, GameData.Gold);
@@ -169,12 +156,7 @@ public class ShopTests : IDisposable
 	{
 		Open("WorldMap", 100, 3);
 		WorldMap map = WorldMap.Inst;
-		TapOn("Button Buy Pass(Clone)");
-		Host.Wait(0.5f);
-		AndroidJavaObject.TestAnswerPaidOnce = true;
-		TapOn("style=but_ok");
-		Host.Wait(1.1f);
-		Assert.True(Shows("\"Thank You! You purchase was successful.\""));
+		BuyPaid("Button Buy Pass(Clone)");
 		Assert.Equal(32, GameData.GetUnlockLevel());
 		Assert.True(GameData.IsUnlockKey(GameData.KeyID.Giant));
 		Assert.Equal(600, GameData.Gold);

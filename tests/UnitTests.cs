@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using ID = GameData.ItemMapID;
 using Object = UnityEngine.Object;
+using static Play;
 
 /// <summary>Job 8 through the player's battle scene (1024x768, the map of BattleTests: guard positions
 /// on rows 0 and 3, road on rows 1 and 2, water at x 5, spawner at (0,1), home at (9,1)). With no save
@@ -18,46 +19,13 @@ public class UnitTests : IDisposable
 	{
 		GameData.IniAllData();
 		GameData.IsInitialized = false;
-		Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception in"));
+		NoException();
 	}
-
-	static PlayerController Pc { get { return PlayerController.Inst; } }
 
 	// READY lasts 1.5 s, then MAIN; the first wave comes 2 s later.
 	static void Battle(int level) { Play.Boot(scene: "SP_" + level); Host.Wait(1.6f); }
 
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int n = (int)(seconds * 30); n > 0 && !done(); n--) Host.Frame();
-		return done();
-	}
-
-	static void TapAt(Vector3 world)
-	{
-		Vector3 s = Camera.main.WorldToScreenPoint(world);
-		Host.Tap(s.x, Screen.height - s.y);
-	}
-
-	static void TapButton(GUIButton b)
-	{
-		Rect r = b.guiTexture.pixelInset;
-		Vector3 p = b.transform.position;
-		Host.Tap(p.x * Screen.width + r.x + r.width / 2, Screen.height - (p.y * Screen.height + r.y + r.height / 2));
-	}
-
-	static GUIButtonItem Item(ID id) { return Object.FindObjectsOfType(typeof(GUIButtonItem)).Cast<GUIButtonItem>().First(b => b.m_ItemID == id); }
-
-	// Taps the toolbar button, then the cell.
-	static void Place(ID id, int x, int z)
-	{
-		TapButton(Item(id));
-		TapAt(new Vector3(x + 0.5f, 0, z + 0.5f));
-	}
-
-	static ActionBase[] Actors(string tag) { return Object.FindObjectsOfType(typeof(ActionBase)).Cast<ActionBase>().Where(a => a.tag == tag).ToArray(); }
 	static ActionBase Guard(ID id) { return Actors("Guards").FirstOrDefault(a => a.m_SoldierType == id); }
-	static int Count(string name) { return Object.FindObjectsOfType(typeof(Transform)).Count(t => t.name == name); }
-	static GUIButton Flash(string name) { return GameObject.Find("Button " + name + "(Clone)").GetComponent<GUIButton>(); }
 
 	[Fact]
 	public void AnArcherPlacedOnAGuardPositionShootsTheWave()
@@ -76,15 +44,6 @@ public class UnitTests : IDisposable
 		Assert.True(Until(() => Pc.m_Meat > 150, 15));
 		Host.Frame();
 		Assert.Contains("\"+10\"", Host.ScreenText());
-	}
-
-	// Taps the guard, waits for the flash buttons to open, taps one of them.
-	static void Flash(ActionBase guard, string button)
-	{
-		TapAt(guard.transform.position + Vector3.up);
-		Host.Wait(0.3f);
-		TapButton(GameObject.Find("Button " + button + "(Clone)").GetComponent<GUIButton>());
-		Host.Tap(10, 400);	// the release after a flash button's is swallowed (PlayerController m_CanRay)
 	}
 
 	[Fact]

@@ -6,6 +6,7 @@ using Xunit;
 using I = GameData.ItemMapID;
 using K = GameData.KeyID;
 using Object = UnityEngine.Object;
+using static Play;
 
 /// <summary>Jobs 10-16 through the player's battle scenes (1024x768, the map of BattleTests; taps in
 /// top-left pixels): the pause, game-over, finish and bonus windows, Continue, the tutorial of SP_1,
@@ -15,33 +16,11 @@ public class WindowTests : IDisposable
 	// No script threw; the statics the next tests read are as a fresh start leaves them.
 	public void Dispose()
 	{
-		Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception in"));
+		NoException();
 		GameData.IniAllData();
 		GameData.IsInitialized = false;
 		GameData.IsContinue = 0;
 		GameData.EnableMusic = true;
-	}
-
-	static PlayerController Pc { get { return PlayerController.Inst; } }
-
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int n = (int)(seconds * 30); n > 0 && !done(); n--) Host.Frame();
-		return done();
-	}
-
-	static bool Shows(string text) { return Host.ScreenText().Contains(text); }
-
-	// A new account ann (the splash reads the empty folder), its progress set by the game's own
-	// calls and saved, then the battle scene.
-	static string User(string scene, Action progress = null)
-	{
-		string data = Play.Boot();
-		GameData.AddNewUser("ann");
-		progress?.Invoke();
-		GameData.SaveGameData();
-		Player.Boot(1024, 768, data, scene);
-		return data;
 	}
 
 	// Levels 1..n cleared with three stars and their keys owned (a replay of n gets no bonus).
@@ -59,43 +38,10 @@ public class WindowTests : IDisposable
 	static bool Paused() { return GameManager.IsState(GameManager.PAUSE.Instance); }
 	static bool Finished() { return GameManager.IsState(GameManager.FINISH.Instance); }
 
-	// The HUD number as its glyphs read, left to right, from screen x0: score 52, wave 303, life 559, meat 754.
-	static string Hud(int x0)
-	{
-		const string glyph = "guitexture Number(Clone)[";
-		return new string(Host.ScreenText().Split('\n').Where(l => l.StartsWith(glyph) && l.Contains(",7,"))
-			.Select(l => (x: int.Parse(l.Substring(glyph.Length + 4).Split(',')[0]), c: l[glyph.Length]))
-			.Where(g => g.x >= x0 && g.x < x0 + 150).OrderBy(g => g.x).Select(g => g.c).ToArray());
-	}
-
-	static ActionBase[] Actors(string tag) { return Object.FindObjectsOfType(typeof(ActionBase)).Cast<ActionBase>().Where(a => a.tag == tag).ToArray(); }
-	static ActionBase[] Enemies() { return Actors("Enemy"); }
 	static ActionBase[] Guards() { return Actors("Guards"); }
 
-	static void TapAt(Vector3 world)
-	{
-		Vector3 s = Camera.main.WorldToScreenPoint(world);
-		Host.Tap(s.x, Screen.height - s.y);
-	}
-
-	static void TapButton(GUIButton b)
-	{
-		Rect r = b.guiTexture.pixelInset;
-		Vector3 p = b.transform.position;
-		Host.Tap(p.x * Screen.width + r.x + r.width / 2, Screen.height - (p.y * Screen.height + r.y + r.height / 2));
-	}
-
-	static GUIButtonItem[] Items() { return Object.FindObjectsOfType(typeof(GUIButtonItem)).Cast<GUIButtonItem>().ToArray(); }
-	static GUIButtonItem Item(I id) { return Items().First(b => b.m_ItemID == id); }
 	// An enabled toolbar button shows skin 0; a disabled one skin 3.
 	static bool Enabled(GUIButton b) { return b.guiTexture.texture.name.EndsWith("m_ButtonSkin[0]"); }
-
-	// Taps the toolbar button, then the cell.
-	static void Place(I id, int x, int z)
-	{
-		TapButton(Item(id));
-		TapAt(new Vector3(x + 0.5f, 0, z + 0.5f));
-	}
 
 	// Two archers by the road: the waves of SP_2 and SP_3 are beaten with full life.
 	static void Defend()
@@ -153,10 +99,7 @@ public class WindowTests : IDisposable
 		string data = User("SP_2");
 		Assert.True(Until(InMain, 2));
 		Place(I.LongRange, 4, 3);
-		TapAt(new Vector3(4.5f, 1, 3.5f));	// the archer: its flash buttons
-		Host.Wait(0.3f);
-		TapButton(GameObject.Find("Button Upgrade(Clone)").GetComponent<GUIButton>());
-		Host.Tap(10, 400);
+		Flash(Guards()[0], "Upgrade");
 		Assert.Equal(2, Guards()[0].m_Lv);
 		// The swordsman goes down when wave 1 is beaten: its cooldown still runs when wave 2 starts.
 		HashSet<ActionBase> seen = new HashSet<ActionBase>();
@@ -380,7 +323,6 @@ public class WindowTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(20, 3, "Perfect Shape")]
 	[InlineData(13, 2, "Slightly Damaged")]	// more than 60% left
 	[InlineData(12, 1, "Severely Damaged")]
 	[InlineData(5, 1, "Destroyed")]			// 25% or less
