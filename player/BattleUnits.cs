@@ -84,12 +84,14 @@ static partial class Scenes
 		Shooter(giant, "Club", "Rock");
 		giant.m_WeaponLv2 = GameData.ShopItemID.GaintWeaponV2;
 		giant.m_WeaponLv3 = GameData.ShopItemID.GaintWeaponV3;
-		Guard<GuardWolf>(pc, ID.Wolf, 30, 0, 0, ActionBase.BattleTypeID.Melee, 1.5f, 2, 1, false, false).m_SkillPower = 1;
+		GuardWolf wolf = Guard<GuardWolf>(pc, ID.Wolf, 30, 0, 0, ActionBase.BattleTypeID.Melee, 1.5f, 2, 1, false, false);
+		wolf.m_SkillPower = 1;
 		GuardWolf bat = Guard<GuardWolf>(pc, ID.Fly, 40, 0, 0, ActionBase.BattleTypeID.LongRange, 3, 1.5f, 0.8f, true, false, "joint15/joint16/joint17");
 		bat.m_fly = true;
 		bat.m_SkillPower = 1;
 		bat.m_ThrowObject = new[] { Projectile("BatShot") };
-		Guard<GuardWater>(pc, ID.Frog, 40, 0, 0, ActionBase.BattleTypeID.Water, 3, 1.5f, 0.7f, false, true, "joint1/joint2/joint3/joint4/joint5").m_ThrowObject = Projectile("FrogSpit");
+		GuardWater frog = Guard<GuardWater>(pc, ID.Frog, 40, 0, 0, ActionBase.BattleTypeID.Water, 3, 1.5f, 0.7f, false, true, "joint1/joint2/joint3/joint4/joint5");
+		frog.m_ThrowObject = Projectile("FrogSpit");
 		DragonWarrior dragon = Guard<DragonWarrior>(pc, ID.DragonWarrior, 150, 100, 150, ActionBase.BattleTypeID.Magic, 3, 3, 0.6f, true, false);
 		dragon.m_WeaponPrefabs = new Transform[3];
 		for (int k = 0; k < 3; k++)
@@ -108,7 +110,7 @@ static partial class Scenes
 		dark.m_LvMax = 10;
 		dark.m_UpgradeCost = new[] { 0 };
 		dark.m_UpgradModelPrefabs = new Transform[0];
-		foreach (ActionBase a in new ActionBase[] { archer, melee, tamer, spear, dancer, giant, dragon, dark }) a.m_AttackAreaPrefab = area;
+		foreach (ActionBase a in new ActionBase[] { archer, melee, tamer, spear, wolf, bat, frog, dancer, giant, dragon, dark }) a.m_AttackAreaPrefab = area;
 
 		// The attack items: (button, class, cost, trigger size or 0 for none).
 		FallObject stone = Item<FallObject>(pc, ID.Stone, 20, 0.8f);

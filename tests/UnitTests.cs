@@ -104,6 +104,13 @@ public class UnitTests : IDisposable
 		Host.Frame();
 		Assert.Null(Guard(ID.LongRange));
 		Assert.True(Pc.m_Meat > 10);
+		Pc.SetMeat(100);
+		Place(ID.BeastMaster, 4, 3);
+		Place(ID.Wolf, 5, 3);			// an animal is selected and sold the same way
+		Flash(Guard(ID.Wolf), "Sale");
+		Host.Frame();
+		Assert.Null(Guard(ID.Wolf));
+		Assert.True(Pc.m_Meat > 0);
 	}
 
 	[Fact]
