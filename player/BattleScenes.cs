@@ -182,8 +182,7 @@ static partial class Scenes
 		{
 			EnemySpawner.EnemyWave wave = sp.m_SpawnEnemies[w] = new EnemySpawner.EnemyWave();
 			wave.m_TimePeriod = 1.5f;
-			wave.m_EnemyCount = Math.Min(level + 1, EnemySpawner.EnemyWave.MAX_ENEMY);
-			for (int i = 0; !sp.m_Random && i < wave.m_EnemyCount; i++)
+			for (int i = 0; !sp.m_Random && i < Math.Min(level + 1, EnemySpawner.EnemyWave.MAX_ENEMY); i++)
 				typeof(EnemySpawner.EnemyWave).GetField("enemy" + (i + 1)).SetValue(wave, s_WaveEnemies[(w + i) % s_WaveEnemies.Length]);
 		}
 

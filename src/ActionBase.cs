@@ -419,7 +419,10 @@ public class ActionBase : EntityBase {
 			
 			m_Poision.damage = 150;
 		}
-		m_PoisionEffect.renderer.enabled = true;
+		if( m_PoisionEffect != null )
+		{
+			m_PoisionEffect.renderer.enabled = true;
+		}
 			
 	}
 	protected virtual void UpdatePoision()
@@ -454,7 +457,10 @@ public class ActionBase : EntityBase {
 		{
 			m_Poision.Timer = 0;
 			m_Poision.m_isPoision = false;
-			m_PoisionEffect.renderer.enabled = false;
+			if( m_PoisionEffect != null )
+			{
+				m_PoisionEffect.renderer.enabled = false;
+			}
 		}
 	}
 
@@ -565,7 +571,7 @@ public class ActionBase : EntityBase {
 				if(m_sleepEffects.m_sleepTimer <=0f)
 				{
 					// The timer is set to -1 here, but SetSleepEffects(false) then resets it to
-					// m_sleepLength, which starts the next awake phase.
+					// m_sleepPhaseTime, which starts the next awake phase.
 					m_sleepEffects.m_sleepTimer = -1;
 					m_sleepEffects.m_IsSleep = false;
 					SetSleepEffects( false );
@@ -697,7 +703,7 @@ public class ActionBase : EntityBase {
 		int ix = (int)m_Transform.position.x;
 		int iz = (int)m_Transform.position.z;
 
-		GWUtility.MapData data = GWUtility.Instance.GetData( ix, iz );
+		GWUtility.MapData data = m_fly ? GWUtility.Instance.GetFlyData( ix, iz ) : GWUtility.Instance.GetData( ix, iz );
 		
 		if( data == null )
 		{
@@ -907,7 +913,7 @@ public class ActionBase : EntityBase {
 		{
 			PlayIdle();
 			m_SleepEffect.renderer.enabled = false;
-			m_sleepEffects.m_sleepTimer = m_sleepEffects.m_sleepLength;
+			m_sleepEffects.m_sleepTimer = m_sleepEffects.m_sleepPhaseTime;
 			m_sleepEffects.m_IsSleep = false;
 
 		}
@@ -1735,6 +1741,7 @@ public class ActionBase : EntityBase {
 				if( target > 0 )
 				{
 					found = true;
+					val = target;
 				}
 			}
 
@@ -2178,10 +2185,9 @@ public class ActionBase : EntityBase {
 		{
 			if( m_Animator["run"] != null )
 			{
-				// The run clip speed is scaled by the ratio of current to original move speed, so
-				// faster units step faster. The ratio is applied to the clip's existing speed each
-				// upgrade.
-				m_Animator["run"].speed = m_Animator["run"].speed * (m_MoveSpeed / m_OriginalRunSpeed);
+				// The run clip speed is the ratio of current to original move speed, so faster
+				// units step faster.
+				m_Animator["run"].speed = m_MoveSpeed / m_OriginalRunSpeed;
 			}
 		}
 	}

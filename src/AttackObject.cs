@@ -113,6 +113,7 @@ public class AttackObject : EntityBase {
 			if(IsAttackPossible(target.m_DefenseType)) {
 				SetTargetDamage(target);
 				if(m_AttackOnce) {
+					m_CanAttack = false;
 					DestroyMe();
 				}
 			}

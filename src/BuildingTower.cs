@@ -34,7 +34,7 @@ public class BuildingTower : ActorBase {
 			return;
 		}
 
-        if (m_Shoot != null && GameData.EnableSound)
+        if (m_Shoot != null && GameData.EnableSound && m_audio != null)
         {
             m_audio.PlayOneShot(m_Shoot);
         }

@@ -401,7 +401,7 @@ public class Dragon : ActionBase
 		{
 			// The run animation speed scales with movement speed compared with the base speed
 			// saved before the first upgrade.
-			m_Animator["run"].speed = m_Animator["run"].speed * (m_MoveSpeed / m_OriginalRunSpeed);			
+			m_Animator["run"].speed = m_MoveSpeed / m_OriginalRunSpeed;			
 		}
 	}
 }

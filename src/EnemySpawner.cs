@@ -500,6 +500,7 @@ public class EnemySpawner : MonoBehaviour
             else if (enemyCount <= 0)
                 enemyCount = 1;
             m_SpawnEnemies[i].m_Enemies = new SPAWN_ENEMY[enemyCount];
+            m_SpawnEnemies[i].m_EnemyCount = enemyCount;
             bool HasFly = false;
             // The negative level offsets can take early waves below zero, so the level is floored
             // at 0.
@@ -567,7 +568,7 @@ public class EnemySpawner : MonoBehaviour
                             else if (randBoss < 1.0f)
                                 m_SpawnEnemies[i].m_Enemies[j] = SPAWN_ENEMY.FrogKing;
                         }
-                        else if (randBoss < 0.5f || GameData.m_UnlockBonusLevel >= 0)
+                        else if (randBoss < 0.5f || GameData.m_UnlockBonusLevel <= 0)
                             m_SpawnEnemies[i].m_Enemies[j] = SPAWN_ENEMY.Boss3;
                         else
                             m_SpawnEnemies[i].m_Enemies[j] = SPAWN_ENEMY.Boss4;
@@ -719,8 +720,8 @@ public class EnemySpawner : MonoBehaviour
             sp_enemy = (int)m_SpawnEnemies[currentWave].m_Enemies[m_SpawnEnemies[currentWave].m_Counter];
             bool isDragon = false;
             bool isHead = false;
-            // An out-of-range prefab index is skipped. A value of -1 still advances the counter
-            // and tells BattleManager that one expected enemy will not come.
+            // An out-of-range prefab index or a value of -1 is skipped: it still advances the
+            // counter and tells BattleManager that one expected enemy will not come.
             if (m_SpawnEnemies[currentWave].m_Enemies.Length > 0 
                 && sp_enemy < Enemies.Length && sp_enemy >=0)
             {
@@ -756,7 +757,7 @@ public class EnemySpawner : MonoBehaviour
                     }
                 }
             }
-            else if (sp_enemy < 0)
+            else
             {
                 m_SpawnEnemies[currentWave].m_Counter++;
                 BattleManager.Inst.RemoveEnemy();

@@ -35,8 +35,8 @@ public class EntityBase : ActorBase {
         if(m_Mesh!=null){
 
             m_Mesh.position = m_Transform.position;
-            m_Mesh.Translate(0,0, m_OffsetZ);
             m_Mesh.eulerAngles = m_Transform.eulerAngles;
+            m_Mesh.Translate(0,0, m_OffsetZ);
         }
     }
 

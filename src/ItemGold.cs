@@ -15,7 +15,7 @@ public class ItemGold : ItemBase {
 	
 
 	void Update () {
-	
+		UpdateAction();
 	}
 
 	public override void Excute() {

@@ -502,6 +502,7 @@ public class PlayerController : MonoBehaviour
 					
 					int rmVal = m_Meat - change;
 					if(rmVal < 0) rmVal = 0;
+					change = m_Meat - rmVal;
 					SetMeat(rmVal);
 					if(m_Meat >= 0)
 					{
@@ -1220,7 +1221,7 @@ public class PlayerController : MonoBehaviour
 		if(isPointerUp == false) return;		
 		if(m_CreationType == PlayerController.CreationTYPEID.NULL)
 		{
-			if(x != 0 || z != 0)
+			if(x != 0 || z != 0 || m_CanShowFlashMenu == false)
 			{
 				return;
 			}

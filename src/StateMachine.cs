@@ -117,8 +117,9 @@ public class StateMachine<T>
 	public State<T> GetPreviousState() { return m_PreviousState ;}
 	public void RevertToPreviousState()
 	{
-		// The previous state can be null if only one state has been set.
-		SetState(m_PreviousState);
+		// The previous state is null if only one state has been set; the current one stays then.
+		if(m_PreviousState != null)
+			SetState(m_PreviousState);
 	}
 	
 	public bool IsState(State<T> state)

@@ -39,6 +39,13 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
+	public void ATowerFloorsRandomWavesCome()
+	{
+		Play.Boot(scene: "SP_44");
+		Assert.True(Until(() => Enemies().Length > 0, 6));
+	}
+
+	[Fact]
 	public void TheTowersKillAnEnemyAndThePlayerGainsMeatAndScore()
 	{
 		Play.Boot(scene: "SP_1");

@@ -114,6 +114,23 @@ public class UnitTests : IDisposable
 	}
 
 	[Fact]
+	public void ABatShootsTheNearestFlierEvenOverItsCellAndLeavesTheGroundFree()
+	{
+		Battle(3);
+		Place(ID.BeastMaster, 4, 3);
+		Place(ID.Fly, 5, 3);
+		ActionBase flier = null;
+		Assert.True(Until(() => (flier = Enemies().FirstOrDefault(e => e.m_fly)) != null, 6));
+		// Held next to the bat, the flier is shot before the walker farther off in its range.
+		Assert.True(Until(() => { flier.transform.position = new Vector3(5.5f, 1.5f, 2.5f); return flier.m_Life < flier.m_MaxLife; }, 3));
+		float life = flier.m_Life;
+		// Held over the bat's own cell, it is shot again.
+		Assert.True(Until(() => { flier.transform.position = new Vector3(5.3f, 1.5f, 3.7f); return flier.m_Life < life; }, 3));
+		Place(ID.Spear, 5, 3);			// the bat holds its cell in the air, not on the ground
+		Assert.Equal(new Vector3(5.5f, 0, 3.5f), Guard(ID.Spear).transform.position);
+	}
+
+	[Fact]
 	public void TheSaleRefundShrinksWithTheWavesGone()
 	{
 		Battle(2);
@@ -180,7 +197,12 @@ public class UnitTests : IDisposable
 			Assert.Equal(200 - 30 + 12, Pc.m_Meat);
 			Assert.Equal(0, Count("Trap_Land(Clone)"));
 		}
-		else Assert.True(Until(() => Actors("Enemy").Any(e => e.m_Poision.m_isPoision), 8));
+		else
+		{
+			// A unit with no poison effect is poisoned all the same.
+			foreach (GameObject e in ((EnemySpawner)Object.FindObjectOfType(typeof(EnemySpawner))).Enemies) e.GetComponent<ActionBase>().m_PoisionEffectPrefab = null;
+			Assert.True(Until(() => Actors("Enemy").Any(e => e.m_Poision.m_isPoision), 8));
+		}
 	}
 
 	[Fact]

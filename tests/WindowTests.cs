@@ -306,6 +306,7 @@ public class WindowTests : IDisposable
 		Assert.True(Host.ObjectsText().Contains("SleepEffect(Clone)"));
 		Host.Wait(5.1f);
 		Assert.False(archer.m_sleepEffects.m_IsSleep);					// 5 s asleep
+		Assert.InRange(archer.m_sleepEffects.m_sleepTimer, 19.8f, 20f);	// then 20 s awake again
 	}
 
 	// A replay of SP_2 (no stars yet) whose battle is made to end at once with this life and score:
