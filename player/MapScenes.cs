@@ -30,7 +30,7 @@ static partial class Scenes
 		a.m_Icons = new Texture[4];
 		TowerData t = m.m_MapPackages[1].GetComponent<HelpWindow>().m_HelpDataPrefab.GetComponent<TowerData>();
 		t.m_Stars = new Texture[2];
-		t.m_Icons = new Texture[1];
+		t.m_Icons = new Texture[4];
 		// The floors as the map's own descriptions tell them: scenery, waves, and 15 shells a floor.
 		t.m_Level = new[] { 0, 0, 1, 1, 2, 0, 3, 2, 5, 5, 1, 2, 3, 4, 4, 4 };
 		t.m_waves = new[] { 25, 30, 30, 30, 30, 35, 35, 35, 35, 35, 35, 40, 40, 35, 35, 40 };

@@ -69,6 +69,6 @@ public class Background : MonoBehaviour {
 		m_plane.Translate(0, -m_dist, 0);
 		
 		// プレーンの大きさを調整
-		m_plane.localScale = new Vector3(screenW / screenH * m_BackgroundScale,1,screenW / screenH * m_BackgroundScale);
+		m_plane.localScale = new Vector3(screenW / screenH * m_BackgroundScale,1,m_BackgroundScale);
 	}
 }

@@ -266,7 +266,8 @@ public class BonusWindow : MonoBehaviour
             m_PageDesc = m_Description[m_PageID];
             GameData.UnlockNewKey(GameData.KeyID.Dark);
         }
-        else if (m_PageID > 42)
+        // Pages past the last entry (levels 36 to 42) show the shell page instead.
+        else if (m_PageID > 34)
         {
             m_PageID = 33;
             m_Bonus = m_BonusText[33];

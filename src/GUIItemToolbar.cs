@@ -133,8 +133,8 @@ public class GUIItemToolbar : MonoBehaviour
 		m_GGold.Ini(pos,PlayerController.Inst.m_Gold,false);
 
 		// lifebar
-		dx = m_currentPos.x + m_ToolbarImage.width*0.7f;
-		dy = m_currentPos.y + m_ToolbarImage.height*0.2f;
+		dx = m_currentPos.x + m_ToolbarImage.width*scaleY*0.7f;
+		dy = m_currentPos.y + m_ToolbarImage.height*scaleY*0.2f;
 		Vector3 v3 = new Vector3(dx,dy,2);
 		v3 = Camera.main.ScreenToViewportPoint(v3);
 		

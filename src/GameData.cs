@@ -866,11 +866,16 @@ public static class GameData
     {
         // Shop items share the key list with an offset of 15, the first shop key index
         // (MeleeWeaponV2). This offset has to move if entries are added before it in KeyID.
-        KeyLists[(int)id + 15] = 1;
+        // The dragon and dark skill items have no key: the Dragon Valley and Tower unlocks open them.
+        if (id <= ShopItemID.ItemBox3)
+            KeyLists[(int)id + 15] = 1;
     }
 
     public static bool IsUnlockShopItem(ShopItemID id)
     {
+        if (id > ShopItemID.ItemBox3)
+            return (id <= ShopItemID.DragonWeaponV3 ? m_UnlockBonusLevel : m_UnlockTowerLevel) >= 0;
+
         if (KeyLists[(int)id + 15] > 0)
         {
             return true;
@@ -972,9 +977,10 @@ public static class GameData
     public static bool SaveUserData()
     {
 
-        // A list is written only once data has been read and a user is logged in, so an empty
-        // profile never replaces the file.
-        if (IsInitialized == false || UserName.Length <= 0)
+        // A list is written only once data has been read, so an unread profile never replaces the
+        // file. With no user logged in (the current one was removed) the list is written with an
+        // empty current name.
+        if (IsInitialized == false)
         {
             return false;
         }
@@ -1047,13 +1053,13 @@ public static class GameData
 
     public static bool SaveGameData()
     {
-        if (IsInitialized == false)
+        // With no user logged in, neither the list nor a game file is written.
+        if (IsInitialized == false || UserName.Length <= 0)
         {
             return false;
         }
 
-        // The user list is saved first; if that fails, for instance when no user is logged in, the
-        // game file is not written.
+        // The user list is saved first; if that fails, the game file is not written.
         bool result = SaveUserData();
 
         if (result == false)

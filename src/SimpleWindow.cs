@@ -193,7 +193,7 @@ public class SimpleWindow : MonoBehaviour {
 		// m_ForceFront is cleared first, otherwise OnMyGUI would bring both windows forward again
 		// on the next GUI pass.
 		m_ForceFront = false;
-		GUI.BringWindowToBack(m_WindowID);
 		GUI.BringWindowToBack(m_WindowID+1);
+		GUI.BringWindowToBack(m_WindowID);
 	}
 }

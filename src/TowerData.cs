@@ -229,7 +229,8 @@ public class TowerData : HelpData
 				if(GUI.Button(new Rect(wndwidth * 0.5f - butWidth * 1.5f,butY,butWidth,butHeight),string.Empty,"but_ok"))
 				{
 					// Unlocking requires at least 8 cleared ordinary levels. The progress is saved
-					// at once, so the unlock persists.
+					// at once, so the unlock persists. m_Unlock stays false, so the reveal of status 1
+					// is shown until the player closes it.
 					if(GameData.Gold >= 0 && GameData.GetUnlockLevel() >= 8)
 					{
 						GameData.Gold -= 0;
@@ -237,7 +238,6 @@ public class TowerData : HelpData
 						GameData.SaveGameData();
 						//解锁成功
 						status = 1;
-						m_Unlock = true;
 					}else
 					{
 						//解锁失败
@@ -273,8 +273,7 @@ public class TowerData : HelpData
 				GUI.enabled = true;
 				if(GUI.Button(new Rect(wndwidth * 0.5f + butWidth * 0.5f,butY,butWidth,butHeight),string.Empty,"CloseBut"))
 				{
-					// m_Unlock is already true at this point. It stays set and the GUI switches to
-					// the floor list on the next frame.
+					// Closing sets m_Unlock, so the GUI switches to the floor list on the next frame.
 					m_Unlock = true;
 				}
 			}else if(status == 2)

@@ -185,8 +185,12 @@ public class MapTests : IDisposable
 		Assert.True(Shows("You can enter only after you have completed 8 levels."));
 		TapOn("style=CloseBut");
 		GameData.SetUnlockLevel(8);
-		TapOn("style=but_ok");
+		Play.TapOn("style=but_ok"); Host.Frame();
 		Assert.Equal(0, GameData.m_UnlockTowerLevel);
+		Assert.True(Shows("texture [432,352,64,64] TowerData.m_Icons[2] alpha=0.0"));	// the reveal fades in
+		Host.Wait(1);
+		Assert.True(Shows("texture [528,352,64,64] TowerData.m_Icons[3]\n"));
+		TapOn("style=CloseBut");
 		Assert.True(Shows("button [302,314,420,28] style=list \"Level 2\" (disabled)"));
 		GameData.m_UnlockTowerLevel = 2;	// floors 1 and 2 cleared by play
 		Host.Frame();

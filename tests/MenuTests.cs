@@ -32,7 +32,7 @@ public class MenuTests
 	[Fact]
 	public void LoginCreatesSelectsAndDeletesAccounts()
 	{
-		Menu();
+		string data = Menu();
 		Assert.True(Shows("button [416,487,64,64] style=but_ok \"\" (disabled)"));
 		Create("ann");
 		Host.Wait(1);
@@ -52,6 +52,12 @@ public class MenuTests
 		Assert.Equal(1, GameData.UserCount);
 		Assert.Equal("ann", GameData.UserNames[0]);
 		Assert.True(Shows("style=Login \"ann\""));
+		Host.Tap(512, 735); Host.Wait(1);
+		Host.Tap(650, 328); Host.Frame();	// (Delete) of ann, the current account
+		Host.Tap(440, 510);
+		Menu(data);							// the removed account is gone from the saved list
+		Assert.Equal(0, GameData.UserCount);
+		Assert.True(Shows("Please enter a user name to create an account"));
 	}
 
 	[Fact]
