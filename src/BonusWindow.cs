@@ -436,6 +436,9 @@ public class BonusWindow : MonoBehaviour
 			return;
 		}
 		GUI.color = new Color(1,1,1,1);
+		// Sizes are recomputed every frame from the current screen width.
+		SetupGUI();
+		
 		float x = (Screen.width * 0.5f) - m_wndWidth * 0.5f;
 		float y = (Screen.height * 0.5f) - m_wndHeight * 0.5f;
 		GUI.DrawTexture( new Rect(x,y,m_wndWidth,m_wndHeight),m_WindowImage, ScaleMode.ScaleToFit);
@@ -452,9 +455,6 @@ public class BonusWindow : MonoBehaviour
 		GUI.Label (new Rect(x + m_wndWidth*0.1f, y+ m_wndHeight*0.1f + m_ItemIcons[m_PageID].height*m_UIScale*1.1f,
 		                    m_wndWidth * 0.7f,Screen.height * 0.5f),
 		           m_PageDesc);
-		
-		// Sizes are recomputed every frame from the current screen width.
-		SetupGUI();
 		
 		float t_uiScale = m_UIScale;
 		// On very small screens the window fills the screen, so the button margin uses the window
@@ -483,7 +483,8 @@ public class BonusWindow : MonoBehaviour
 		m_BonusButton.Ini();
 		
 		
-		float t_uiScale = m_UIScale;
+		// OnGUI has not run SetupGUI yet, so the scale is taken from the screen width here.
+		float t_uiScale = Screen.width / 1024.0f;
 		// The button never shrinks below half size.
 		if(t_uiScale < 0.5f)
 			t_uiScale = 0.5f;

@@ -45,6 +45,6 @@ public class GUIButtonManager : MonoBehaviour
 		}
 		
 		m_ActivButton = (GUIButton)m_Buttons[butid];
-		m_ActivButton.SetOnActiv(true);
+		m_ActivButton.SetOnActiv(isactiv);
 	}
 }

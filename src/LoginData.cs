@@ -66,14 +66,6 @@ public class LoginData : HelpData
 		}
 		public override bool Execute(LoginData t) 
 		{
-			if(Input.touches.Length > 0)
-			{
-			     if(Input.touches[0].phase == TouchPhase.Moved)
-			     {
-			          float shift = Input.touches[0].deltaPosition.y;
-			          t.m_scroll.y = t.m_scroll.y + shift;
-			     }
-			}
 			return true;
 		}
 		public override bool Exit(LoginData t) 
@@ -120,6 +112,14 @@ public class LoginData : HelpData
 		}
 		public override bool Execute(LoginData t) 
 		{
+			if(Input.touches.Length > 0)
+			{
+			     if(Input.touches[0].phase == TouchPhase.Moved)
+			     {
+			          float shift = Input.touches[0].deltaPosition.y;
+			          t.m_scroll.y = t.m_scroll.y + shift;
+			     }
+			}
 			return true;
 		}
 		public override bool Exit(LoginData t) 
@@ -175,8 +175,6 @@ public class LoginData : HelpData
 			
 			int ShowNum = 15;
 			
-			GUI.enabled = true;
-			
 			Rect scrollRect = new Rect(10,wndheight*0.25f,wndwidth*0.9f,wndheight*0.45f);
 			Rect contentRect = new Rect(10, wndheight*0.10f,wndwidth*0.72f,ShowNum*tmpYstep);
 			
@@ -211,6 +209,7 @@ public class LoginData : HelpData
 					
 					tmpY+=tmpYstep;
 					 
+					GUI.enabled = true;
 					GUI.color = new Color(1.0f, 1.0f, 1.0f);
 					welcomeStyle.alignment = TextAnchor.MiddleLeft;
 				}

@@ -259,7 +259,7 @@ public class TowerData : HelpData
 				
 				if(GameData.Language != 0)
 				{
-					desc = "一个秘密!\n在恶魔塔中隐藏着一个神秘的生命,它是你通向塔顶的关键钥匙!";
+					desc = "A secret!\nA mysterious creature hides in the Tower of Devil. It is your key to the top of the tower!";
 				}
 				GUI.Label(new Rect(0,wndheight * 0.12f,wndwidth,wndheight * 0.22f),desc,"MidAlignLabel");
 				
