@@ -229,7 +229,8 @@ public class TowerData : HelpData
 				if(GUI.Button(new Rect(wndwidth * 0.5f - butWidth * 1.5f,butY,butWidth,butHeight),string.Empty,"but_ok"))
 				{
 					// Unlocking requires at least 8 cleared ordinary levels. The progress is saved
-					// at once, so the unlock persists.
+					// at once, so the unlock persists. m_Unlock stays false, so the reveal of status 1
+					// is shown until the player closes it.
 					if(GameData.Gold >= 0 && GameData.GetUnlockLevel() >= 8)
 					{
 						GameData.Gold -= 0;
@@ -237,7 +238,6 @@ public class TowerData : HelpData
 						GameData.SaveGameData();
 						//解锁成功
 						status = 1;
-						m_Unlock = true;
 					}else
 					{
 						//解锁失败
@@ -259,7 +259,7 @@ public class TowerData : HelpData
 				
 				if(GameData.Language != 0)
 				{
-					desc = "一个秘密!\n在恶魔塔中隐藏着一个神秘的生命,它是你通向塔顶的关键钥匙!";
+					desc = "A secret!\nA mysterious creature hides in the Tower of Devil. It is your key to the top of the tower!";
 				}
 				GUI.Label(new Rect(0,wndheight * 0.12f,wndwidth,wndheight * 0.22f),desc,"MidAlignLabel");
 				
@@ -273,8 +273,7 @@ public class TowerData : HelpData
 				GUI.enabled = true;
 				if(GUI.Button(new Rect(wndwidth * 0.5f + butWidth * 0.5f,butY,butWidth,butHeight),string.Empty,"CloseBut"))
 				{
-					// m_Unlock is already true at this point. It stays set and the GUI switches to
-					// the floor list on the next frame.
+					// Closing sets m_Unlock, so the GUI switches to the floor list on the next frame.
 					m_Unlock = true;
 				}
 			}else if(status == 2)
