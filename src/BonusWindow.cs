@@ -246,9 +246,9 @@ public class BonusWindow : MonoBehaviour
         // Pages are indexed by level, so level N shows page N-1. m_Description and m_ItemIcons
         // need an entry for every index reachable here.
         m_PageID = GameManager.LevelNum - 1;
-        // From level 43 on, every level maps to the variable shell page 33, and the shells are
-        // credited at once.
-        if (GameManager.LevelNum > 42)
+        // Past the last page (from level 36 on), every level maps to the variable shell page 33,
+        // and the shells are credited at once.
+        if (m_PageID > 34)
         {
             m_PageID = 33;
 			GameData.Gold += tmpShells;
@@ -266,8 +266,7 @@ public class BonusWindow : MonoBehaviour
             m_PageDesc = m_Description[m_PageID];
             GameData.UnlockNewKey(GameData.KeyID.Dark);
         }
-        // Pages past the last entry (levels 36 to 42) show the shell page instead.
-        else if (m_PageID > 34)
+        else if (m_PageID > 42)
         {
             m_PageID = 33;
             m_Bonus = m_BonusText[33];

@@ -259,7 +259,7 @@ public class TowerData : HelpData
 				
 				if(GameData.Language != 0)
 				{
-					desc = "A secret!\nA mysterious creature hides in the Tower of Devil. It is your key to the top of the tower!";
+					desc = "A secret!\nA mysterious little creature hides in the Tower of Devil. It is your key to the top of the tower!\nYou must find it!";
 				}
 				GUI.Label(new Rect(0,wndheight * 0.12f,wndwidth,wndheight * 0.22f),desc,"MidAlignLabel");
 				
