@@ -311,16 +311,16 @@ public class PlayerController : MonoBehaviour
 						|| map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStand
 						|| map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater)
 					{
-						Vector3 tt = new Vector3(i+0.5f, 0.02f, j+0.5f);
+						Vector3 arrowPos = new Vector3(i+0.5f, 0.02f, j+0.5f);
 						GameObject obj = null;
 						if(map.fieldtype == GWUtility.MapData.FieldTypeID.GuardPosition)
 						{
-							obj = (GameObject)Instantiate(m_PlayerArrowObj, tt, Quaternion.identity);
+							obj = (GameObject)Instantiate(m_PlayerArrowObj, arrowPos, Quaternion.identity);
 						}
 						else if(map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStand
 							|| map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater)
 						{
-							obj = (GameObject)Instantiate(m_AttackArrowObj, tt, Quaternion.identity);
+							obj = (GameObject)Instantiate(m_AttackArrowObj, arrowPos, Quaternion.identity);
 						}
 						PlayerArrow arrow = obj.GetComponent<PlayerArrow>();
 						arrow.Ini();
@@ -915,18 +915,18 @@ public class PlayerController : MonoBehaviour
 		if(GameManager.IsState(GameManager.PAUSE.Instance) && GameManager.Inst.m_DoNotShowWnd == true)
 		{
 			float px = 0, pz = 0;
-			bool isC = false;
+			bool isMoved = false;
 			if(Input.touchCount > 0)
 			{
 				if(Input.GetTouch(0).phase == TouchPhase.Moved)
 				{
-					isC = true;
+					isMoved = true;
 					px = Input.GetTouch(0).deltaPosition.x * 0.05f;
 					pz = Input.GetTouch(0).deltaPosition.y * 0.05f;
 				}
 			}
 			Debug.Log(px);
-			m_Camera.Control(isC, px, pz);
+			m_Camera.Control(isMoved, px, pz);
 		}
 		
 		if(GameManager.IsState(GameManager.MAIN.Instance) == false)
@@ -1229,7 +1229,7 @@ public class PlayerController : MonoBehaviour
 		
 		// m_info still holds the last hit from the frames while the finger was down. The release
 		// acts on whatever was under the finger then.
-		float my = m_info.point.x;
+		float mx = m_info.point.x;
 		float mz = m_info.point.z;
 		
 		
@@ -1237,7 +1237,7 @@ public class PlayerController : MonoBehaviour
 		{
 			if(m_info.collider.tag.CompareTo("Enemy") == 0)
 			{
-				my = m_info.collider.transform.position.x;
+				mx = m_info.collider.transform.position.x;
 				mz = m_info.collider.transform.position.z;
 			}
 			
@@ -1250,8 +1250,8 @@ public class PlayerController : MonoBehaviour
 			else if(m_info.collider.tag.CompareTo("Plane") == 0 && 
 					(m_CreationType == PlayerController.CreationTYPEID.Guard || m_CreationType == PlayerController.CreationTYPEID.Animal))
 			{
-				GWUtility.MapData map = GWUtility.Instance.GetData(my, mz);
-				bool isAlreadyPut = GWUtility.Instance.IsBlocked(my, mz);
+				GWUtility.MapData map = GWUtility.Instance.GetData(mx, mz);
+				bool isAlreadyPut = GWUtility.Instance.IsBlocked(mx, mz);
 				bool canPut = false;
 				if(map != null )
 				{
@@ -1267,7 +1267,7 @@ public class PlayerController : MonoBehaviour
 						if(m_CreationType == PlayerController.CreationTYPEID.Animal)
 						{
 							canCreate = false;
-							for(int i = (int)my-1; i < (int)my+2; ++i)
+							for(int i = (int)mx-1; i < (int)mx+2; ++i)
 							{
 								for(int j = (int)mz-1; j < (int)mz+2; ++j)
 								{
@@ -1285,26 +1285,26 @@ public class PlayerController : MonoBehaviour
 						&& map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStand
 						&& map.actor == null && m_Meat >= m_ActivButton.m_Cost)
 						{
-							Vector3 position = GWUtility.Instance.GetTilePos(my, mz);
-							Vector3 creatoarpos = new Vector3();
-							float angle = 0, mD = 0;
+							Vector3 position = GWUtility.Instance.GetTilePos(mx, mz);
+							Vector3 spawnerPos = new Vector3();
+							float angle = 0, nearestDist = 0;
 							for(int i=0; i < BattleManager.Inst.m_Spawners.Length; i++)
 							{
 								if(BattleManager.Inst.m_Spawners[i] == null) continue;
 								float tempD = Vector3.Distance(position, BattleManager.Inst.m_Spawners[i].transform.position);
-								// mD == 0 means no spawner has been measured yet, so the first
+								// nearestDist == 0 means no spawner has been measured yet, so the first
 								// non-null spawner always becomes the first pick. The guard is
 								// turned to face the nearest spawner.
-								if(tempD < mD || mD == 0)
+								if(tempD < nearestDist || nearestDist == 0)
 								{
-									creatoarpos = BattleManager.Inst.m_Spawners[i].transform.position;
-									mD = tempD;
+									spawnerPos = BattleManager.Inst.m_Spawners[i].transform.position;
+									nearestDist = tempD;
 								}
 							}
 							// The height is flattened so the angle comes only from the ground
 							// plane.
-							creatoarpos.y = 0;
-							angle = Core.PolarAngle2D(position, creatoarpos);
+							spawnerPos.y = 0;
+							angle = Core.PolarAngle2D(position, spawnerPos);
 							GameObject obj = (GameObject)Instantiate(m_ActivGuardPrefab, position, 
                                           Quaternion.Euler(0, angle, 0));
 							obj.GetComponent<ActionBase>().SetGroup(m_MyGroupID);
@@ -1338,7 +1338,7 @@ public class PlayerController : MonoBehaviour
 			}
 			else if((m_info.collider.tag.CompareTo("Plane") == 0 || m_info.collider.tag.CompareTo("Enemy") == 0) && m_CreationType == PlayerController.CreationTYPEID.Attack)
 			{
-				GWUtility.MapData map = GWUtility.Instance.GetData(my, mz);
+				GWUtility.MapData map = GWUtility.Instance.GetData(mx, mz);
 				if(map == null 
 					|| map.m_hasItem == true
 					|| (map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStand 
@@ -1410,13 +1410,13 @@ public class PlayerController : MonoBehaviour
 				ShowFlashButton((int)FlashButtonID.UPGRADE, true);
 				Vector3 itempos = m_SelectedGuard.m_Transform.position;
 				itempos.y += 1.0f;
-				Vector3 screenl = Camera.main.WorldToScreenPoint(itempos);
-				Vector3 scrrloc = screenl;
+				Vector3 screenPos = Camera.main.WorldToScreenPoint(itempos);
+				Vector3 upgradePos = screenPos;
 				// The upgrade button goes 12% of the screen width to the left of the guard and the
 				// sale button 12% to the right. Both sit one unit above the guard's position.
-				scrrloc.x -= (Screen.width*0.12f);
-				scrrloc.z = -2.0f;
-				SetFlashButtonPosition((int)FlashButtonID.UPGRADE, scrrloc);
+				upgradePos.x -= (Screen.width*0.12f);
+				upgradePos.z = -2.0f;
+				SetFlashButtonPosition((int)FlashButtonID.UPGRADE, upgradePos);
 				if(m_SelectedGuard.CanUpgrade() == false)
 				{
 					SetFlashButtonActiv((int)FlashButtonID.UPGRADE, false);
@@ -1428,12 +1428,12 @@ public class PlayerController : MonoBehaviour
 				}
 				float itemw = ((GUIButton)m_FlashButtons[(int)FlashButtonID.UPGRADE]).m_ButtonSkin[0].width * scale;
 				float itemh = ((GUIButton)m_FlashButtons[(int)FlashButtonID.UPGRADE]).m_ButtonSkin[0].height * scale;
-				scrrloc.x += (itemw * 0.25f);
-				scrrloc.y -= itemh;
+				upgradePos.x += (itemw * 0.25f);
+				upgradePos.y -= itemh;
 				// The cost number sits just above the upgrade button, pushed a quarter of the
 				// button width to the right. z = -2 keeps it in front.
-				scrrloc.z = -2.0f;
-				m_UpgradeCost.SetScreenPosition(scrrloc);
+				upgradePos.z = -2.0f;
+				m_UpgradeCost.SetScreenPosition(upgradePos);
 
 				// The cost shows only while another level is left and upgrade costs are set.
 				if(m_SelectedGuard.m_Lv < m_SelectedGuard.m_LvMax && m_SelectedGuard.m_UpgradeCost.Length > 0)
@@ -1446,11 +1446,11 @@ public class PlayerController : MonoBehaviour
 					m_UpgradeCost.Show(false);
 				}
 
-				Vector3 altloc = screenl;
-				altloc.x += (Screen.width*0.12f);
-				altloc.z = -2.0f;
+				Vector3 salePos = screenPos;
+				salePos.x += (Screen.width*0.12f);
+				salePos.z = -2.0f;
 				ShowFlashButton((int)FlashButtonID.SALE, true);
-				SetFlashButtonPosition((int)FlashButtonID.SALE, altloc);
+				SetFlashButtonPosition((int)FlashButtonID.SALE, salePos);
 				
 				
 			}
