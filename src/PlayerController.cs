@@ -1872,29 +1872,29 @@ public class PlayerController : MonoBehaviour
 			m_Buttons.Add(item);
 		}
 		
-		float offy2 = m_uiScale;
+		float numberScale = m_uiScale;
 		// The number scale is either 0.8 or 1.
-		if(offy2 < 0.8f) offy2 = 0.8f;
-		else offy2 = 1.0f;
+		if(numberScale < 0.8f) numberScale = 0.8f;
+		else numberScale = 1.0f;
 		Vector3 offset = Camera.main.ScreenToViewportPoint(new Vector3(Screen.width*0.7f+(m_Icons[2].width + 5)*scale, Screen.height-35.0f*scale, 0));
 		m_GMeat = ((GameObject)Instantiate(m_NumberObject,offset, Quaternion.identity)).GetComponent<GNumber>();
 		m_GMeat.Ini(offset, m_Meat, false);
-		m_GMeat.SetScale(offy2);
+		m_GMeat.SetScale(numberScale);
 		
 		offset = Camera.main.ScreenToViewportPoint(new Vector3(Screen.width*0.5f+(m_Icons[2].width + 15)*scale, Screen.height-35.0f*scale, 0));
 		m_LifeNumber = ((GameObject)Instantiate(m_NumberObject,offset, Quaternion.identity)).GetComponent<GNumber>();
 		m_LifeNumber.Ini(offset, (int)m_Life, false);
-		m_LifeNumber.SetScale(offy2);
+		m_LifeNumber.SetScale(numberScale);
 		
 		offset = Camera.main.ScreenToViewportPoint(new Vector3(Screen.width*0.25f+(m_Icons[0].width + 15)*scale, Screen.height-35.0f*scale, 0));
 		m_WaveNumber = ((GameObject)Instantiate(m_NumberObject,offset, Quaternion.identity)).GetComponent<GNumber>();
 		m_WaveNumber.Ini(offset, 0, false);
-		m_WaveNumber.SetScale(offy2);
+		m_WaveNumber.SetScale(numberScale);
 		
 		offset = Camera.main.ScreenToViewportPoint(new Vector3(5+(m_Icons[1].width + 15)*scale, Screen.height-35.0f*scale, 0));
 		m_GScore = ((GameObject)Instantiate(m_NumberObject,offset, Quaternion.identity)).GetComponent<GNumber>();
 		m_GScore.Ini(offset, m_Score, false);
-		m_GScore.SetScale(offy2);
+		m_GScore.SetScale(numberScale);
 		
 		// Everything below is only for force-play mode.
 		if(m_ForcePlayMode == false)
@@ -1955,9 +1955,9 @@ public class PlayerController : MonoBehaviour
 		float x = 80.0f * scale;
 		float yy = 19.0f*scale;
 		
-		int wx = 3;
-		int hy = 6;
-		m_ItemLibSlots = new Vector3[wx*hy];
+		int rows = 3;
+		int cols = 6;
+		m_ItemLibSlots = new Vector3[rows*cols];
 		
 		
 		
@@ -1965,30 +1965,30 @@ public class PlayerController : MonoBehaviour
 		m_ItemLibBackground = obj.GetComponent<GUITexture>();
 		obj.transform.position = Camera.main.ScreenToViewportPoint(new Vector3(x, yy, 0));
 		
-		float offy = 47.0f * scale;
-		float offy2 = 128.0f * scale;
-		float iposx = x + offy;
-		float iposy = yy + m_ItemLibImage.height*scale - offy2;
+		float offx = 47.0f * scale;
+		float offy = 128.0f * scale;
+		float iposx = x + offx;
+		float iposy = yy + m_ItemLibImage.height*scale - offy;
 		
-		int colid = 0;
-		int rowid = 0;
+		int row = 0;
+		int col = 0;
 		// The library is a grid of 6 items per row and 3 rows, read left to right and top to
 		// bottom.
-		for(int i = 0; i < wx*hy; i++)
+		for(int i = 0; i < rows*cols; i++)
 		{
 			Vector3 tpos = new Vector3(iposx, iposy, 5);
 			m_ItemLibSlots[i] = tpos;
-			rowid++;
-			if(rowid < hy)
+			col++;
+			if(col < cols)
 			{
 				iposx += 110.0f*scale;
 			}
 			else
 			{
-				iposx = x + offy;
+				iposx = x + offx;
 				iposy -= yspace;
-				rowid = 0;
-				colid++;
+				col = 0;
+				row++;
 			}
 		}
 		
