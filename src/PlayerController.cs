@@ -208,7 +208,7 @@ public class PlayerController : MonoBehaviour
 		
 		if(GameData.Language == 0)
 		{
-			m_ItemTooltips = new string[20];
+			m_ItemTooltips = new string[GameData.MAX_ITEMS];
 			m_ItemTooltips[0] = "战士\n近战高手,战斗力高!";
 			m_ItemTooltips[1] = "弓箭手\n擅长远程攻击,空军的克星!";
 			m_ItemTooltips[2] = "训兽师\n可以虚弱敌人,并能带宠物作战!";
@@ -230,7 +230,7 @@ public class PlayerController : MonoBehaviour
 		}
 		else if(GameData.Language == 1)
 		{
-			m_ItemTooltips = new string[20];
+			m_ItemTooltips = new string[GameData.MAX_ITEMS];
 			m_ItemTooltips[0] = "Swordsman\nMost effective for close combat.";
 			m_ItemTooltips[1] = "Archer\nDeadly against flying enemy.";
 			m_ItemTooltips[2] = "Tamer\nCan tame animals and weaken the enemy's strength.";
@@ -446,14 +446,14 @@ public class PlayerController : MonoBehaviour
 						// Item 11 can only go on water tiles, and the other traps only on
 						// non-water blocked tiles. The same rule comes back in UpdateControl.
 						if(map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater
-						   && m_ActivGuardID == 11)
+						   && m_ActivGuardID == (int)GameData.ItemMapID.Box)
 						   {
 						   	arrow.Show(isshow);
 						   }
 						else if(map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStand
 						   || map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater)
 						{
-							if(m_ActivGuardID != 11)
+							if(m_ActivGuardID != (int)GameData.ItemMapID.Box)
 							{
 								arrow.Show(isshow);
 							}
@@ -1012,7 +1012,7 @@ public class PlayerController : MonoBehaviour
 		{
 			HideAllFlashButtons();
 		}
-		if(itembuttonid == 16)
+		if(itembuttonid == (int)GameData.ItemMapID.MEAT)
 		{
 			UpdateMeat(null, 20);
 			
@@ -1127,7 +1127,7 @@ public class PlayerController : MonoBehaviour
 							|| map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater))
 						{
 							// Item 11 on a tile that isn't water shows no marker.
-							if(m_ActivGuardID == 11 && map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStandWater)
+							if(m_ActivGuardID == (int)GameData.ItemMapID.Box && map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStandWater)
 							{
 								for(int i=0; i < m_ShowLightRenders.Length; i++)
 								{
@@ -1347,7 +1347,7 @@ public class PlayerController : MonoBehaviour
 				{
 					ResetGUIButtonItems();
 				}
-				else if(map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStandWater && m_ActivGuardID == 11)
+				else if(map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStandWater && m_ActivGuardID == (int)GameData.ItemMapID.Box)
 				{
 					ResetGUIButtonItems();
 				}
@@ -1750,7 +1750,7 @@ public class PlayerController : MonoBehaviour
 		
 		// There are eight toolbar slots, stacked down from the top of the bar one m_slotHeight
 		// apart.
-		m_Slot = new Vector3[8];
+		m_Slot = new Vector3[GameData.MAXACTIVIITEMSLOTS];
 		m_slotHeight = 81.0f*scale;
 		
 		float screenratio = Screen.width/Screen.height;
@@ -1793,8 +1793,8 @@ public class PlayerController : MonoBehaviour
 			}
 		}
 		
-		m_ItemBoxEmpties = new GUITexture[8];
-		for(int i = 0; i < 8 ; i++)
+		m_ItemBoxEmpties = new GUITexture[GameData.MAXACTIVIITEMSLOTS];
+		for(int i = 0; i < GameData.MAXACTIVIITEMSLOTS; i++)
 		{
 			m_Slot[i] = new Vector3(iposx, iposy, 5);
 			
@@ -1994,11 +1994,11 @@ public class PlayerController : MonoBehaviour
 		
 		// The library holds the first 20 button prefabs. Items not owned (a count of 0) are
 		// skipped, and so are ids 15 and 16.
-		for(int i = 0; i < 20; i++)
+		for(int i = 0; i < GameData.MAX_ITEMS; i++)
 		{
 			if(GameData.AllGuardItems[i] == 0) continue;
-			if(i == 15) continue;
-			if(i == 16) continue;
+			if(i == (int)GameData.ItemMapID.NULL) continue;
+			if(i == (int)GameData.ItemMapID.MEAT) continue;
 			GameObject libitemobj = (GameObject)Instantiate(m_ButtonPrefabs[i]);
 			GUIButtonItem item = libitemobj.GetComponent<GUIButtonItem>();
 			item.m_IsFreeze = false;
@@ -2102,7 +2102,7 @@ public class PlayerController : MonoBehaviour
 						if(Camera.main.ViewportToScreenPoint(m_SmallPlayers[0].m_My.position).y <= maxvalue)
 						{
 							// Stopping on item 15 gives nothing.
-							if(((GUIButton)m_Buttons[i]).m_ID == 15)
+							if(((GUIButton)m_Buttons[i]).m_ID == (int)GameData.ItemMapID.NULL)
 							{
 								break;
 							}
@@ -2259,7 +2259,7 @@ public class PlayerController : MonoBehaviour
 	{
 		if(m_ActivButton != null) m_ActivButton.SetOnActiv(false);
 		// Id 15 never selects a unit. It only resets the mini-game.
-		if(butid == 15)
+		if(butid == (int)GameData.ItemMapID.NULL)
 		{
 			ResetSmallGame();
 			return;
