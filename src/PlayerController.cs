@@ -2434,10 +2434,10 @@ public class PlayerController : MonoBehaviour
 		if(actor == null) return;
 		
 		GameObject hintobj = (GameObject)Instantiate(m_AddMeatObj, actor.m_Transform.position, Quaternion.identity);
-		GHint scoreobj = hintobj.GetComponent<GHint>();
+		GHint hint = hintobj.GetComponent<GHint>();
 		Vector3 pos = actor.m_Transform.position;
 		pos.y += 1;
-		scoreobj.Initialize("+"+meat, pos, 
+		hint.Initialize("+"+meat, pos, 
 			new Vector3(255,255,0), 25);
 	}
 	
