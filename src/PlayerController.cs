@@ -2548,6 +2548,6 @@ public class PlayerController : MonoBehaviour
 	
 	private void OnDrawGizmos()
 	{
-		Gizmos.DrawIcon(this.transform.position, "System.tif");
+		Gizmos.DrawIcon(transform.position, "System.tif");
 	}
 }
