@@ -208,7 +208,7 @@ public class PlayerController : MonoBehaviour
 		
 		if(GameData.Language == 0)
 		{
-			m_ItemTooltips = new string[20];
+			m_ItemTooltips = new string[GameData.MAX_ITEMS];
 			m_ItemTooltips[0] = "战士\n近战高手,战斗力高!";
 			m_ItemTooltips[1] = "弓箭手\n擅长远程攻击,空军的克星!";
 			m_ItemTooltips[2] = "训兽师\n可以虚弱敌人,并能带宠物作战!";
@@ -230,7 +230,7 @@ public class PlayerController : MonoBehaviour
 		}
 		else if(GameData.Language == 1)
 		{
-			m_ItemTooltips = new string[20];
+			m_ItemTooltips = new string[GameData.MAX_ITEMS];
 			m_ItemTooltips[0] = "Swordsman\nMost effective for close combat.";
 			m_ItemTooltips[1] = "Archer\nDeadly against flying enemy.";
 			m_ItemTooltips[2] = "Tamer\nCan tame animals and weaken the enemy's strength.";
@@ -311,16 +311,16 @@ public class PlayerController : MonoBehaviour
 						|| map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStand
 						|| map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater)
 					{
-						Vector3 tt = new Vector3(i+0.5f, 0.02f, j+0.5f);
+						Vector3 arrowPos = new Vector3(i+0.5f, 0.02f, j+0.5f);
 						GameObject obj = null;
 						if(map.fieldtype == GWUtility.MapData.FieldTypeID.GuardPosition)
 						{
-							obj = (GameObject)Instantiate(m_PlayerArrowObj, tt, Quaternion.identity);
+							obj = (GameObject)Instantiate(m_PlayerArrowObj, arrowPos, Quaternion.identity);
 						}
 						else if(map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStand
 							|| map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater)
 						{
-							obj = (GameObject)Instantiate(m_AttackArrowObj, tt, Quaternion.identity);
+							obj = (GameObject)Instantiate(m_AttackArrowObj, arrowPos, Quaternion.identity);
 						}
 						PlayerArrow arrow = obj.GetComponent<PlayerArrow>();
 						arrow.Ini();
@@ -446,14 +446,14 @@ public class PlayerController : MonoBehaviour
 						// Item 11 can only go on water tiles, and the other traps only on
 						// non-water blocked tiles. The same rule comes back in UpdateControl.
 						if(map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater
-						   && m_ActivGuardID == 11)
+						   && m_ActivGuardID == (int)GameData.ItemMapID.Box)
 						   {
 						   	arrow.Show(isshow);
 						   }
 						else if(map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStand
 						   || map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater)
 						{
-							if(m_ActivGuardID != 11)
+							if(m_ActivGuardID != (int)GameData.ItemMapID.Box)
 							{
 								arrow.Show(isshow);
 							}
@@ -915,18 +915,18 @@ public class PlayerController : MonoBehaviour
 		if(GameManager.IsState(GameManager.PAUSE.Instance) && GameManager.Inst.m_DoNotShowWnd == true)
 		{
 			float px = 0, pz = 0;
-			bool isC = false;
+			bool isMoved = false;
 			if(Input.touchCount > 0)
 			{
 				if(Input.GetTouch(0).phase == TouchPhase.Moved)
 				{
-					isC = true;
+					isMoved = true;
 					px = Input.GetTouch(0).deltaPosition.x * 0.05f;
 					pz = Input.GetTouch(0).deltaPosition.y * 0.05f;
 				}
 			}
 			Debug.Log(px);
-			m_Camera.Control(isC, px, pz);
+			m_Camera.Control(isMoved, px, pz);
 		}
 		
 		if(GameManager.IsState(GameManager.MAIN.Instance) == false)
@@ -1012,7 +1012,7 @@ public class PlayerController : MonoBehaviour
 		{
 			HideAllFlashButtons();
 		}
-		if(itembuttonid == 16)
+		if(itembuttonid == (int)GameData.ItemMapID.MEAT)
 		{
 			UpdateMeat(null, 20);
 			
@@ -1127,7 +1127,7 @@ public class PlayerController : MonoBehaviour
 							|| map.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater))
 						{
 							// Item 11 on a tile that isn't water shows no marker.
-							if(m_ActivGuardID == 11 && map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStandWater)
+							if(m_ActivGuardID == (int)GameData.ItemMapID.Box && map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStandWater)
 							{
 								for(int i=0; i < m_ShowLightRenders.Length; i++)
 								{
@@ -1229,7 +1229,7 @@ public class PlayerController : MonoBehaviour
 		
 		// m_info still holds the last hit from the frames while the finger was down. The release
 		// acts on whatever was under the finger then.
-		float my = m_info.point.x;
+		float mx = m_info.point.x;
 		float mz = m_info.point.z;
 		
 		
@@ -1237,7 +1237,7 @@ public class PlayerController : MonoBehaviour
 		{
 			if(m_info.collider.tag.CompareTo("Enemy") == 0)
 			{
-				my = m_info.collider.transform.position.x;
+				mx = m_info.collider.transform.position.x;
 				mz = m_info.collider.transform.position.z;
 			}
 			
@@ -1250,8 +1250,8 @@ public class PlayerController : MonoBehaviour
 			else if(m_info.collider.tag.CompareTo("Plane") == 0 && 
 					(m_CreationType == PlayerController.CreationTYPEID.Guard || m_CreationType == PlayerController.CreationTYPEID.Animal))
 			{
-				GWUtility.MapData map = GWUtility.Instance.GetData(my, mz);
-				bool isAlreadyPut = GWUtility.Instance.IsBlocked(my, mz);
+				GWUtility.MapData map = GWUtility.Instance.GetData(mx, mz);
+				bool isAlreadyPut = GWUtility.Instance.IsBlocked(mx, mz);
 				bool canPut = false;
 				if(map != null )
 				{
@@ -1267,7 +1267,7 @@ public class PlayerController : MonoBehaviour
 						if(m_CreationType == PlayerController.CreationTYPEID.Animal)
 						{
 							canCreate = false;
-							for(int i = (int)my-1; i < (int)my+2; ++i)
+							for(int i = (int)mx-1; i < (int)mx+2; ++i)
 							{
 								for(int j = (int)mz-1; j < (int)mz+2; ++j)
 								{
@@ -1285,26 +1285,26 @@ public class PlayerController : MonoBehaviour
 						&& map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStand
 						&& map.actor == null && m_Meat >= m_ActivButton.m_Cost)
 						{
-							Vector3 position = GWUtility.Instance.GetTilePos(my, mz);
-							Vector3 creatoarpos = new Vector3();
-							float angle = 0, mD = 0;
+							Vector3 position = GWUtility.Instance.GetTilePos(mx, mz);
+							Vector3 spawnerPos = new Vector3();
+							float angle = 0, nearestDist = 0;
 							for(int i=0; i < BattleManager.Inst.m_Spawners.Length; i++)
 							{
 								if(BattleManager.Inst.m_Spawners[i] == null) continue;
 								float tempD = Vector3.Distance(position, BattleManager.Inst.m_Spawners[i].transform.position);
-								// mD == 0 means no spawner has been measured yet, so the first
+								// nearestDist == 0 means no spawner has been measured yet, so the first
 								// non-null spawner always becomes the first pick. The guard is
 								// turned to face the nearest spawner.
-								if(tempD < mD || mD == 0)
+								if(tempD < nearestDist || nearestDist == 0)
 								{
-									creatoarpos = BattleManager.Inst.m_Spawners[i].transform.position;
-									mD = tempD;
+									spawnerPos = BattleManager.Inst.m_Spawners[i].transform.position;
+									nearestDist = tempD;
 								}
 							}
 							// The height is flattened so the angle comes only from the ground
 							// plane.
-							creatoarpos.y = 0;
-							angle = Core.PolarAngle2D(position, creatoarpos);
+							spawnerPos.y = 0;
+							angle = Core.PolarAngle2D(position, spawnerPos);
 							GameObject obj = (GameObject)Instantiate(m_ActivGuardPrefab, position, 
                                           Quaternion.Euler(0, angle, 0));
 							obj.GetComponent<ActionBase>().SetGroup(m_MyGroupID);
@@ -1338,7 +1338,7 @@ public class PlayerController : MonoBehaviour
 			}
 			else if((m_info.collider.tag.CompareTo("Plane") == 0 || m_info.collider.tag.CompareTo("Enemy") == 0) && m_CreationType == PlayerController.CreationTYPEID.Attack)
 			{
-				GWUtility.MapData map = GWUtility.Instance.GetData(my, mz);
+				GWUtility.MapData map = GWUtility.Instance.GetData(mx, mz);
 				if(map == null 
 					|| map.m_hasItem == true
 					|| (map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStand 
@@ -1347,7 +1347,7 @@ public class PlayerController : MonoBehaviour
 				{
 					ResetGUIButtonItems();
 				}
-				else if(map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStandWater && m_ActivGuardID == 11)
+				else if(map.fieldtype != GWUtility.MapData.FieldTypeID.CanNotStandWater && m_ActivGuardID == (int)GameData.ItemMapID.Box)
 				{
 					ResetGUIButtonItems();
 				}
@@ -1410,13 +1410,13 @@ public class PlayerController : MonoBehaviour
 				ShowFlashButton((int)FlashButtonID.UPGRADE, true);
 				Vector3 itempos = m_SelectedGuard.m_Transform.position;
 				itempos.y += 1.0f;
-				Vector3 screenl = Camera.main.WorldToScreenPoint(itempos);
-				Vector3 scrrloc = screenl;
+				Vector3 screenPos = Camera.main.WorldToScreenPoint(itempos);
+				Vector3 upgradePos = screenPos;
 				// The upgrade button goes 12% of the screen width to the left of the guard and the
 				// sale button 12% to the right. Both sit one unit above the guard's position.
-				scrrloc.x -= (Screen.width*0.12f);
-				scrrloc.z = -2.0f;
-				SetFlashButtonPosition((int)FlashButtonID.UPGRADE, scrrloc);
+				upgradePos.x -= (Screen.width*0.12f);
+				upgradePos.z = -2.0f;
+				SetFlashButtonPosition((int)FlashButtonID.UPGRADE, upgradePos);
 				if(m_SelectedGuard.CanUpgrade() == false)
 				{
 					SetFlashButtonActiv((int)FlashButtonID.UPGRADE, false);
@@ -1428,12 +1428,12 @@ public class PlayerController : MonoBehaviour
 				}
 				float itemw = ((GUIButton)m_FlashButtons[(int)FlashButtonID.UPGRADE]).m_ButtonSkin[0].width * scale;
 				float itemh = ((GUIButton)m_FlashButtons[(int)FlashButtonID.UPGRADE]).m_ButtonSkin[0].height * scale;
-				scrrloc.x += (itemw * 0.25f);
-				scrrloc.y -= itemh;
+				upgradePos.x += (itemw * 0.25f);
+				upgradePos.y -= itemh;
 				// The cost number sits just above the upgrade button, pushed a quarter of the
 				// button width to the right. z = -2 keeps it in front.
-				scrrloc.z = -2.0f;
-				m_UpgradeCost.SetScreenPosition(scrrloc);
+				upgradePos.z = -2.0f;
+				m_UpgradeCost.SetScreenPosition(upgradePos);
 
 				// The cost shows only while another level is left and upgrade costs are set.
 				if(m_SelectedGuard.m_Lv < m_SelectedGuard.m_LvMax && m_SelectedGuard.m_UpgradeCost.Length > 0)
@@ -1446,11 +1446,11 @@ public class PlayerController : MonoBehaviour
 					m_UpgradeCost.Show(false);
 				}
 
-				Vector3 altloc = screenl;
-				altloc.x += (Screen.width*0.12f);
-				altloc.z = -2.0f;
+				Vector3 salePos = screenPos;
+				salePos.x += (Screen.width*0.12f);
+				salePos.z = -2.0f;
 				ShowFlashButton((int)FlashButtonID.SALE, true);
-				SetFlashButtonPosition((int)FlashButtonID.SALE, altloc);
+				SetFlashButtonPosition((int)FlashButtonID.SALE, salePos);
 				
 				
 			}
@@ -1750,7 +1750,7 @@ public class PlayerController : MonoBehaviour
 		
 		// There are eight toolbar slots, stacked down from the top of the bar one m_slotHeight
 		// apart.
-		m_Slot = new Vector3[8];
+		m_Slot = new Vector3[GameData.MAXACTIVIITEMSLOTS];
 		m_slotHeight = 81.0f*scale;
 		
 		float screenratio = Screen.width/Screen.height;
@@ -1793,8 +1793,8 @@ public class PlayerController : MonoBehaviour
 			}
 		}
 		
-		m_ItemBoxEmpties = new GUITexture[8];
-		for(int i = 0; i < 8 ; i++)
+		m_ItemBoxEmpties = new GUITexture[GameData.MAXACTIVIITEMSLOTS];
+		for(int i = 0; i < GameData.MAXACTIVIITEMSLOTS; i++)
 		{
 			m_Slot[i] = new Vector3(iposx, iposy, 5);
 			
@@ -1872,29 +1872,29 @@ public class PlayerController : MonoBehaviour
 			m_Buttons.Add(item);
 		}
 		
-		float offy2 = m_uiScale;
+		float numberScale = m_uiScale;
 		// The number scale is either 0.8 or 1.
-		if(offy2 < 0.8f) offy2 = 0.8f;
-		else offy2 = 1.0f;
+		if(numberScale < 0.8f) numberScale = 0.8f;
+		else numberScale = 1.0f;
 		Vector3 offset = Camera.main.ScreenToViewportPoint(new Vector3(Screen.width*0.7f+(m_Icons[2].width + 5)*scale, Screen.height-35.0f*scale, 0));
 		m_GMeat = ((GameObject)Instantiate(m_NumberObject,offset, Quaternion.identity)).GetComponent<GNumber>();
 		m_GMeat.Ini(offset, m_Meat, false);
-		m_GMeat.SetScale(offy2);
+		m_GMeat.SetScale(numberScale);
 		
 		offset = Camera.main.ScreenToViewportPoint(new Vector3(Screen.width*0.5f+(m_Icons[2].width + 15)*scale, Screen.height-35.0f*scale, 0));
 		m_LifeNumber = ((GameObject)Instantiate(m_NumberObject,offset, Quaternion.identity)).GetComponent<GNumber>();
 		m_LifeNumber.Ini(offset, (int)m_Life, false);
-		m_LifeNumber.SetScale(offy2);
+		m_LifeNumber.SetScale(numberScale);
 		
 		offset = Camera.main.ScreenToViewportPoint(new Vector3(Screen.width*0.25f+(m_Icons[0].width + 15)*scale, Screen.height-35.0f*scale, 0));
 		m_WaveNumber = ((GameObject)Instantiate(m_NumberObject,offset, Quaternion.identity)).GetComponent<GNumber>();
 		m_WaveNumber.Ini(offset, 0, false);
-		m_WaveNumber.SetScale(offy2);
+		m_WaveNumber.SetScale(numberScale);
 		
 		offset = Camera.main.ScreenToViewportPoint(new Vector3(5+(m_Icons[1].width + 15)*scale, Screen.height-35.0f*scale, 0));
 		m_GScore = ((GameObject)Instantiate(m_NumberObject,offset, Quaternion.identity)).GetComponent<GNumber>();
 		m_GScore.Ini(offset, m_Score, false);
-		m_GScore.SetScale(offy2);
+		m_GScore.SetScale(numberScale);
 		
 		// Everything below is only for force-play mode.
 		if(m_ForcePlayMode == false)
@@ -1955,9 +1955,9 @@ public class PlayerController : MonoBehaviour
 		float x = 80.0f * scale;
 		float yy = 19.0f*scale;
 		
-		int wx = 3;
-		int hy = 6;
-		m_ItemLibSlots = new Vector3[wx*hy];
+		int rows = 3;
+		int cols = 6;
+		m_ItemLibSlots = new Vector3[rows*cols];
 		
 		
 		
@@ -1965,40 +1965,40 @@ public class PlayerController : MonoBehaviour
 		m_ItemLibBackground = obj.GetComponent<GUITexture>();
 		obj.transform.position = Camera.main.ScreenToViewportPoint(new Vector3(x, yy, 0));
 		
-		float offy = 47.0f * scale;
-		float offy2 = 128.0f * scale;
-		float iposx = x + offy;
-		float iposy = yy + m_ItemLibImage.height*scale - offy2;
+		float offx = 47.0f * scale;
+		float offy = 128.0f * scale;
+		float iposx = x + offx;
+		float iposy = yy + m_ItemLibImage.height*scale - offy;
 		
-		int colid = 0;
-		int rowid = 0;
+		int row = 0;
+		int col = 0;
 		// The library is a grid of 6 items per row and 3 rows, read left to right and top to
 		// bottom.
-		for(int i = 0; i < wx*hy; i++)
+		for(int i = 0; i < rows*cols; i++)
 		{
 			Vector3 tpos = new Vector3(iposx, iposy, 5);
 			m_ItemLibSlots[i] = tpos;
-			rowid++;
-			if(rowid < hy)
+			col++;
+			if(col < cols)
 			{
 				iposx += 110.0f*scale;
 			}
 			else
 			{
-				iposx = x + offy;
+				iposx = x + offx;
 				iposy -= yspace;
-				rowid = 0;
-				colid++;
+				col = 0;
+				row++;
 			}
 		}
 		
 		// The library holds the first 20 button prefabs. Items not owned (a count of 0) are
 		// skipped, and so are ids 15 and 16.
-		for(int i = 0; i < 20; i++)
+		for(int i = 0; i < GameData.MAX_ITEMS; i++)
 		{
 			if(GameData.AllGuardItems[i] == 0) continue;
-			if(i == 15) continue;
-			if(i == 16) continue;
+			if(i == (int)GameData.ItemMapID.NULL) continue;
+			if(i == (int)GameData.ItemMapID.MEAT) continue;
 			GameObject libitemobj = (GameObject)Instantiate(m_ButtonPrefabs[i]);
 			GUIButtonItem item = libitemobj.GetComponent<GUIButtonItem>();
 			item.m_IsFreeze = false;
@@ -2102,7 +2102,7 @@ public class PlayerController : MonoBehaviour
 						if(Camera.main.ViewportToScreenPoint(m_SmallPlayers[0].m_My.position).y <= maxvalue)
 						{
 							// Stopping on item 15 gives nothing.
-							if(((GUIButton)m_Buttons[i]).m_ID == 15)
+							if(((GUIButton)m_Buttons[i]).m_ID == (int)GameData.ItemMapID.NULL)
 							{
 								break;
 							}
@@ -2259,7 +2259,7 @@ public class PlayerController : MonoBehaviour
 	{
 		if(m_ActivButton != null) m_ActivButton.SetOnActiv(false);
 		// Id 15 never selects a unit. It only resets the mini-game.
-		if(butid == 15)
+		if(butid == (int)GameData.ItemMapID.NULL)
 		{
 			ResetSmallGame();
 			return;
@@ -2434,10 +2434,10 @@ public class PlayerController : MonoBehaviour
 		if(actor == null) return;
 		
 		GameObject hintobj = (GameObject)Instantiate(m_AddMeatObj, actor.m_Transform.position, Quaternion.identity);
-		GHint scoreobj = hintobj.GetComponent<GHint>();
+		GHint hint = hintobj.GetComponent<GHint>();
 		Vector3 pos = actor.m_Transform.position;
 		pos.y += 1;
-		scoreobj.Initialize("+"+meat, pos, 
+		hint.Initialize("+"+meat, pos, 
 			new Vector3(255,255,0), 25);
 	}
 	
@@ -2548,6 +2548,6 @@ public class PlayerController : MonoBehaviour
 	
 	private void OnDrawGizmos()
 	{
-		Gizmos.DrawIcon(this.transform.position, "System.tif");
+		Gizmos.DrawIcon(transform.position, "System.tif");
 	}
 }
