@@ -88,7 +88,7 @@ public class CampManager : MonoBehaviour
 		}
 		
 		//UI屏幕适应处理
-		float t_scale = (float)Screen.width/(float)1024 ;
+		float t_scale = Screen.width/1024f ;
 		if( t_scale > 1)
 			t_scale = 1;
 		else if(t_scale < 0.5f)

@@ -18,7 +18,7 @@ public class GUIButtonManager : MonoBehaviour
 		for (int i=0;i<m_ButtonPrefabs.Length;i++)
 		{
 			GameObject go = (GameObject)Instantiate(m_ButtonPrefabs[i]);	
-			GUIButton btn = (GUIButton)go.GetComponent<GUIButton>();
+			GUIButton btn = go.GetComponent<GUIButton>();
 			m_Buttons.Add(btn);
 		}
 	}

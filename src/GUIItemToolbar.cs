@@ -104,7 +104,7 @@ public class GUIItemToolbar : MonoBehaviour
 				continue;
 		
 			GameObject btn = (GameObject)Instantiate(m_ButtonPrefabs[(int)PlayerController.Inst.m_ActivGuardItem[i]]);	
-			GUIButtonItem but = (GUIButtonItem)btn.GetComponent<GUIButtonItem>();
+			GUIButtonItem but = btn.GetComponent<GUIButtonItem>();
 			but.Ini();
 			but.m_ID = i;
 			

@@ -326,7 +326,7 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		m_Mapbar.enabled = false;
 
 		Vector3 pos2 = pos;
-		pos2.x += Camera.main.ScreenToViewportPoint(new Vector3((float)m_Mapbar.texture.width * fScale * 0.27f, 0, 0)).x;
+		pos2.x += Camera.main.ScreenToViewportPoint(new Vector3(m_Mapbar.texture.width * fScale * 0.27f, 0, 0)).x;
 		pos2.z += 1;
 
 		// On screens shorter than 384 pixels the description text is shifted by a smaller inset,
@@ -346,8 +346,8 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		m_LevelShow.enabled = false;
 
 		Vector3 pos3 = pos;
-		pos3.x += Camera.main.ScreenToViewportPoint(new Vector3((float)m_Mapbar.texture.width * fScale * 0.04f, 0, 0)).x;
-		pos3.y += Camera.main.ScreenToViewportPoint(new Vector3(0, (float)m_Mapbar.texture.height * fScale * 0.23f, 0)).y;
+		pos3.x += Camera.main.ScreenToViewportPoint(new Vector3(m_Mapbar.texture.width * fScale * 0.04f, 0, 0)).x;
+		pos3.y += Camera.main.ScreenToViewportPoint(new Vector3(0, m_Mapbar.texture.height * fScale * 0.23f, 0)).y;
 		pos3.z += 0.2f;
 		m_LevelShow.transform.position = pos3;
 
