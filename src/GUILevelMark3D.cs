@@ -34,7 +34,7 @@ public class GUILevelMark3D : MonoBehaviour
 		name = "Level Mark " + m_ID;
 		renderer.enabled = false;
 				
-		m_transform = this.transform;
+		m_transform = transform;
 		
 		m_Models = new GameObject[m_ModelPrefabs.Length];
 		m_renders = new Renderer[m_ModelPrefabs.Length];
