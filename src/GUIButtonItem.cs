@@ -191,8 +191,7 @@ public class GUIButtonItem : GUIButton
 	{
 		GameObject button = (GameObject)Instantiate(button_prefab,position,Quaternion.identity);
 		
-		GUIButtonItem item = button.GetComponent<GUIButtonItem>();
-		return item;
+		return button.GetComponent<GUIButtonItem>();
 	}
 	
 	/// <summary>

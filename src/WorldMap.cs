@@ -265,8 +265,7 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		}
 
 		// lower limit of uiScale
-		float ratio = Screen.width / 1024.0f;
-		float overscale = ratio;
+		float overscale = Screen.width / 1024.0f;
 		if (overscale < 0.5f)
 		{
 			m_uiScale = 0.5f;
