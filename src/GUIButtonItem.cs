@@ -159,9 +159,9 @@ public class GUIButtonItem : GUIButton
 		
 		if(m_NumberObj!=null)
 		{	
-			GameObject nnn = (GameObject)Instantiate(m_NumberObj);
+			GameObject go = (GameObject)Instantiate(m_NumberObj);
 			
-			 m_Number = nnn.GetComponent<GNumber>();
+			 m_Number = go.GetComponent<GNumber>();
 			 // The cost label is a separate object, so Show, SetScreenPosition and DestroyMe
 			 // forward to it.
 			 m_Number.Ini(new Vector3(),m_Cost,false);
