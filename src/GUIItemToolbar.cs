@@ -119,17 +119,17 @@ public class GUIItemToolbar : MonoBehaviour
 		dx = m_currentPos.x + m_ToolbarImage.width*scaleY*0.6f;
 		dy = m_currentPos.y + m_ToolbarImage.height*scaleY*0.183f;
 		Vector3 pos = Camera.main.ScreenToViewportPoint(new Vector3(dx,dy,0));
-		GameObject petGo = (GameObject)Instantiate(m_GNumberPrefab,pos,Quaternion.identity);
+		GameObject meatGo = (GameObject)Instantiate(m_GNumberPrefab,pos,Quaternion.identity);
 		
-		m_GMeat = petGo.GetComponent<GNumber>();		
+		m_GMeat = meatGo.GetComponent<GNumber>();		
 		m_GMeat.Ini(pos,PlayerController.Inst.m_Meat,false);
 
 		// gold
 		dy = m_currentPos.y + m_ToolbarImage.height*scaleY*0.13f;
 		pos = Camera.main.ScreenToViewportPoint(new Vector3(dx,dy,0));
-		GameObject petGo2 = (GameObject)Instantiate(m_GNumberPrefab,pos,Quaternion.identity);
+		GameObject goldGo = (GameObject)Instantiate(m_GNumberPrefab,pos,Quaternion.identity);
 		
-		m_GGold = petGo2.GetComponent<GNumber>();		
+		m_GGold = goldGo.GetComponent<GNumber>();		
 		m_GGold.Ini(pos,PlayerController.Inst.m_Gold,false);
 
 		// lifebar
