@@ -466,8 +466,8 @@ public class BonusWindow : MonoBehaviour
 			// Closing hands the short reward name to the level-finish screen, then this window
 			// destroys itself in Update.
 			m_state = -1;
-			GameObject cclfw = (GameObject)Instantiate(m_LevelFinishWindow);
-			LevelFinishWindow lf_wnd = cclfw.GetComponent<LevelFinishWindow>();
+			GameObject go = (GameObject)Instantiate(m_LevelFinishWindow);
+			LevelFinishWindow lf_wnd = go.GetComponent<LevelFinishWindow>();
 			lf_wnd.m_BonusText = m_Bonus;
 		}
 		
