@@ -283,16 +283,16 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		// The second button sits 90 reference pixels left of the first.
 		for (int i = 0; i < m_ConfirmButtons.Length; i++)
 		{
-			GameObject buttonPrefab = (GameObject)Instantiate(m_ConfirmButtons[i]);
-			GUIButton prefabButton = buttonPrefab.GetComponent<GUIButton>();
-			prefabButton.Ini();
+			GameObject go = (GameObject)Instantiate(m_ConfirmButtons[i]);
+			GUIButton button = go.GetComponent<GUIButton>();
+			button.Ini();
 
 			fScale = Screen.height / 768.0f;
 			if (fScale < 0.5f)
 			{
 				fScale = 0.5f;
 			}
-			prefabButton.SetScale(fScale);
+			button.SetScale(fScale);
 
 			Vector3 screenPos = new Vector3(455 * fScale, 43 * fScale, 1);
 
@@ -300,9 +300,9 @@ public ArrayList m_LevelMarkList = new ArrayList();
 			{
 				screenPos.x -= (90) * fScale;
 			}
-			prefabButton.SetScreenPosition(screenPos);
+			button.SetScreenPosition(screenPos);
 
-			m_ConfirmButtonList.Add(prefabButton);
+			m_ConfirmButtonList.Add(button);
 		}
 
 		// The map toolbar scale is clamped to the range 0.5 to 1.
@@ -626,18 +626,18 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		Vector3 pos;
 		pos = new Vector3();
 		bool bOnTouch = true;
-		float dot_x = 0;
-		float dot_y = 0;
+		float deltaX = 0;
+		float deltaY = 0;
 
-		dot_x = 0;
-		dot_y = 0;
+		deltaX = 0;
+		deltaY = 0;
 		if (Input.touchCount > 0)
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
 				bDrag = true;
-				dot_x = Input.GetTouch(0).deltaPosition.x;
-				dot_y = Input.GetTouch(0).deltaPosition.y;
+				deltaX = Input.GetTouch(0).deltaPosition.x;
+				deltaY = Input.GetTouch(0).deltaPosition.y;
 			}
 
 			pos.x = Input.GetTouch(0).position.x;
@@ -668,11 +668,11 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
-				dot_x = Input.GetTouch(0).deltaPosition.x * 0.05f;
-				dot_y = Input.GetTouch(0).deltaPosition.y * 0.05f;
+				deltaX = Input.GetTouch(0).deltaPosition.x * 0.05f;
+				deltaY = Input.GetTouch(0).deltaPosition.y * 0.05f;
 			}
 		}
-		m_Camera.Control(bDrag, dot_x, dot_y);
+		m_Camera.Control(bDrag, deltaX, deltaY);
 
 		Ray ray = Camera.main.ScreenPointToRay(pos);
 		bool bRay = false;
