@@ -85,7 +85,7 @@ public class WorldMap : MonoBehaviour
 
 		// 58 entries cover level ids 1 to 58, indexed by id minus 1. Entries 32 and 41 are never
 		// set and stay null.
-		m_LevelDescs = new string[58];
+		m_LevelDescs = new string[GameData.MAX_LEVELS];
 		m_tooltips = new string[10];
 		if (GameData.Language == 0)
 		{
@@ -886,7 +886,7 @@ public ArrayList m_LevelMarkList = new ArrayList();
 				ArcadeData.ShowMe = true;
 			}
 			else if (m_CurrentLevel > 42
-				&& m_CurrentLevel <= 58)
+				&& m_CurrentLevel <= GameData.MAX_LEVELS)
 			{
 				TowerData.ShowMe = true;
 			}
