@@ -85,7 +85,7 @@ public class WorldMap : MonoBehaviour
 
 		// 58 entries cover level ids 1 to 58, indexed by id minus 1. Entries 32 and 41 are never
 		// set and stay null.
-		m_LevelDescs = new string[58];
+		m_LevelDescs = new string[GameData.MAX_LEVELS];
 		m_tooltips = new string[10];
 		if (GameData.Language == 0)
 		{
@@ -265,8 +265,7 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		}
 
 		// lower limit of uiScale
-		float ratio = Screen.width / 1024.0f;
-		float overscale = ratio;
+		float overscale = Screen.width / 1024.0f;
 		if (overscale < 0.5f)
 		{
 			m_uiScale = 0.5f;
@@ -284,16 +283,16 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		// The second button sits 90 reference pixels left of the first.
 		for (int i = 0; i < m_ConfirmButtons.Length; i++)
 		{
-			GameObject buttonPrefab = (GameObject)Instantiate(m_ConfirmButtons[i]);
-			GUIButton prefabButton = buttonPrefab.GetComponent<GUIButton>();
-			prefabButton.Ini();
+			GameObject go = (GameObject)Instantiate(m_ConfirmButtons[i]);
+			GUIButton button = go.GetComponent<GUIButton>();
+			button.Ini();
 
 			fScale = Screen.height / 768.0f;
 			if (fScale < 0.5f)
 			{
 				fScale = 0.5f;
 			}
-			prefabButton.SetScale(fScale);
+			button.SetScale(fScale);
 
 			Vector3 screenPos = new Vector3(455 * fScale, 43 * fScale, 1);
 
@@ -301,9 +300,9 @@ public ArrayList m_LevelMarkList = new ArrayList();
 			{
 				screenPos.x -= (90) * fScale;
 			}
-			prefabButton.SetScreenPosition(screenPos);
+			button.SetScreenPosition(screenPos);
 
-			m_ConfirmButtonList.Add(prefabButton);
+			m_ConfirmButtonList.Add(button);
 		}
 
 		// The map toolbar scale is clamped to the range 0.5 to 1.
@@ -326,7 +325,7 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		m_Mapbar.enabled = false;
 
 		Vector3 pos2 = pos;
-		pos2.x += Camera.main.ScreenToViewportPoint(new Vector3((float)m_Mapbar.texture.width * fScale * 0.27f, 0, 0)).x;
+		pos2.x += Camera.main.ScreenToViewportPoint(new Vector3(m_Mapbar.texture.width * fScale * 0.27f, 0, 0)).x;
 		pos2.z += 1;
 
 		// On screens shorter than 384 pixels the description text is shifted by a smaller inset,
@@ -346,8 +345,8 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		m_LevelShow.enabled = false;
 
 		Vector3 pos3 = pos;
-		pos3.x += Camera.main.ScreenToViewportPoint(new Vector3((float)m_Mapbar.texture.width * fScale * 0.04f, 0, 0)).x;
-		pos3.y += Camera.main.ScreenToViewportPoint(new Vector3(0, (float)m_Mapbar.texture.height * fScale * 0.23f, 0)).y;
+		pos3.x += Camera.main.ScreenToViewportPoint(new Vector3(m_Mapbar.texture.width * fScale * 0.04f, 0, 0)).x;
+		pos3.y += Camera.main.ScreenToViewportPoint(new Vector3(0, m_Mapbar.texture.height * fScale * 0.23f, 0)).y;
 		pos3.z += 0.2f;
 		m_LevelShow.transform.position = pos3;
 
@@ -627,18 +626,18 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		Vector3 pos;
 		pos = new Vector3();
 		bool bOnTouch = true;
-		float dot_x = 0;
-		float dot_y = 0;
+		float deltaX = 0;
+		float deltaY = 0;
 
-		dot_x = 0;
-		dot_y = 0;
+		deltaX = 0;
+		deltaY = 0;
 		if (Input.touchCount > 0)
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
 				bDrag = true;
-				dot_x = Input.GetTouch(0).deltaPosition.x;
-				dot_y = Input.GetTouch(0).deltaPosition.y;
+				deltaX = Input.GetTouch(0).deltaPosition.x;
+				deltaY = Input.GetTouch(0).deltaPosition.y;
 			}
 
 			pos.x = Input.GetTouch(0).position.x;
@@ -669,11 +668,11 @@ public ArrayList m_LevelMarkList = new ArrayList();
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
-				dot_x = Input.GetTouch(0).deltaPosition.x * 0.05f;
-				dot_y = Input.GetTouch(0).deltaPosition.y * 0.05f;
+				deltaX = Input.GetTouch(0).deltaPosition.x * 0.05f;
+				deltaY = Input.GetTouch(0).deltaPosition.y * 0.05f;
 			}
 		}
-		m_Camera.Control(bDrag, dot_x, dot_y);
+		m_Camera.Control(bDrag, deltaX, deltaY);
 
 		Ray ray = Camera.main.ScreenPointToRay(pos);
 		bool bRay = false;
@@ -887,7 +886,7 @@ public ArrayList m_LevelMarkList = new ArrayList();
 				ArcadeData.ShowMe = true;
 			}
 			else if (m_CurrentLevel > 42
-				&& m_CurrentLevel <= 58)
+				&& m_CurrentLevel <= GameData.MAX_LEVELS)
 			{
 				TowerData.ShowMe = true;
 			}
