@@ -23,8 +23,8 @@ public class ActorManager {
         myPlayerGroup = group;
         actorList = new ArrayList();
         itemList = new ArrayList();
-        actorCount = new int[13];
-        for (int i = 0; i < 13; i++)
+        actorCount = new int[ActionBase.MAX_PLAYER_GROUP];
+        for (int i = 0; i < ActionBase.MAX_PLAYER_GROUP; i++)
         {
             actorCount[i] = 0;
         }
@@ -67,7 +67,7 @@ public class ActorManager {
     public int GetEnemyCount()
     {
         int count = 0;
-        for (int i = 0; i < 13; i++)
+        for (int i = 0; i < ActionBase.MAX_PLAYER_GROUP; i++)
         {
             if (i == (int)myPlayerGroup)
             {
