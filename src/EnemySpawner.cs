@@ -240,7 +240,7 @@ public class EnemySpawner : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        m_transform = this.transform;
+        m_transform = transform;
         m_WaveCount = BattleManager.Inst.m_WaveTimer.Length;
         for (int i = 0; i < m_SpawnEnemies.Length; i++)
         {
@@ -811,6 +811,6 @@ public class EnemySpawner : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        Gizmos.DrawIcon(this.transform.position, "Enemy.tif");
+        Gizmos.DrawIcon(transform.position, "Enemy.tif");
     }
 }

@@ -10,6 +10,6 @@ public class GridBound : MonoBehaviour
 	
 	void OnDrawGizmos()
 	{
-		Gizmos.DrawIcon(this.transform.position,"CBound.tif");
+		Gizmos.DrawIcon(transform.position,"CBound.tif");
 	}
 }

@@ -24,6 +24,6 @@ public class GridNode : MonoBehaviour
 		else if (m_MapData.fieldtype == GWUtility.MapData.FieldTypeID.CanNotStandWater)
 			iconName = "CanNotStand2.tif";
 		
-		Gizmos.DrawIcon(this.transform.position, iconName);
+		Gizmos.DrawIcon(transform.position, iconName);
 	}
 }
