@@ -156,12 +156,12 @@ public class GWUtility : MonoBehaviour
 		float sizeY = 0;
 		for (int i=0;i<MapSizeX;i++)
 		{
-			Gizmos.DrawLine(new Vector3(i,sizeY,0),new Vector3(i,sizeY,(float)MapSizeZ));
+			Gizmos.DrawLine(new Vector3(i,sizeY,0),new Vector3(i,sizeY,MapSizeZ));
 		}
 
 		for (int i=0;i<MapSizeZ;i++)
 		{
-			Gizmos.DrawLine(new Vector3(0,sizeY,i),new Vector3((float)MapSizeX,sizeY,i));
+			Gizmos.DrawLine(new Vector3(0,sizeY,i),new Vector3(MapSizeX,sizeY,i));
 		}
 		
 		Gizmos.color = Color.red;
