@@ -114,8 +114,7 @@ public class GWUtility : MonoBehaviour
 	{
 		float[] pos = new float[3];
 		m_map.GetTileCenter(x,z,ref pos);
-		Vector3 ret = new Vector3(pos[0],pos[1],pos[2]);
-		return ret;
+		return new Vector3(pos[0],pos[1],pos[2]);
 	}
 
 	public bool IsBlocked(float x,float z, int size = 0)

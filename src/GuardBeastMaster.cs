@@ -281,11 +281,7 @@ public class GuardBeastMaster : ActionBase
             return false;
         }
 
-        bool rt = false;
-
-         rt = base.FindTarget();
-		
-        return rt;
+        return base.FindTarget();
 
     }
 
