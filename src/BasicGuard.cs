@@ -206,13 +206,13 @@ public class BasicGuard : ActionBase
     /// <returns></returns>
     protected override bool FindTarget()
     {
-        bool b = base.FindTarget();
+        bool found = base.FindTarget();
 
         // Keeps the target's position at the moment it was found; the arrow is aimed there.
-        if (b)
+        if (found)
             m_TartPos = m_AttackTarget.m_Transform.position;
 
-        return b;
+        return found;
     }
 
 	protected override void DoAttack()

@@ -503,19 +503,19 @@ public class DragonWarrior : ActionBase
         Vector3 to = acCheck.m_Transform.position;
         to.y = 0;
 		
-		bool b = false;
+		bool isNeighbour = false;
 		// A target in any of the 8 neighbouring cells counts as in range even when its centre is
 		// farther than m_AttackDist.
 		if( System.Math.Abs( ((int)from.x) - ((int)to.x) ) <= 1 && System.Math.Abs( ((int)from.z) - ((int)to.z) ) <= 1 )
 		{
-			b = true;
+			isNeighbour = true;
 		}
 
         from.y = 0;
         to.y = 0;
 		
 		dist = Vector3.Distance(from, to);
-        if (dist < m_AttackDist || b )
+        if (dist < m_AttackDist || isNeighbour )
         {
             m_AttackTarget = (ActionBase)mapData.actor;
         }
@@ -551,8 +551,8 @@ public class DragonWarrior : ActionBase
 		m_EnemyCount = 0;
 		for( int i = 0 ; i < 4 ; i++ )
 		{
-			bool ff = FindTargetX();
-			if( ff == false )
+			bool found = FindTargetX();
+			if( found == false )
 			{
 				break;
 			}
