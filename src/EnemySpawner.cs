@@ -493,9 +493,9 @@ public class EnemySpawner : MonoBehaviour
                     hasDargon = true;
                 }
             }
-            if (enemyCount > 15)
+            if (enemyCount > EnemyWave.MAX_ENEMY)
             {
-                enemyCount = 15;
+                enemyCount = EnemyWave.MAX_ENEMY;
             }
             else if (enemyCount <= 0)
                 enemyCount = 1;
