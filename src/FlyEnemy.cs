@@ -74,7 +74,7 @@ public class FlyEnemy : ActionBase
 		
 		
 		Vector3 pos = m_Transform.position;
-		pos.y = m_flyHeight + 0f;
+		pos.y = m_flyHeight;
 		m_Transform.position = pos;
 		if(m_Mesh!=null){
 			m_Mesh.position = pos;
