@@ -240,7 +240,7 @@ public class EnemySpawner : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        m_transform = this.transform;
+        m_transform = transform;
         m_WaveCount = BattleManager.Inst.m_WaveTimer.Length;
         for (int i = 0; i < m_SpawnEnemies.Length; i++)
         {
@@ -493,9 +493,9 @@ public class EnemySpawner : MonoBehaviour
                     hasDargon = true;
                 }
             }
-            if (enemyCount > 15)
+            if (enemyCount > EnemyWave.MAX_ENEMY)
             {
-                enemyCount = 15;
+                enemyCount = EnemyWave.MAX_ENEMY;
             }
             else if (enemyCount <= 0)
                 enemyCount = 1;
@@ -811,6 +811,6 @@ public class EnemySpawner : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        Gizmos.DrawIcon(this.transform.position, "Enemy.tif");
+        Gizmos.DrawIcon(transform.position, "Enemy.tif");
     }
 }

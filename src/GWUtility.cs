@@ -114,8 +114,7 @@ public class GWUtility : MonoBehaviour
 	{
 		float[] pos = new float[3];
 		m_map.GetTileCenter(x,z,ref pos);
-		Vector3 ret = new Vector3(pos[0],pos[1],pos[2]);
-		return ret;
+		return new Vector3(pos[0],pos[1],pos[2]);
 	}
 
 	public bool IsBlocked(float x,float z, int size = 0)
@@ -156,12 +155,12 @@ public class GWUtility : MonoBehaviour
 		float sizeY = 0;
 		for (int i=0;i<MapSizeX;i++)
 		{
-			Gizmos.DrawLine(new Vector3(i,sizeY,0),new Vector3(i,sizeY,(float)MapSizeZ));
+			Gizmos.DrawLine(new Vector3(i,sizeY,0),new Vector3(i,sizeY,MapSizeZ));
 		}
 
 		for (int i=0;i<MapSizeZ;i++)
 		{
-			Gizmos.DrawLine(new Vector3(0,sizeY,i),new Vector3((float)MapSizeX,sizeY,i));
+			Gizmos.DrawLine(new Vector3(0,sizeY,i),new Vector3(MapSizeX,sizeY,i));
 		}
 		
 		Gizmos.color = Color.red;
