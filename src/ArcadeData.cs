@@ -3,8 +3,6 @@ using Webman;
 using Webman.Input;
 using Webman.Characters;
 
-using Cores = Core;
-
 /// <summary>
 /// 单机游戏系统
 /// </summary>
@@ -496,7 +494,7 @@ public class ArcadeData : HelpData
 				t.m_Timer -= Time.deltaTime;
 			if ( t.m_Timer < 0 )
 			{
-				Cores.LoadLevel(t.m_NextLevelName);
+				Core.LoadLevel(t.m_NextLevelName);
 			}
 
             return true;
