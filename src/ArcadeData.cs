@@ -156,7 +156,7 @@ public class ArcadeData : HelpData
 	void OnLock(float wndwidth, float wndheight, float butWidth, float butHeight, float uiscale)
 	{
 
-		float butHeight1 = wndheight - wndheight * 0.1f - butHeight * 1.2f;	//退出  开始 按钮高度(一排)
+		float butY = wndheight - wndheight * 0.1f - butHeight * 1.2f;	//退出  开始 按钮高度(一排)
 		
 		float iw = (float)GUI.skin.textField.normal.background.width;
 		float ih = (float)GUI.skin.textField.normal.background.height;
@@ -202,7 +202,7 @@ public class ArcadeData : HelpData
 				GUI.color = new Color(1.0f, 1.0f, 1.0f);
 				
 				//退出
-				if ( GUI.Button(new Rect(wndwidth * 0.5f + butWidth * 0.5f, butHeight1, butWidth, butHeight), string.Empty, "CloseBut") )
+				if ( GUI.Button(new Rect(wndwidth * 0.5f + butWidth * 0.5f, butY, butWidth, butHeight), string.Empty, "CloseBut") )
                 {
                     // Leaving clears the current level with -1 and sends the world map back to its
                     // main menu after this window is destroyed.
@@ -212,7 +212,7 @@ public class ArcadeData : HelpData
 					WorldMap.Inst.m_state.SetState(WorldMap.MainMenuMain.Inst);
 				}
 				
-				if ( GUI.Button(new Rect(wndwidth*0.5f - butWidth*1.5f, butHeight1, butWidth, butHeight), string.Empty, "but_ok") )
+				if ( GUI.Button(new Rect(wndwidth*0.5f - butWidth*1.5f, butY, butWidth, butHeight), string.Empty, "but_ok") )
 				{
 					// Shells are taken, the map is marked unlocked, the package is granted and
 					// then the game is saved, in one click; saving last keeps the stored gold and
@@ -261,13 +261,13 @@ public class ArcadeData : HelpData
 				GUI.color = new Color(1.0f, 1.0f, 1.0f);
 
 				GUI.enabled = false;
-					if ( GUI.Button(new Rect(wndwidth*0.5f - butWidth*1.5f, butHeight1, butWidth, butHeight), string.Empty, "but_ok") )
+					if ( GUI.Button(new Rect(wndwidth*0.5f - butWidth*1.5f, butY, butWidth, butHeight), string.Empty, "but_ok") )
 					{						
 					}
 				GUI.enabled = true;				
 
 				//退出
-				if ( GUI.Button(new Rect(wndwidth*0.5f + butWidth*0.5f, butHeight1, butWidth, butHeight), string.Empty, "CloseBut") )
+				if ( GUI.Button(new Rect(wndwidth*0.5f + butWidth*0.5f, butY, butWidth, butHeight), string.Empty, "CloseBut") )
 				{
 					// Closing the success screen flips m_Unlock, and the next OnGUIFunc call draws
 					// the level list in place of the lock screen.
@@ -294,13 +294,13 @@ public class ArcadeData : HelpData
 				GUI.color = new Color(1.0f, 1.0f, 1.0f);
 
 				GUI.enabled = false;
-					if ( GUI.Button(new Rect(wndwidth*0.5f - butWidth*1.5f, butHeight1, butWidth, butHeight), string.Empty, "but_ok") )
+					if ( GUI.Button(new Rect(wndwidth*0.5f - butWidth*1.5f, butY, butWidth, butHeight), string.Empty, "but_ok") )
 					{						
 					}
 				GUI.enabled = true;				
 				
 				//退出
-				if ( GUI.Button(new Rect(wndwidth*0.5f + butWidth*0.5f, butHeight1, butWidth, butHeight), string.Empty, "CloseBut") )
+				if ( GUI.Button(new Rect(wndwidth*0.5f + butWidth*0.5f, butY, butWidth, butHeight), string.Empty, "CloseBut") )
 				{
 					// Closing the "not enough shells" notice returns to the unlock prompt, where
 					// the purchase can be tried again.
@@ -324,7 +324,7 @@ public class ArcadeData : HelpData
 	void OnUnlock(float wndwidth, float wndheight, float butWidth, float butHeight, float uiscale)
 	{
 		
-		float butHeight1 = wndheight - wndheight * 0.1f - butHeight * 1.2f;	//退出  开始 按钮高度(一排)
+		float butY = wndheight - wndheight * 0.1f - butHeight * 1.2f;	//退出  开始 按钮高度(一排)
 		
 		float iw = (float)GUI.skin.textField.normal.background.width;
 		float ih = (float)GUI.skin.textField.normal.background.height;
@@ -364,7 +364,7 @@ public class ArcadeData : HelpData
 				
 				m_scroll = GUI.BeginScrollView(r1, m_scroll, r2);
 				
-				int bSelect = -1;
+				int pickedLevel = -1;
 				for( int j = 0; j <= 9; j++ )
 				{
 					//检查是否解锁BonusX的下一关
@@ -391,7 +391,7 @@ public class ArcadeData : HelpData
 					if ( GUI.Button(new Rect(px + 30, py, wndwidth*0.7f, dy), m_ClevelName[j], "list") )
 					{
 						m_SelectID = j;
-						bSelect = j;
+						pickedLevel = j;
 						ArcadeData.lastLevel = j;
 					}
 					
@@ -426,14 +426,14 @@ public class ArcadeData : HelpData
 
 				// The selection is acted on only after EndScrollView, so the scroll view's begin
 				// and end calls stay paired for this frame before the window is destroyed.
-				if ( bSelect >= 0 )		//选择关卡
+				if ( pickedLevel >= 0 )		//选择关卡
 				{
 					Destroy(m_Parent);
 					
 					// Levels 0..9 of this map live at slots 32..41 of GameData.Star, so picking
 					// level j passes 33+j; level 0 gives 33, level 9 gives 42, one past its star
 					// slot.
-					WorldMap.Inst.EditCurrentLevel(bSelect + 1 + 32);
+					WorldMap.Inst.EditCurrentLevel(pickedLevel + 1 + 32);
 					return;
 
 				}
@@ -442,7 +442,7 @@ public class ArcadeData : HelpData
 			
 			
 			//退出
-			if ( GUI.Button(new Rect(wndwidth*0.9f - butWidth*1.1f, butHeight1, butWidth, butHeight), string.Empty, "CloseBut") )
+			if ( GUI.Button(new Rect(wndwidth*0.9f - butWidth*1.1f, butY, butWidth, butHeight), string.Empty, "CloseBut") )
 			{
 				ArcadeData.ShowMe = false;
 				Destroy(m_Parent);
