@@ -338,7 +338,7 @@ public class ArcadeData : HelpData
 		
 		if ( m_loginstate.IsState(MAIN.Instance) )
 		{
-			if ( GameData.UserCount >= 15 )
+			if ( GameData.UserCount >= GameData.MAXUSER )
 				GUI.enabled = false;
 			
 			GUI.skin.label.alignment = TextAnchor.UpperCenter;

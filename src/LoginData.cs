@@ -154,7 +154,7 @@ public class LoginData : HelpData
 		if( m_loginstate.IsState( MAIN.Instance ) )
 		{
 			
-			if( GameData.UserCount >= 15 )
+			if( GameData.UserCount >= GameData.MAXUSER )
 			{
 				GUI.enabled = false;
 			}
