@@ -141,8 +141,8 @@ public class LoginData : HelpData
 		
 		float butY = wndheight-wndheight*0.1f-butHeight*1.2f;
 		
-		float cleftWidth = GUI.skin.textField.normal.background.width;
-		float cleftHeight = GUI.skin.textField.normal.background.height;
+		float textWidth = GUI.skin.textField.normal.background.width;
+		float textHeight = GUI.skin.textField.normal.background.height;
 
 		float tmpLeft = wndwidth*0.1f;
 		float tmpY = 60.0f*((float)Screen.width/1024.0f);
@@ -312,7 +312,7 @@ public class LoginData : HelpData
 			
 			GUI.skin.label.alignment = TextAnchor.UpperLeft;
 			
-			m_userName = GUI.TextField(new Rect( wndwidth*0.5f-cleftWidth*0.5f, wndheight*0.4f,  cleftWidth, cleftHeight ), m_userName, 10);
+			m_userName = GUI.TextField(new Rect( wndwidth*0.5f-textWidth*0.5f, wndheight*0.4f,  textWidth, textHeight ), m_userName, 10);
 			
 			if( GameData.UserCount == 0 )
 			{
