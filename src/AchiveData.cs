@@ -123,7 +123,6 @@ public class AchiveData : HelpData {
             GUI.color = new Color(1, 1, 1);
             
             int count = 22;
-            count = 22;
             
             Rect scrollRect = new Rect(10, wndheight * 0.25f, wndwidth*0.91f, wndheight * 0.5f);
             // The content is one row taller than the list, (22 + 1) * 28 = 644 at the normal font
