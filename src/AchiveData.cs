@@ -20,7 +20,7 @@ public class AchiveData : HelpData {
         m_loginstate.SetState(MAIN.Instance);
         // The size must match the row count of 22 used in OnGUIFunc, because each row i reads
         // desc[i], GameData.CupState[i] and GameData.CupMaxCount[i].
-        desc = new string[22];
+        desc = new string[GameData.MaxCups];
         if (GameData.Language == 0)
         {
             desc[0] = "野人制霸-完成主线32个关卡";
@@ -122,7 +122,7 @@ public class AchiveData : HelpData {
             }
             GUI.color = new Color(1, 1, 1);
             
-            int count = 22;
+            int count = GameData.MaxCups;
             
             Rect scrollRect = new Rect(10, wndheight * 0.25f, wndwidth*0.91f, wndheight * 0.5f);
             // The content is one row taller than the list, (22 + 1) * 28 = 644 at the normal font
