@@ -139,25 +139,25 @@ public class AchiveData : HelpData {
                 // gives 35. Clamping to 0..100 covers counts above the maximum. A zero maximum
                 // gives infinity or NaN before the int cast, and the clamp does not reliably
                 // repair that.
-                int tmpState = (int)(100 * ((float)GameData.CupState[i] / (float)GameData.CupMaxCount[i]));
-                if (tmpState > 100)
-                    tmpState = 100;
-                if (tmpState < 0)
-                    tmpState = 0;
+                int percent = (int)(100 * ((float)GameData.CupState[i] / (float)GameData.CupMaxCount[i]));
+                if (percent > 100)
+                    percent = 100;
+                if (percent < 0)
+                    percent = 0;
 
                 // The percentage column sits slightly differently per language and per screen
                 // width. At 960 pixels or more the English column moves left to 0.7315 of the
                 // window width.
                 if(GameData.Language == 0)
                     if (Screen.width >= 960)
-                        GUI.Label(new Rect(wndwidth * 0.73f, yPos, 100, fontSize), tmpState + "%");
+                        GUI.Label(new Rect(wndwidth * 0.73f, yPos, 100, fontSize), percent + "%");
                     else
-                        GUI.Label(new Rect(wndwidth * 0.75f, yPos, 125, fontSize), tmpState + "%");
+                        GUI.Label(new Rect(wndwidth * 0.75f, yPos, 125, fontSize), percent + "%");
                 else if (GameData.Language == 1)
                     if (Screen.width >= 960)
-                        GUI.Label(new Rect(wndwidth * 0.7315f, yPos, 125, fontSize), tmpState + "%");
+                        GUI.Label(new Rect(wndwidth * 0.7315f, yPos, 125, fontSize), percent + "%");
                     else
-                        GUI.Label(new Rect(wndwidth * 0.75f, yPos, 125, fontSize), tmpState + "%");
+                        GUI.Label(new Rect(wndwidth * 0.75f, yPos, 125, fontSize), percent + "%");
 
                 GUI.color = new Color(1, 1, 1);
                 yPos += fontSize;
