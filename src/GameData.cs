@@ -487,11 +487,11 @@ public static class GameData
         EnableMusic = true;
 
         /// Game Scores
-        for (int level_ = 0; level_ < MAX_LEVELS; ++level_)
+        for (int level = 0; level < MAX_LEVELS; ++level)
         {
-            HiScores[level_] = 0;
+            HiScores[level] = 0;
 
-            Star[level_] = 0;
+            Star[level] = 0;
         }
 
 
@@ -1812,9 +1812,9 @@ public static class GameData
 
         }
 
-        bool value_ = stream.EndRead();
+        bool valid = stream.EndRead();
 
-        if (value_ == true)
+        if (valid == true)
         {
             Debug.Log("---End Loaded data---");
         }
