@@ -1829,11 +1829,7 @@ public static class GameData
     }
     public static string GetUserDataPath()
     {
-        string fileName = string.Empty;
-
-        fileName = Application.persistentDataPath + "/" + USERFILE;
-
-        return fileName;
+        return Application.persistentDataPath + "/" + USERFILE;
     }
 
     public static string GetGameDataPath( string username )
