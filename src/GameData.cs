@@ -1417,9 +1417,7 @@ public static class GameData
     ///--------------------------------------------------------------------
     public static bool ReadGameData()
     {
-        bool result = false;
-
-        result = true;
+        bool result = true;
 
         short version = 0;
 
