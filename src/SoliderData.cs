@@ -31,13 +31,13 @@ public class SoliderData : MonoBehaviour {
 
         if (m_unlock)
         {
-            GameObject Obj = (GameObject)Instantiate(m_mesh, transform.position, transform.rotation);
-            if (m_PlayAnimation) Obj.animation.Play("idle1");
+            GameObject soldier = (GameObject)Instantiate(m_mesh, transform.position, transform.rotation);
+            if (m_PlayAnimation) soldier.animation.Play("idle1");
 
             if (m_Weapon != null)
             {
-                GameObject Obj2 = (GameObject)Instantiate(m_Weapon, transform.position, transform.rotation);
-                if (m_PlayAnimation) Obj2.animation.Play("idle1");
+                GameObject weapon = (GameObject)Instantiate(m_Weapon, transform.position, transform.rotation);
+                if (m_PlayAnimation) weapon.animation.Play("idle1");
             }
 
             if (m_Shadow != null)
@@ -57,7 +57,7 @@ public class SoliderData : MonoBehaviour {
 
             if (m_Box != null)
             {
-                GameObject Obj = (GameObject)Instantiate(m_Box, vPos, Quaternion.identity);
+                GameObject box = (GameObject)Instantiate(m_Box, vPos, Quaternion.identity);
 
                 // The collider is resized to fit the box; this needs a BoxCollider on the same
                 // object.
