@@ -20,7 +20,7 @@ public class AchiveData : HelpData {
         m_loginstate.SetState(MAIN.Instance);
         // The size must match the row count of 22 used in OnGUIFunc, because each row i reads
         // desc[i], GameData.CupState[i] and GameData.CupMaxCount[i].
-        desc = new string[22];
+        desc = new string[GameData.MaxCups];
         if (GameData.Language == 0)
         {
             desc[0] = "野人制霸-完成主线32个关卡";
@@ -122,8 +122,7 @@ public class AchiveData : HelpData {
             }
             GUI.color = new Color(1, 1, 1);
             
-            int count = 22;
-            count = 22;
+            int count = GameData.MaxCups;
             
             Rect scrollRect = new Rect(10, wndheight * 0.25f, wndwidth*0.91f, wndheight * 0.5f);
             // The content is one row taller than the list, (22 + 1) * 28 = 644 at the normal font
@@ -140,25 +139,25 @@ public class AchiveData : HelpData {
                 // gives 35. Clamping to 0..100 covers counts above the maximum. A zero maximum
                 // gives infinity or NaN before the int cast, and the clamp does not reliably
                 // repair that.
-                int tmpState = (int)(100 * ((float)GameData.CupState[i] / (float)GameData.CupMaxCount[i]));
-                if (tmpState > 100)
-                    tmpState = 100;
-                if (tmpState < 0)
-                    tmpState = 0;
+                int percent = (int)(100 * ((float)GameData.CupState[i] / (float)GameData.CupMaxCount[i]));
+                if (percent > 100)
+                    percent = 100;
+                if (percent < 0)
+                    percent = 0;
 
                 // The percentage column sits slightly differently per language and per screen
                 // width. At 960 pixels or more the English column moves left to 0.7315 of the
                 // window width.
                 if(GameData.Language == 0)
                     if (Screen.width >= 960)
-                        GUI.Label(new Rect(wndwidth * 0.73f, yPos, 100, fontSize), tmpState + "%");
+                        GUI.Label(new Rect(wndwidth * 0.73f, yPos, 100, fontSize), percent + "%");
                     else
-                        GUI.Label(new Rect(wndwidth * 0.75f, yPos, 125, fontSize), tmpState + "%");
+                        GUI.Label(new Rect(wndwidth * 0.75f, yPos, 125, fontSize), percent + "%");
                 else if (GameData.Language == 1)
                     if (Screen.width >= 960)
-                        GUI.Label(new Rect(wndwidth * 0.7315f, yPos, 125, fontSize), tmpState + "%");
+                        GUI.Label(new Rect(wndwidth * 0.7315f, yPos, 125, fontSize), percent + "%");
                     else
-                        GUI.Label(new Rect(wndwidth * 0.75f, yPos, 125, fontSize), tmpState + "%");
+                        GUI.Label(new Rect(wndwidth * 0.75f, yPos, 125, fontSize), percent + "%");
 
                 GUI.color = new Color(1, 1, 1);
                 yPos += fontSize;

@@ -487,11 +487,11 @@ public static class GameData
         EnableMusic = true;
 
         /// Game Scores
-        for (int level_ = 0; level_ < MAX_LEVELS; ++level_)
+        for (int level = 0; level < MAX_LEVELS; ++level)
         {
-            HiScores[level_] = 0;
+            HiScores[level] = 0;
 
-            Star[level_] = 0;
+            Star[level] = 0;
         }
 
 
@@ -1417,9 +1417,7 @@ public static class GameData
     ///--------------------------------------------------------------------
     public static bool ReadGameData()
     {
-        bool result = false;
-
-        result = true;
+        bool result = true;
 
         short version = 0;
 
@@ -1812,9 +1810,9 @@ public static class GameData
 
         }
 
-        bool value_ = stream.EndRead();
+        bool valid = stream.EndRead();
 
-        if (value_ == true)
+        if (valid == true)
         {
             Debug.Log("---End Loaded data---");
         }
@@ -1829,11 +1827,7 @@ public static class GameData
     }
     public static string GetUserDataPath()
     {
-        string fileName = string.Empty;
-
-        fileName = Application.persistentDataPath + "/" + USERFILE;
-
-        return fileName;
+        return Application.persistentDataPath + "/" + USERFILE;
     }
 
     public static string GetGameDataPath( string username )
