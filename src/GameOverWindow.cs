@@ -236,39 +236,39 @@ public class GameOverWindow : SimpleWindow
 		if(uiscale>0.5f)
 			uiscale-=0.2f;
 		offset=m_wndHeight*0.45f;
-		float i=m_wndHeight*0.1f;
+		float delta=m_wndHeight*0.1f;
 		
-		offset+=i;
+		offset+=delta;
 		
-		string labelTxt1=string.Empty;
-		string labelTxt2=string.Empty;
+		string strScore=string.Empty;
+		string strShell=string.Empty;
 		// The value column sits further right in Chinese because the four-character labels are
 		// wider, 40 pixels against 20.
-		float offset1=20.0f;
+		float deltax=20.0f;
 		
 		if(GameData.Language==0)//CH
 		{
-			labelTxt1="单位得分";
-			labelTxt2="贝壳数量";
-			offset1=40.0f;
+			strScore="单位得分";
+			strShell="贝壳数量";
+			deltax=40.0f;
 		}
 		else if(GameData.Language==1)//EN
 		{
-			labelTxt1="Score";
-			labelTxt2="Shell";
+			strScore="Score";
+			strShell="Shell";
 		}
 		
 		GUI.DrawTexture(new Rect(UnityEngine.Screen.width*0.112f,offset-m_Icons[0].height*uiscale*0,m_Icons[0].width*uiscale,m_Icons[0].height*uiscale),m_Icons[0]);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f,offset,200,30),labelTxt1);
+		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f,offset,200,30),strScore);
 		GUI.color=new Color(1.0f,1.0f,0.0f);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f+m_Icons[1].width*uiscale+offset1,offset,200,30),m_UnitPoint.ToString());
+		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f+m_Icons[1].width*uiscale+deltax,offset,200,30),m_UnitPoint.ToString());
 		GUI.color=new Color(1.0f,1.0f,1.0f);
 		
-		offset+=i;
+		offset+=delta;
 		GUI.DrawTexture(new Rect(UnityEngine.Screen.width*0.108f,offset-m_Icons[1].height*uiscale*0,m_Icons[1].width*uiscale,m_Icons[1].height*uiscale),m_Icons[1]);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f,offset,200,30),labelTxt2);
+		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f,offset,200,30),strShell);
 		GUI.color=new Color(1.0f,1.0f,0.0f);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f+m_Icons[1].width*uiscale+offset1,offset,200,30),m_gold.ToString());
+		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f+m_Icons[1].width*uiscale+deltax,offset,200,30),m_gold.ToString());
 		GUI.color=new Color(1.0f,1.0f,1.0f);
 		
 		
