@@ -86,7 +86,7 @@ public class GamePauseWindow : SimpleWindow
 		GUI.DrawTexture(new Rect(m_wndWidth*0.5f-m_UIPause.width*m_UIScale*0.5f,m_wndHeight*0.03f,m_UIPause.width*m_UIScale,m_UIPause.height*m_UIScale),m_UIPause,ScaleMode.StretchToFill);
 		
 		float offset=m_wndHeight*0.3f;
-		float i=m_wndHeight*0.1f;
+		float delta=m_wndHeight*0.1f;
 		
 		float onoffWidth=GUI.skin.toggle.normal.background.width;
 		float onoffHeight=GUI.skin.toggle.normal.background.height;
@@ -96,13 +96,13 @@ public class GamePauseWindow : SimpleWindow
 			// Toggles write straight into GameData, so changes apply at once and only persist when
 			// GameData is next saved.
 			GameData.EnableSound=GUI.Toggle(new Rect(m_wndWidth*0.5f,offset,onoffWidth,onoffHeight),GameData.EnableSound,"音效");
-			offset+=i*2;
+			offset+=delta*2;
 			GameData.EnableMusic=GUI.Toggle(new Rect(m_wndWidth*0.5f,offset,onoffWidth,onoffHeight),GameData.EnableMusic,"音乐");
 		}
 		else if(GameData.Language==1)//EN
 		{
 			GameData.EnableSound=GUI.Toggle(new Rect(m_wndWidth*0.5f,offset,onoffWidth,onoffHeight),GameData.EnableSound,"Sound");
-			offset+=i*2;
+			offset+=delta*2;
 			GameData.EnableMusic=GUI.Toggle(new Rect(m_wndWidth*0.5f,offset,onoffWidth,onoffHeight),GameData.EnableMusic,"Music");
 		}
 		
