@@ -84,16 +84,16 @@ public class Intro : Tutorial {
             // raised to 0.5.
             if (scale < 0.5f)
                 scale = 0.5f;
-            float x = m_letter.width * scale;
-            float y = m_letter.height * scale;
+            float letterW = m_letter.width * scale;
+            float letterH = m_letter.height * scale;
             GUI.color = new Color(1f, 1f, 1f, m_LetterAlpha);
-            GUI.DrawTexture(new Rect(Screen.width * 0.5f - x * 0.5f, Screen.height * 0.5f - y*0.5f, x, y), m_letter);
+            GUI.DrawTexture(new Rect(Screen.width * 0.5f - letterW * 0.5f, Screen.height * 0.5f - letterH*0.5f, letterW, letterH), m_letter);
             GUI.color = new Color(1, 1, 1, 1);
             // The arrow appears only after the letter's 3 s wait, when a tap is accepted.
             if (m_LetterTimer <= 0f)
             {
                 GUI.color = new Color(1f, 1f, 1f, m_arrowAlpha);
-                GUI.DrawTexture(new Rect(Screen.width * 0.5f - m_arrow.width * 0.5f*scale, Screen.height * 0.5f + y * 0.45f - m_arrow.height * scale, m_arrow.width*scale, m_arrow.height*scale), m_arrow);
+                GUI.DrawTexture(new Rect(Screen.width * 0.5f - m_arrow.width * 0.5f*scale, Screen.height * 0.5f + letterH * 0.45f - m_arrow.height * scale, m_arrow.width*scale, m_arrow.height*scale), m_arrow);
                 GUI.color = new Color(1f, 1f, 1f, 1f);
             }
         }
