@@ -40,11 +40,11 @@ public class LevelFinishWindow : SimpleWindow
         m_state.SetState(MAIN.Instance);
 
 
-        float damage = PlayerController.Inst.m_Life;
+        float life = PlayerController.Inst.m_Life;
         float maxlife = PlayerController.Inst.m_LifeMax;
         // Remaining life fraction, e.g. 45 of 60 gives 0.75, which is "Slightly Damaged" and 2
         // stars.
-        m_damageState = damage / maxlife;
+        m_damageState = life / maxlife;
         int gold = 0;
         if (GameData.Language == 0)
         {
@@ -104,11 +104,11 @@ public class LevelFinishWindow : SimpleWindow
         m_UnitPoint = PlayerController.Inst.m_Score;
         Debug.Log("Unit Point " + m_UnitPoint);
         // Game time in seconds split into h/m/s, e.g. 3725 gives 1/2/5.
-        int s = (int)GameManager.Inst.m_GameTime;
-        int h = s / 3600;
-        int m = (s / 60) % 60;
-        int n = s % 60;
-        Debug.Log("Time used:" + h + "/" + m + "/" + n);
+        int seconds = (int)GameManager.Inst.m_GameTime;
+        int h = seconds / 3600;
+        int m = (seconds / 60) % 60;
+        int s = seconds % 60;
+        Debug.Log("Time used:" + h + "/" + m + "/" + s);
         Debug.Log("Total meat:" + GameManager.Inst.m_GameMeat);
 
         // Arcade mode saves nothing: no keys, stars, scores, shells or counters.
