@@ -39,28 +39,28 @@ public class Setup : SimpleWindow
 												 m_Title.width * m_UIScale,
 												 m_Title.height * m_UIScale), m_Title, ScaleMode.ScaleToFit);			
 
-		float m_Scale = m_UIScale;
-		if (m_Scale < 0.5f) m_Scale = 0.5f;
+		float scale = m_UIScale;
+		if (scale < 0.5f) scale = 0.5f;
 		float top = m_wndHeight * 0.30f;
 		float dis = m_wndHeight * 0.1f;
 		// audio and music
 		float width=GUI.skin.toggle.normal.background.width;
 		float height=GUI.skin.toggle.normal.background.height;		
-		string t1 = string.Empty;
-		string t2 = string.Empty;
+		string soundLabel = string.Empty;
+		string musicLabel = string.Empty;
 		if (GameData.Language == 0)
 		{
-			t1 = "音效";
-			t2 = "音乐";
+			soundLabel = "音效";
+			musicLabel = "音乐";
 		}
 		else if(GameData.Language==1)
 		{
-			t1 = "Sound";
-			t2 = "Music";
+			soundLabel = "Sound";
+			musicLabel = "Music";
 		}
-		GameData.EnableSound=GUI.Toggle (new Rect(m_wndWidth * 0.5f, top,width, height), GameData.EnableSound, t1);
+		GameData.EnableSound=GUI.Toggle (new Rect(m_wndWidth * 0.5f, top,width, height), GameData.EnableSound, soundLabel);
 		top += dis*2;
-		GameData.EnableMusic=GUI.Toggle (new Rect(m_wndWidth * 0.5f, top,width, height), GameData.EnableMusic, t2);
+		GameData.EnableMusic=GUI.Toggle (new Rect(m_wndWidth * 0.5f, top,width, height), GameData.EnableMusic, musicLabel);
 
 		float m_butWidth = this.m_butWidth;
 		float m_butHeight = this.m_butHeight;
