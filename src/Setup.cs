@@ -62,9 +62,6 @@ public class Setup : SimpleWindow
 		top += dis*2;
 		GameData.EnableMusic=GUI.Toggle (new Rect(m_wndWidth * 0.5f, top,width, height), GameData.EnableMusic, musicLabel);
 
-		float m_butWidth = this.m_butWidth;
-		float m_butHeight = this.m_butHeight;
-
 		float forcetop = m_wndHeight - m_wndHeight * 0.10f - m_butHeight * 1.2f;
 		//back
 		if (GUI.Button(new Rect(m_wndWidth * 0.9f - m_butWidth * 1.1f, forcetop, m_butWidth, m_butHeight), string.Empty, "CloseBut"))
