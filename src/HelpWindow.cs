@@ -89,13 +89,13 @@ public class HelpWindow : SimpleWindow {
         float tH = m_butHeight;
         // Places the close button 10% of the window height above the bottom plus 1.2 button
         // heights.
-        float tPosy2 = m_wndHeight - m_wndHeight * 0.1f - tH * 1.2f;
+        float tPosY = m_wndHeight - m_wndHeight * 0.1f - tH * 1.2f;
 
         m_HelpData.OnGUIFunc(m_wndWidth, m_wndHeight, m_butWidth, m_butHeight, UI_Scale);
 
         if (!m_ShowCloseButton) return;
 
-        if (UnityEngine.GUI.Button(new Rect(m_wndWidth * 0.9f - tW * 1.1f, tPosy2, tW, tH), string.Empty, "CloseBut"))
+        if (UnityEngine.GUI.Button(new Rect(m_wndWidth * 0.9f - tW * 1.1f, tPosY, tW, tH), string.Empty, "CloseBut"))
         {
             // Destroy is deferred to the end of the frame, so the rest of this handler still runs.
             Destroy(this.gameObject);
