@@ -20,7 +20,7 @@ public class CartoonBook : MonoBehaviour
 
 	private Vector3 LeftPressdPosition;
 
-	private Vector3 v0;
+	private Vector3 LastDragPosition;
 
 	private Vector3 LeftReleasePosion;
 
@@ -59,18 +59,18 @@ public class CartoonBook : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			LeftClickPosition = Input.mousePosition;
-			v0 = LeftClickPosition;
+			LastDragPosition = LeftClickPosition;
 			lenght = 0f;
 		}
 		if (Input.GetMouseButton(0))
 		{
 			LeftPressdPosition = Input.mousePosition;
-			x = LeftPressdPosition.x - v0.x;
+			x = LeftPressdPosition.x - LastDragPosition.x;
 			if (x != 0f)
 			{
 				pre_x = x;
 			}
-			v0 = LeftPressdPosition;
+			LastDragPosition = LeftPressdPosition;
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
