@@ -162,18 +162,18 @@ public class CartoonBook : MonoBehaviour
 		}
 		if (w + TotalMove < 0f && (x < 0f || pre_x < 0f))
 		{
-			TotalMove = 0f - w;
+			TotalMove = -w;
 			lenght = 0f;
 		}
-		GUI.DrawTexture(new Rect(TotalMove, 0f - 256f * rawScale, pageWidth, pageHeight), m_aTexture, ScaleMode.ScaleToFit);
-		GUI.DrawTexture(new Rect(pageWidth + TotalMove, 0f - 256f * rawScale, pageWidth, pageHeight), m_bTexture, ScaleMode.ScaleToFit);
+		GUI.DrawTexture(new Rect(TotalMove, -256f * rawScale, pageWidth, pageHeight), m_aTexture, ScaleMode.ScaleToFit);
+		GUI.DrawTexture(new Rect(pageWidth + TotalMove, -256f * rawScale, pageWidth, pageHeight), m_bTexture, ScaleMode.ScaleToFit);
 		GUI.color = new Color(1f, 1f, 1f, Angle);
 		// Hints point toward the other page only while the view rests on one end.
 		if (TotalMove == 0f)
 		{
 			GUI.DrawTexture(new Rect(950f * w / 1024f, h / 2f - 40f * w / 1024f, m_LeftArrow.width * w / 1024f, m_LeftArrow.height * w / 1024f), m_LeftArrow, ScaleMode.ScaleAndCrop, true, 0f);
 		}
-		else if (TotalMove <= 0f - pageWidth)
+		else if (TotalMove <= -pageWidth)
 		{
 			GUI.DrawTexture(new Rect(10f * w / 1024f, h / 2f - 40f * w / 1024f, m_RightArrow.width * w / 1024f, m_RightArrow.height * w / 1024f), m_RightArrow, ScaleMode.ScaleAndCrop, true, 0f);
 		}
