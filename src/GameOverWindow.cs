@@ -258,17 +258,17 @@ public class GameOverWindow : SimpleWindow
 			strShell="Shell";
 		}
 		
-		GUI.DrawTexture(new Rect(UnityEngine.Screen.width*0.112f,offset-m_Icons[0].height*uiscale*0,m_Icons[0].width*uiscale,m_Icons[0].height*uiscale),m_Icons[0]);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f,offset,200,30),strScore);
+		GUI.DrawTexture(new Rect(Screen.width*0.112f,offset-m_Icons[0].height*uiscale*0,m_Icons[0].width*uiscale,m_Icons[0].height*uiscale),m_Icons[0]);
+		GUI.Label(new Rect(Screen.width*0.175f,offset,200,30),strScore);
 		GUI.color=new Color(1.0f,1.0f,0.0f);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f+m_Icons[1].width*uiscale+deltax,offset,200,30),m_UnitPoint.ToString());
+		GUI.Label(new Rect(Screen.width*0.175f+m_Icons[1].width*uiscale+deltax,offset,200,30),m_UnitPoint.ToString());
 		GUI.color=new Color(1.0f,1.0f,1.0f);
 		
 		offset+=delta;
-		GUI.DrawTexture(new Rect(UnityEngine.Screen.width*0.108f,offset-m_Icons[1].height*uiscale*0,m_Icons[1].width*uiscale,m_Icons[1].height*uiscale),m_Icons[1]);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f,offset,200,30),strShell);
+		GUI.DrawTexture(new Rect(Screen.width*0.108f,offset-m_Icons[1].height*uiscale*0,m_Icons[1].width*uiscale,m_Icons[1].height*uiscale),m_Icons[1]);
+		GUI.Label(new Rect(Screen.width*0.175f,offset,200,30),strShell);
 		GUI.color=new Color(1.0f,1.0f,0.0f);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f+m_Icons[1].width*uiscale+deltax,offset,200,30),m_gold.ToString());
+		GUI.Label(new Rect(Screen.width*0.175f+m_Icons[1].width*uiscale+deltax,offset,200,30),m_gold.ToString());
 		GUI.color=new Color(1.0f,1.0f,1.0f);
 		
 		
