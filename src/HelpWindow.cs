@@ -22,7 +22,7 @@ public class HelpWindow : SimpleWindow {
         // this window goes away.
         m_HelpData = ((GameObject)Instantiate(m_HelpDataPrefab)).GetComponent<HelpData>();
 
-        m_HelpData.Ini(this.gameObject);
+        m_HelpData.Ini(gameObject);
 
         m_state = new StateMachine<HelpWindow>(this);
         m_state.SetState(MAIN.Instance);
@@ -95,10 +95,10 @@ public class HelpWindow : SimpleWindow {
 
         if (!m_ShowCloseButton) return;
 
-        if (UnityEngine.GUI.Button(new Rect(m_wndWidth * 0.9f - tW * 1.1f, tPosY, tW, tH), string.Empty, "CloseBut"))
+        if (GUI.Button(new Rect(m_wndWidth * 0.9f - tW * 1.1f, tPosY, tW, tH), string.Empty, "CloseBut"))
         {
             // Destroy is deferred to the end of the frame, so the rest of this handler still runs.
-            Destroy(this.gameObject);
+            Destroy(gameObject);
             MainMenu.Inst.m_state.SetState(MainMenu.MainMenuMain.Inst);
 
             if (m_HelpData != null)
