@@ -268,7 +268,7 @@ public class ActorInfoWindow : SimpleWindow {
 		{
 			// The window object is destroyed before the camp is returned to its MAIN state, so
 			// this window is gone by the time the camp's main state is entered.
-			Destroy(this.gameObject);
+			Destroy(gameObject);
             CampManager.Inst.m_State.SetState(CampManager.MAIN.Instance);
 		}
     }

@@ -50,7 +50,7 @@ public class CartoonBook : MonoBehaviour
 		h = Screen.height;
 		if (GameData.EnableMusic)
 		{
-			base.audio.Play();
+			audio.Play();
 		}
 	}
 

@@ -166,7 +166,7 @@ public class GamePauseWindow : SimpleWindow
 		{
 			GameManager.Inst.m_State.SetState(GameManager.MAIN.Instance);
 			Time.timeScale=m_TimeScale;
-			Destroy(this.gameObject);
+			Destroy(gameObject);
 		}
 	}
 	
