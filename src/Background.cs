@@ -26,7 +26,7 @@ public class Background : MonoBehaviour {
 		// プレーンを配置
 		m_plane = (Transform)Instantiate(m_prefabPlane);
 		// z軸の向きを揃える
-		Vector3 rotation = this.transform.eulerAngles;
+		Vector3 rotation = transform.eulerAngles;
 		// A Unity plane faces along its local +y axis, so tilting it by -90 degrees on x points
 		// that face along this camera's z axis.
 		rotation.x -= 90.0f;
@@ -35,7 +35,7 @@ public class Background : MonoBehaviour {
 		m_plane.Rotate(0, 180, 0);
 		
 		// プレーンの位置をカメラの位置に
-		m_plane.position = this.transform.position;
+		m_plane.position = transform.position;
 		// プレーンを少し奥に移動
 		m_plane.Translate(0, -m_dist, 0);
 		
@@ -57,14 +57,14 @@ public class Background : MonoBehaviour {
 		float screenH = Screen.height;
 		
 		// z軸の向きを揃える
-		Vector3 rotation = this.transform.eulerAngles;
+		Vector3 rotation = transform.eulerAngles;
 		rotation.x -= 90.0f;
 		m_plane.eulerAngles = rotation;
 		// z軸の向きをカメラの写る向きに
 		m_plane.Rotate(0, 180, 0);
 		
 		// プレーンの位置をカメラの位置に
-		m_plane.position = this.transform.position;
+		m_plane.position = transform.position;
 		// プレーンを少し奥に移動
 		m_plane.Translate(0, -m_dist, 0);
 		
