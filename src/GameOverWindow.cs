@@ -24,7 +24,7 @@ public class GameOverWindow : SimpleWindow
 		// One tip per level, indexed by GameManager.LevelNum-1, so this array must hold at least
 		// as many entries as there are levels; a level number above 58 or below 1 throws when the
 		// tip is drawn.
-		m_tips=new string[58];
+		m_tips=new string[GameData.MAX_LEVELS];
 		// Language 0 is Chinese and 1 is English; any other value leaves every tip null and the
 		// label draws nothing.
 		if(GameData.Language==0)
@@ -89,7 +89,7 @@ public class GameOverWindow : SimpleWindow
 			m_tips[43]="*恶魔塔中出现的敌人每次都会不同!\n*恶魔塔中出现的敌人和游戏的完成度有关!\n*到商店升级武器装备!";
 				
 			// Levels 44 to 58 share the same tower tip as 42 and 43.
-			for(int i=44;i<58;i++)
+			for(int i=44;i<GameData.MAX_LEVELS;i++)
 			m_tips[i]="*恶魔塔中出现的敌人每次都会不同!\n*恶魔塔中出现的敌人和游戏的完成度有关!\n*到商店升级武器装备!";
 		}//////////CH
 		else if(GameData.Language==1)
@@ -152,7 +152,7 @@ public class GameOverWindow : SimpleWindow
 			m_tips[42]="*The enemy attack formation is different every time in the Tower of Devil.\n*The enemy attack formation depends on your progress on the overall game.\n*Upgrading your weapons is necessary.";
 			m_tips[43]="*The enemy attack formation is different every time in the Tower of Devil.\n*The enemy attack formation depends on your progress on the overall game.\n*Upgrading your weapons is necessary.";
 			
-			for(int i=44;i<58;i++)
+			for(int i=44;i<GameData.MAX_LEVELS;i++)
 				m_tips[i]="*The enemy attack formation is different every time in the Tower of Devil.\n*The enemy attack formation depends on your progress on the overall game.\n*Upgrading your weapons is necessary.";
 		}//EN
 		

@@ -356,8 +356,8 @@ public class LevelFinishWindow : SimpleWindow
         {
             GameManager.LevelNum++;
             // Caps the level number at 58.
-            if (GameManager.LevelNum > 58)
-                GameManager.LevelNum = 58;
+            if (GameManager.LevelNum > GameData.MAX_LEVELS)
+                GameManager.LevelNum = GameData.MAX_LEVELS;
             m_NextLevel = "WorldMap";
             m_state.SetState(LOADING.Instance);
         }
