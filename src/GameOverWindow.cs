@@ -24,7 +24,7 @@ public class GameOverWindow : SimpleWindow
 		// One tip per level, indexed by GameManager.LevelNum-1, so this array must hold at least
 		// as many entries as there are levels; a level number above 58 or below 1 throws when the
 		// tip is drawn.
-		m_tips=new string[58];
+		m_tips=new string[GameData.MAX_LEVELS];
 		// Language 0 is Chinese and 1 is English; any other value leaves every tip null and the
 		// label draws nothing.
 		if(GameData.Language==0)
@@ -89,7 +89,7 @@ public class GameOverWindow : SimpleWindow
 			m_tips[43]="*恶魔塔中出现的敌人每次都会不同!\n*恶魔塔中出现的敌人和游戏的完成度有关!\n*到商店升级武器装备!";
 				
 			// Levels 44 to 58 share the same tower tip as 42 and 43.
-			for(int i=44;i<58;i++)
+			for(int i=44;i<GameData.MAX_LEVELS;i++)
 			m_tips[i]="*恶魔塔中出现的敌人每次都会不同!\n*恶魔塔中出现的敌人和游戏的完成度有关!\n*到商店升级武器装备!";
 		}//////////CH
 		else if(GameData.Language==1)
@@ -152,7 +152,7 @@ public class GameOverWindow : SimpleWindow
 			m_tips[42]="*The enemy attack formation is different every time in the Tower of Devil.\n*The enemy attack formation depends on your progress on the overall game.\n*Upgrading your weapons is necessary.";
 			m_tips[43]="*The enemy attack formation is different every time in the Tower of Devil.\n*The enemy attack formation depends on your progress on the overall game.\n*Upgrading your weapons is necessary.";
 			
-			for(int i=44;i<58;i++)
+			for(int i=44;i<GameData.MAX_LEVELS;i++)
 				m_tips[i]="*The enemy attack formation is different every time in the Tower of Devil.\n*The enemy attack formation depends on your progress on the overall game.\n*Upgrading your weapons is necessary.";
 		}//EN
 		
@@ -236,39 +236,39 @@ public class GameOverWindow : SimpleWindow
 		if(uiscale>0.5f)
 			uiscale-=0.2f;
 		offset=m_wndHeight*0.45f;
-		float i=m_wndHeight*0.1f;
+		float delta=m_wndHeight*0.1f;
 		
-		offset+=i;
+		offset+=delta;
 		
-		string labelTxt1=string.Empty;
-		string labelTxt2=string.Empty;
+		string strScore=string.Empty;
+		string strShell=string.Empty;
 		// The value column sits further right in Chinese because the four-character labels are
 		// wider, 40 pixels against 20.
-		float offset1=20.0f;
+		float deltax=20.0f;
 		
 		if(GameData.Language==0)//CH
 		{
-			labelTxt1="单位得分";
-			labelTxt2="贝壳数量";
-			offset1=40.0f;
+			strScore="单位得分";
+			strShell="贝壳数量";
+			deltax=40.0f;
 		}
 		else if(GameData.Language==1)//EN
 		{
-			labelTxt1="Score";
-			labelTxt2="Shell";
+			strScore="Score";
+			strShell="Shell";
 		}
 		
-		GUI.DrawTexture(new Rect(UnityEngine.Screen.width*0.112f,offset-m_Icons[0].height*uiscale*0,m_Icons[0].width*uiscale,m_Icons[0].height*uiscale),m_Icons[0]);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f,offset,200,30),labelTxt1);
+		GUI.DrawTexture(new Rect(Screen.width*0.112f,offset-m_Icons[0].height*uiscale*0,m_Icons[0].width*uiscale,m_Icons[0].height*uiscale),m_Icons[0]);
+		GUI.Label(new Rect(Screen.width*0.175f,offset,200,30),strScore);
 		GUI.color=new Color(1.0f,1.0f,0.0f);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f+m_Icons[1].width*uiscale+offset1,offset,200,30),m_UnitPoint.ToString());
+		GUI.Label(new Rect(Screen.width*0.175f+m_Icons[1].width*uiscale+deltax,offset,200,30),m_UnitPoint.ToString());
 		GUI.color=new Color(1.0f,1.0f,1.0f);
 		
-		offset+=i;
-		GUI.DrawTexture(new Rect(UnityEngine.Screen.width*0.108f,offset-m_Icons[1].height*uiscale*0,m_Icons[1].width*uiscale,m_Icons[1].height*uiscale),m_Icons[1]);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f,offset,200,30),labelTxt2);
+		offset+=delta;
+		GUI.DrawTexture(new Rect(Screen.width*0.108f,offset-m_Icons[1].height*uiscale*0,m_Icons[1].width*uiscale,m_Icons[1].height*uiscale),m_Icons[1]);
+		GUI.Label(new Rect(Screen.width*0.175f,offset,200,30),strShell);
 		GUI.color=new Color(1.0f,1.0f,0.0f);
-		GUI.Label(new Rect(UnityEngine.Screen.width*0.175f+m_Icons[1].width*uiscale+offset1,offset,200,30),m_gold.ToString());
+		GUI.Label(new Rect(Screen.width*0.175f+m_Icons[1].width*uiscale+deltax,offset,200,30),m_gold.ToString());
 		GUI.color=new Color(1.0f,1.0f,1.0f);
 		
 		
