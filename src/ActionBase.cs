@@ -193,8 +193,8 @@ public class ActionBase : EntityBase {
 	// 初期化
 	public virtual void Initialize () {
 
-		if (base.audio != null)
-			m_audio = base.audio;
+		if (audio != null)
+			m_audio = audio;
 
 		// The audio source is refreshed on every call, but the rest of setup only runs once.
 		if( isIni )
@@ -2172,7 +2172,7 @@ public class ActionBase : EntityBase {
 			// タグに変更したLV分のプレハブを対応させる
 			if( m_UpgradModelPrefabs[m_Lv - 1] != null )
 			{
-				m_Mesh = (Transform)Instantiate(m_UpgradModelPrefabs[m_Lv - 1], base.transform.position, base.transform.rotation);
+				m_Mesh = (Transform)Instantiate(m_UpgradModelPrefabs[m_Lv - 1], transform.position, transform.rotation);
 				m_MeshRenderer = m_Mesh.GetComponentInChildren<Renderer>();
 				m_Animator = m_Mesh.animation;
 				// 再生しているアニメーションを再生しなおす

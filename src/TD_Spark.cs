@@ -7,7 +7,7 @@ public class TD_Spark : MonoBehaviour
 		// Plays only when the sound setting is on at spawn.
 		if (GameData.EnableSound)
 		{
-			base.audio.Play();
+			audio.Play();
 		}
 	}
 
