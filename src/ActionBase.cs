@@ -584,7 +584,7 @@ public class ActionBase : EntityBase {
 		UpdatePoision();
 
 		// マップ情報に自分が居た痕跡を完全に消すため、一度マップ情報から削除する
-		UpdateMapData( (ActionBase)null );
+		UpdateMapData( null );
 
 		// 行動各処理
 		m_state.UpdateState();
@@ -1033,7 +1033,7 @@ public class ActionBase : EntityBase {
 			m_finder.Clear( vanish );
 		}
 
-		UpdateMapData( (ActionBase)null );
+		UpdateMapData( null );
 
 		if( m_LifeBar != null)
 		{
@@ -1663,7 +1663,7 @@ public class ActionBase : EntityBase {
 		}
 		else
 		{
-			data = GWUtility.Instance.m_flymap.GetData( (float)ix, (float)iz ) as GWUtility.MapData;
+			data = GWUtility.Instance.m_flymap.GetData( ix, iz ) as GWUtility.MapData;
 		}
 
 		// 対象が見つからない場合は-1で戻る
@@ -1940,7 +1940,7 @@ public class ActionBase : EntityBase {
 		}
 		else
 		{
-			data2 = GWUtility.Instance.m_flymap.GetData( (float)tx, (float)tz ) as GWUtility.MapData;
+			data2 = GWUtility.Instance.m_flymap.GetData( tx, tz ) as GWUtility.MapData;
 		}
 		
 		if( data2 == null || data2.actor == null )
