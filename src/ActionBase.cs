@@ -1454,7 +1454,7 @@ public class ActionBase : EntityBase {
 	protected virtual bool SearchTarget()
 	{
 		// 攻撃対象の情報をクリアする
-		ActionBase defausltTarget = null;
+		ActionBase bestTarget = null;
 		m_AttackTarget = null;
 		
 		// 自身の位置をInteger型で取得
@@ -1462,7 +1462,7 @@ public class ActionBase : EntityBase {
 		int iz	= (int)m_Transform.position.z;
 		// The search radius is rounded up, so a distance of 2.5 checks rings out to 3.
 		int dist =Mathf.CeilToInt( m_SearchDist );
-		float lifepoint = -1f;
+		float bestDist = -1f;
 		
 		// 空中・地上の順番に敵を探す
 		for( int k = 1; k >= 0; k -- )
@@ -1549,20 +1549,20 @@ public class ActionBase : EntityBase {
 			
 			if( val > 0 )
 			{
-				if( val < lifepoint || lifepoint < 0 )
+				if( val < bestDist || bestDist < 0 )
 				{
-					lifepoint = val;
-					defausltTarget = m_AttackTarget;
+					bestDist = val;
+					bestTarget = m_AttackTarget;
 				}
 			}
 			
-			if( defausltTarget != null )
+			if( bestTarget != null )
 			{
 				break;
 			}
 		}
 		
-		m_AttackTarget = defausltTarget;
+		m_AttackTarget = bestTarget;
 		
 		if( m_AttackTarget != null )
 		{
@@ -1717,14 +1717,14 @@ public class ActionBase : EntityBase {
 		}
 
 		// 攻撃対象の情報をクリアする
-		ActionBase defausltTarget	= null;
+		ActionBase bestTarget	= null;
 		m_AttackTarget = null;
 		
 		// 自身の位置をInteger型で取得
 		int ix	= (int)m_Transform.position.x;
 		int iz	= (int)m_Transform.position.z;
 		int dist	= Mathf.CeilToInt( m_AttackDist );
-		float lifepoint = -1f;
+		float bestDist = -1f;
 
 		// 空中・地上の順番に敵を探す
 		for( int k = 1; k >= 0; k -- )
@@ -1855,25 +1855,25 @@ public class ActionBase : EntityBase {
 			
 			if( val >= 0 )
 			{
-				if( val < lifepoint || lifepoint < 0 )
+				if( val < bestDist || bestDist < 0 )
 				{
-					lifepoint = val;
-					defausltTarget = m_AttackTarget;
+					bestDist = val;
+					bestTarget = m_AttackTarget;
 				}
 			}
 
 			// With m_AttackFlyPriority, a flying target ends the search before ground cells are
 			// checked.
-			if( defausltTarget != null && m_AttackFlyPriority )
+			if( bestTarget != null && m_AttackFlyPriority )
 			{
 				break;
 			}
 		}
 		
 		
-		if( defausltTarget != null )
+		if( bestTarget != null )
 		{
-			m_AttackTarget = defausltTarget;
+			m_AttackTarget = bestTarget;
 			return true;
 		}
 		else
