@@ -1729,7 +1729,7 @@ public class ActionBase : EntityBase {
 		// 空中・地上の順番に敵を探す
 		for( int k = 1; k >= 0; k -- )
 		{
-			float target = -1f;
+			float cellDist = -1f;
 			float val = -1f;
 			float actorlife = 0f;
 			bool found = false;
@@ -1737,11 +1737,11 @@ public class ActionBase : EntityBase {
 			// A flier also checks its own cell on the fly map, since a flying enemy can share it.
 			if( k == 1 && m_fly )
 			{
-				target = CanAttackTarget( ix + 0, iz + 0, k, ref actorlife );
-				if( target > 0 )
+				cellDist = CanAttackTarget( ix + 0, iz + 0, k, ref actorlife );
+				if( cellDist > 0 )
 				{
 					found = true;
-					val = target;
+					val = cellDist;
 				}
 			}
 
@@ -1754,16 +1754,16 @@ public class ActionBase : EntityBase {
 					{
 						continue;
 					}
-					target = CanAttackTarget( ix + i * j, iz, k, ref actorlife );
-					if( target >= 0 )
+					cellDist = CanAttackTarget( ix + i * j, iz, k, ref actorlife );
+					if( cellDist >= 0 )
 					{
-						val = target;
+						val = cellDist;
 					}
 
-					target = CanAttackTarget( ix, iz + i * j, k, ref actorlife );
-					if( target >= 0 )
+					cellDist = CanAttackTarget( ix, iz + i * j, k, ref actorlife );
+					if( cellDist >= 0 )
 					{
-						val = target;
+						val = cellDist;
 					}
 				}
 				if( val >= 0 )
@@ -1803,44 +1803,44 @@ public class ActionBase : EntityBase {
 						{
 
 							// 外周 横
-							target = CanAttackTarget( ix + i * j, iz + ii * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix + i * j, iz + ii * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 							// 外周 縦
-							target = CanAttackTarget( ix + ii * j, iz + i * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix + ii * j, iz + i * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 							// 外周 横 マイナス
-							target = CanAttackTarget( ix - i * j, iz + ii * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix - i * j, iz + ii * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 							// 外周 縦 マイナス
-							target = CanAttackTarget( ix - ii * j, iz + i * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix - ii * j, iz + i * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 						}
 						else
 						{
 							// 外周 1回目の四隅検索
-							target = CanAttackTarget( ix + ii * j, iz + ii * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix + ii * j, iz + ii * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 							
 							// 外周 2回目の四隅検索
-							target = CanAttackTarget( ix - ii * j, iz + ii * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix - ii * j, iz + ii * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 						}
 						
