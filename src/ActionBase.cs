@@ -1887,11 +1887,11 @@ public class ActionBase : EntityBase {
 	{
 		Vector3	tmpPos	= m_TargetPosition;
 		tmpPos.y = 0;
-		Vector3	ninPos	= m_Transform.position;
-		ninPos.y = 0;
+		Vector3	myPos	= m_Transform.position;
+		myPos.y = 0;
 
 		// 目的地との距離が0.1fより少なければ道は無い(現在地)
-		if( Vector3.Distance( tmpPos, ninPos) < 0.1f )
+		if( Vector3.Distance( tmpPos, myPos) < 0.1f )
 		{
 			return false;
 		}
@@ -1933,23 +1933,23 @@ public class ActionBase : EntityBase {
 		float result = -1f;
 		
 		// 自分がNULLなら調査終了
-		GWUtility.MapData data2 = null;
+		GWUtility.MapData data = null;
 		if( mapnumber == 0)
 		{
-			data2 = GWUtility.Instance.GetData( tx, tz );
+			data = GWUtility.Instance.GetData( tx, tz );
 		}
 		else
 		{
-			data2 = GWUtility.Instance.m_flymap.GetData( tx, tz ) as GWUtility.MapData;
+			data = GWUtility.Instance.m_flymap.GetData( tx, tz ) as GWUtility.MapData;
 		}
 		
-		if( data2 == null || data2.actor == null )
+		if( data == null || data.actor == null )
 		{
 			return result;
 		}
 		
 		// 対象が別グループ
-		ActionBase target = (ActionBase)data2.actor;
+		ActionBase target = (ActionBase)data.actor;
 		if( target.m_PlayerGroupID == m_PlayerGroupID )
 		{
 			return result;
@@ -1969,23 +1969,23 @@ public class ActionBase : EntityBase {
 		}
 
 		// ターゲットへの距離を調べる
-		Vector3 n = m_Transform.position;
-		n.y = 0f;
-		Vector3 rrt = target.m_Transform.position;
-		rrt.y = 0f;
+		Vector3 myPos = m_Transform.position;
+		myPos.y = 0f;
+		Vector3 targetPos = target.m_Transform.position;
+		targetPos.y = 0f;
 
 		bool nextCell = false;
 		// Adjacent cells, including diagonals, are always within reach, even if the center
 		// distance is greater than m_AttackDist.
-		if( System.Math.Abs( (int)n.x - (int)rrt.x ) <= 1 && System.Math.Abs( (int)n.z - (int)rrt.z ) <= 1 )
+		if( System.Math.Abs( (int)myPos.x - (int)targetPos.x ) <= 1 && System.Math.Abs( (int)myPos.z - (int)targetPos.z ) <= 1 )
 		{
 			// 隣接するマスだった場合
 			nextCell = true;
 		}
 
-		n.y = 0;
-		rrt.y = 0;
-		result = Vector3.Distance( n, rrt );
+		myPos.y = 0;
+		targetPos.y = 0;
+		result = Vector3.Distance( myPos, targetPos );
 		
 		if( result < m_AttackDist || nextCell)
 		{
@@ -1993,7 +1993,7 @@ public class ActionBase : EntityBase {
 			if( target.m_Life < actorlife || actorlife == 0f )
 			{
 				actorlife = target.m_Life;
-				m_AttackTarget	= (ActionBase)data2.actor;
+				m_AttackTarget	= (ActionBase)data.actor;
 				return result;
 			}
 		}
