@@ -2028,12 +2028,12 @@ public class ActionBase : EntityBase {
 		// nothing. The integer cast rounds the refund down.
 		float rate = 1f - ( (float)BattleManager.Inst.m_CurrentWave / (float)BattleManager.Inst.m_TotalWaveCout );
 		if( rate < 0.01 ) rate = 0;
-		int rateNum = (int)(meat * rate);
+		int refund = (int)(meat * rate);
 
-		PlayerController.Inst.UpdateMeat( this, rateNum );
+		PlayerController.Inst.UpdateMeat( this, refund );
 		DestroyMe();
 
-		return rateNum;
+		return refund;
 	}
 
 	public bool CanUpgrade()
@@ -2051,8 +2051,8 @@ public class ActionBase : EntityBase {
 			return false;
 		}
 
-		int payment = PlayerController.Inst.m_Meat;
-		if( payment < m_UpgradeCost[m_Lv] )
+		int meat = PlayerController.Inst.m_Meat;
+		if( meat < m_UpgradeCost[m_Lv] )
 		{
 			return false;
 		}
