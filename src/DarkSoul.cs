@@ -114,44 +114,44 @@ public class DarkSoul : ActionBase
             m_audio.PlayOneShot(m_AttckSound);
         }
 
-        int countProb = 1;
+        int expGain = 1;
         if (m_AttackTarget != null)
-            countProb = (int)m_AttackTarget.m_Life;
+            expGain = (int)m_AttackTarget.m_Life;
 
         base.DoAttack();
         if (m_AttackTarget != null)
         {
             // Each hit earns 3 points; kills multiply this by 2, 3, 4 or 5 depending on the
             // target's tier.
-            countProb = 3;   //每下一次攻擊，學習力固定附加3點
+            expGain = 3;   //每下一次攻擊，學習力固定附加3點
 
             if (m_AttackTarget.m_Life <= 0)
             {
                 if (m_AttackTarget.m_SoldierLevel == ActionBase.SoldierLevelID.Basic)
                 {
-                    countProb *= 2;
+                    expGain *= 2;
                 }
                 else if (m_AttackTarget.m_SoldierLevel == ActionBase.SoldierLevelID.Middle)
                 {
-                    countProb *= 3;
+                    expGain *= 3;
                 }
                 else if (m_AttackTarget.m_SoldierLevel == ActionBase.SoldierLevelID.Boss)
                 {
-                    countProb *= 5;
+                    expGain *= 5;
                 }
                 else if (m_AttackTarget.m_SoldierLevel == ActionBase.SoldierLevelID.Fly)
                 {
-                    countProb *= 4;
+                    expGain *= 4;
                 }
             }
         }
 
         if (GameData.IsPurchaseShopItem(GameData.ShopItemID.DarkSkillWeaponV2) || (PlayerController.Inst.DEBUG_LV3 && !(GameData.IsInitialized)))
         {
-            countProb += 2;
+            expGain += 2;
         }
     
-        m_weakCounter += countProb;
+        m_weakCounter += expGain;
 
         // Experience is capped at the current level's threshold, so extra points do not carry
         // over.
