@@ -193,8 +193,8 @@ public class ActionBase : EntityBase {
 	// 初期化
 	public virtual void Initialize () {
 
-		if (base.audio != null)
-			m_audio = base.audio;
+		if (audio != null)
+			m_audio = audio;
 
 		// The audio source is refreshed on every call, but the rest of setup only runs once.
 		if( isIni )
@@ -584,7 +584,7 @@ public class ActionBase : EntityBase {
 		UpdatePoision();
 
 		// マップ情報に自分が居た痕跡を完全に消すため、一度マップ情報から削除する
-		UpdateMapData( (ActionBase)null );
+		UpdateMapData( null );
 
 		// 行動各処理
 		m_state.UpdateState();
@@ -1033,7 +1033,7 @@ public class ActionBase : EntityBase {
 			m_finder.Clear( vanish );
 		}
 
-		UpdateMapData( (ActionBase)null );
+		UpdateMapData( null );
 
 		if( m_LifeBar != null)
 		{
@@ -1454,7 +1454,7 @@ public class ActionBase : EntityBase {
 	protected virtual bool SearchTarget()
 	{
 		// 攻撃対象の情報をクリアする
-		ActionBase defausltTarget = null;
+		ActionBase bestTarget = null;
 		m_AttackTarget = null;
 		
 		// 自身の位置をInteger型で取得
@@ -1462,7 +1462,7 @@ public class ActionBase : EntityBase {
 		int iz	= (int)m_Transform.position.z;
 		// The search radius is rounded up, so a distance of 2.5 checks rings out to 3.
 		int dist =Mathf.CeilToInt( m_SearchDist );
-		float lifepoint = -1f;
+		float bestDist = -1f;
 		
 		// 空中・地上の順番に敵を探す
 		for( int k = 1; k >= 0; k -- )
@@ -1549,20 +1549,20 @@ public class ActionBase : EntityBase {
 			
 			if( val > 0 )
 			{
-				if( val < lifepoint || lifepoint < 0 )
+				if( val < bestDist || bestDist < 0 )
 				{
-					lifepoint = val;
-					defausltTarget = m_AttackTarget;
+					bestDist = val;
+					bestTarget = m_AttackTarget;
 				}
 			}
 			
-			if( defausltTarget != null )
+			if( bestTarget != null )
 			{
 				break;
 			}
 		}
 		
-		m_AttackTarget = defausltTarget;
+		m_AttackTarget = bestTarget;
 		
 		if( m_AttackTarget != null )
 		{
@@ -1663,7 +1663,7 @@ public class ActionBase : EntityBase {
 		}
 		else
 		{
-			data = GWUtility.Instance.m_flymap.GetData( (float)ix, (float)iz ) as GWUtility.MapData;
+			data = GWUtility.Instance.m_flymap.GetData( ix, iz ) as GWUtility.MapData;
 		}
 
 		// 対象が見つからない場合は-1で戻る
@@ -1717,19 +1717,19 @@ public class ActionBase : EntityBase {
 		}
 
 		// 攻撃対象の情報をクリアする
-		ActionBase defausltTarget	= null;
+		ActionBase bestTarget	= null;
 		m_AttackTarget = null;
 		
 		// 自身の位置をInteger型で取得
 		int ix	= (int)m_Transform.position.x;
 		int iz	= (int)m_Transform.position.z;
 		int dist	= Mathf.CeilToInt( m_AttackDist );
-		float lifepoint = -1f;
+		float bestDist = -1f;
 
 		// 空中・地上の順番に敵を探す
 		for( int k = 1; k >= 0; k -- )
 		{
-			float target = -1f;
+			float cellDist = -1f;
 			float val = -1f;
 			float actorlife = 0f;
 			bool found = false;
@@ -1737,11 +1737,11 @@ public class ActionBase : EntityBase {
 			// A flier also checks its own cell on the fly map, since a flying enemy can share it.
 			if( k == 1 && m_fly )
 			{
-				target = CanAttackTarget( ix + 0, iz + 0, k, ref actorlife );
-				if( target > 0 )
+				cellDist = CanAttackTarget( ix + 0, iz + 0, k, ref actorlife );
+				if( cellDist > 0 )
 				{
 					found = true;
-					val = target;
+					val = cellDist;
 				}
 			}
 
@@ -1754,16 +1754,16 @@ public class ActionBase : EntityBase {
 					{
 						continue;
 					}
-					target = CanAttackTarget( ix + i * j, iz, k, ref actorlife );
-					if( target >= 0 )
+					cellDist = CanAttackTarget( ix + i * j, iz, k, ref actorlife );
+					if( cellDist >= 0 )
 					{
-						val = target;
+						val = cellDist;
 					}
 
-					target = CanAttackTarget( ix, iz + i * j, k, ref actorlife );
-					if( target >= 0 )
+					cellDist = CanAttackTarget( ix, iz + i * j, k, ref actorlife );
+					if( cellDist >= 0 )
 					{
-						val = target;
+						val = cellDist;
 					}
 				}
 				if( val >= 0 )
@@ -1803,44 +1803,44 @@ public class ActionBase : EntityBase {
 						{
 
 							// 外周 横
-							target = CanAttackTarget( ix + i * j, iz + ii * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix + i * j, iz + ii * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 							// 外周 縦
-							target = CanAttackTarget( ix + ii * j, iz + i * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix + ii * j, iz + i * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 							// 外周 横 マイナス
-							target = CanAttackTarget( ix - i * j, iz + ii * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix - i * j, iz + ii * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 							// 外周 縦 マイナス
-							target = CanAttackTarget( ix - ii * j, iz + i * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix - ii * j, iz + i * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 						}
 						else
 						{
 							// 外周 1回目の四隅検索
-							target = CanAttackTarget( ix + ii * j, iz + ii * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix + ii * j, iz + ii * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 							
 							// 外周 2回目の四隅検索
-							target = CanAttackTarget( ix - ii * j, iz + ii * j, k, ref actorlife );
-							if( target >= 0 )
+							cellDist = CanAttackTarget( ix - ii * j, iz + ii * j, k, ref actorlife );
+							if( cellDist >= 0 )
 							{
-								val = target;
+								val = cellDist;
 							}
 						}
 						
@@ -1855,25 +1855,25 @@ public class ActionBase : EntityBase {
 			
 			if( val >= 0 )
 			{
-				if( val < lifepoint || lifepoint < 0 )
+				if( val < bestDist || bestDist < 0 )
 				{
-					lifepoint = val;
-					defausltTarget = m_AttackTarget;
+					bestDist = val;
+					bestTarget = m_AttackTarget;
 				}
 			}
 
 			// With m_AttackFlyPriority, a flying target ends the search before ground cells are
 			// checked.
-			if( defausltTarget != null && m_AttackFlyPriority )
+			if( bestTarget != null && m_AttackFlyPriority )
 			{
 				break;
 			}
 		}
 		
 		
-		if( defausltTarget != null )
+		if( bestTarget != null )
 		{
-			m_AttackTarget = defausltTarget;
+			m_AttackTarget = bestTarget;
 			return true;
 		}
 		else
@@ -1887,11 +1887,11 @@ public class ActionBase : EntityBase {
 	{
 		Vector3	tmpPos	= m_TargetPosition;
 		tmpPos.y = 0;
-		Vector3	ninPos	= m_Transform.position;
-		ninPos.y = 0;
+		Vector3	myPos	= m_Transform.position;
+		myPos.y = 0;
 
 		// 目的地との距離が0.1fより少なければ道は無い(現在地)
-		if( Vector3.Distance( tmpPos, ninPos) < 0.1f )
+		if( Vector3.Distance( tmpPos, myPos) < 0.1f )
 		{
 			return false;
 		}
@@ -1933,23 +1933,23 @@ public class ActionBase : EntityBase {
 		float result = -1f;
 		
 		// 自分がNULLなら調査終了
-		GWUtility.MapData data2 = null;
+		GWUtility.MapData data = null;
 		if( mapnumber == 0)
 		{
-			data2 = GWUtility.Instance.GetData( tx, tz );
+			data = GWUtility.Instance.GetData( tx, tz );
 		}
 		else
 		{
-			data2 = GWUtility.Instance.m_flymap.GetData( (float)tx, (float)tz ) as GWUtility.MapData;
+			data = GWUtility.Instance.m_flymap.GetData( tx, tz ) as GWUtility.MapData;
 		}
 		
-		if( data2 == null || data2.actor == null )
+		if( data == null || data.actor == null )
 		{
 			return result;
 		}
 		
 		// 対象が別グループ
-		ActionBase target = (ActionBase)data2.actor;
+		ActionBase target = (ActionBase)data.actor;
 		if( target.m_PlayerGroupID == m_PlayerGroupID )
 		{
 			return result;
@@ -1969,23 +1969,23 @@ public class ActionBase : EntityBase {
 		}
 
 		// ターゲットへの距離を調べる
-		Vector3 n = m_Transform.position;
-		n.y = 0f;
-		Vector3 rrt = target.m_Transform.position;
-		rrt.y = 0f;
+		Vector3 myPos = m_Transform.position;
+		myPos.y = 0f;
+		Vector3 targetPos = target.m_Transform.position;
+		targetPos.y = 0f;
 
 		bool nextCell = false;
 		// Adjacent cells, including diagonals, are always within reach, even if the center
 		// distance is greater than m_AttackDist.
-		if( System.Math.Abs( (int)n.x - (int)rrt.x ) <= 1 && System.Math.Abs( (int)n.z - (int)rrt.z ) <= 1 )
+		if( System.Math.Abs( (int)myPos.x - (int)targetPos.x ) <= 1 && System.Math.Abs( (int)myPos.z - (int)targetPos.z ) <= 1 )
 		{
 			// 隣接するマスだった場合
 			nextCell = true;
 		}
 
-		n.y = 0;
-		rrt.y = 0;
-		result = Vector3.Distance( n, rrt );
+		myPos.y = 0;
+		targetPos.y = 0;
+		result = Vector3.Distance( myPos, targetPos );
 		
 		if( result < m_AttackDist || nextCell)
 		{
@@ -1993,7 +1993,7 @@ public class ActionBase : EntityBase {
 			if( target.m_Life < actorlife || actorlife == 0f )
 			{
 				actorlife = target.m_Life;
-				m_AttackTarget	= (ActionBase)data2.actor;
+				m_AttackTarget	= (ActionBase)data.actor;
 				return result;
 			}
 		}
@@ -2028,12 +2028,12 @@ public class ActionBase : EntityBase {
 		// nothing. The integer cast rounds the refund down.
 		float rate = 1f - ( (float)BattleManager.Inst.m_CurrentWave / (float)BattleManager.Inst.m_TotalWaveCout );
 		if( rate < 0.01 ) rate = 0;
-		int rateNum = (int)(meat * rate);
+		int refund = (int)(meat * rate);
 
-		PlayerController.Inst.UpdateMeat( this, rateNum );
+		PlayerController.Inst.UpdateMeat( this, refund );
 		DestroyMe();
 
-		return rateNum;
+		return refund;
 	}
 
 	public bool CanUpgrade()
@@ -2051,8 +2051,8 @@ public class ActionBase : EntityBase {
 			return false;
 		}
 
-		int payment = PlayerController.Inst.m_Meat;
-		if( payment < m_UpgradeCost[m_Lv] )
+		int meat = PlayerController.Inst.m_Meat;
+		if( meat < m_UpgradeCost[m_Lv] )
 		{
 			return false;
 		}
@@ -2172,7 +2172,7 @@ public class ActionBase : EntityBase {
 			// タグに変更したLV分のプレハブを対応させる
 			if( m_UpgradModelPrefabs[m_Lv - 1] != null )
 			{
-				m_Mesh = (Transform)Instantiate(m_UpgradModelPrefabs[m_Lv - 1], base.transform.position, base.transform.rotation);
+				m_Mesh = (Transform)Instantiate(m_UpgradModelPrefabs[m_Lv - 1], transform.position, transform.rotation);
 				m_MeshRenderer = m_Mesh.GetComponentInChildren<Renderer>();
 				m_Animator = m_Mesh.animation;
 				// 再生しているアニメーションを再生しなおす
