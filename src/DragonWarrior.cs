@@ -346,13 +346,13 @@ public class DragonWarrior : ActionBase
 			
 			float mcdist = -1;
 			
-			float cacalc = 0f;
+			float actorlife = 0f;
 	        
 	        // A flying unit also checks its own cell on the fly map, since an air enemy can sit
 	        // directly overhead.
 	        if( m == 1 && m_fly )
 	        {
-		        cdist = CanAttackTarget( x  , z , 1 , ref cacalc );
+		        cdist = CanAttackTarget( x  , z , 1 , ref actorlife );
 			}
 			
 		    for (int i = 1 ; i < d + 1 ; i++ )
@@ -364,12 +364,12 @@ public class DragonWarrior : ActionBase
 					{
 						continue;
 					}
-		            cdist = CanAttackTarget( x + i * j , z , m , ref cacalc );
+		            cdist = CanAttackTarget( x + i * j , z , m , ref actorlife );
 		            if (cdist >= 0)
 		            {
 						mcdist = cdist;
 		            }
-		      	  	cdist = CanAttackTarget( x , z + i * j , m , ref cacalc);
+		      	  	cdist = CanAttackTarget( x , z + i * j , m , ref actorlife);
 		            if (cdist >= 0)
 		            {
 						mcdist = cdist;
@@ -377,7 +377,7 @@ public class DragonWarrior : ActionBase
 		        }
 
 				// Resets the accumulator passed by ref; CanAttackTarget never writes it.
-				cacalc = 0f;
+				actorlife = 0f;
 				
 				// Covers the rest of ring i: the j == i case gives the four corners, and other j
 				// give the off-axis cells on each side.
@@ -392,22 +392,22 @@ public class DragonWarrior : ActionBase
 						
 		                if (j != i)
 		                {
-		                    cdist = CanAttackTarget( x + i * n, z + j * n, m , ref cacalc );
+		                    cdist = CanAttackTarget( x + i * n, z + j * n, m , ref actorlife );
 		                    if (cdist >= 0)
 		                    {
 								mcdist = cdist;
 		                    }
-		                    cdist = CanAttackTarget( x + j * n, z + i * n , m , ref cacalc );
+		                    cdist = CanAttackTarget( x + j * n, z + i * n , m , ref actorlife );
 		                    if (cdist >= 0)
 		                    {
 								mcdist = cdist;
 		                    }
-		                    cdist = CanAttackTarget( x - i * n,  z + j * n , m , ref cacalc );
+		                    cdist = CanAttackTarget( x - i * n,  z + j * n , m , ref actorlife );
 		                    if (cdist >= 0)
 		                    {
 								mcdist = cdist;
 		                    }
-		                    cdist = CanAttackTarget( x - j * n, z + i * n , m , ref cacalc );
+		                    cdist = CanAttackTarget( x - j * n, z + i * n , m , ref actorlife );
 		                    if (cdist >= 0)
 		                    {
 								mcdist = cdist;
@@ -415,12 +415,12 @@ public class DragonWarrior : ActionBase
 		                }
 		                else
 		                {
-		                    cdist = CanAttackTarget( x + j * n, z + j * n , m , ref cacalc );
+		                    cdist = CanAttackTarget( x + j * n, z + j * n , m , ref actorlife );
 		                    if (cdist >= 0)
 		                    {
 								mcdist = cdist;
 		                    }
-		                    cdist = CanAttackTarget( x - j * n, z + j * n , m , ref cacalc );
+		                    cdist = CanAttackTarget( x - j * n, z + j * n , m , ref actorlife );
 		                    if (cdist >= 0)
 		                    {
 								mcdist = cdist;

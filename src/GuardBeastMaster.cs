@@ -488,9 +488,9 @@ public class GuardBeastMaster : ActionBase
 							continue;
 		                }
 
-		                float cacalc = 0f;
+		                float actorlife = 0f;
 
-		                float cdist = CanAttackTarget(i, j, 0 ,ref cacalc);
+		                float cdist = CanAttackTarget(i, j, 0 ,ref actorlife);
 		                if (cdist >= 0)
 		                {
 				            float attackValue2 = GetAttackValue(m_AttackTarget.m_DefenseType);
